@@ -1,0 +1,5 @@
+namespace LibInstanceControl {
+	internal interface ILicense {
+		InstancesControl.BomLicense License { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace LibInstanceControl
+{
+	interface ILicenseInstanseTypeFilter
+	{
+		void InitLicenseType(InstancesControl.INSTANCECONTENT instanceContent);
+	}
+}
