@@ -215,7 +215,7 @@ namespace BomEasySettingWizard
         paramValue.Clear();
         for (int i = 0; i < numberOfElements; i++)
         {
-          paramValue.Add(keys[i], values[i]);
+          paramValue.Add(keys[i].Split('\0')[0], values[i].Split('\0')[0]);
         }
       }
 
