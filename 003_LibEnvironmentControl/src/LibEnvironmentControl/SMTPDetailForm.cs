@@ -13,7 +13,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 using NLog;
-using SMTPControl;
+using static LibEnvironmentControl.SMTPControl;
 using BomEasySettingWizard;
 using BomEasySettingWizard.Common;
 using LibEnvironmentControl.Properties;
