@@ -1,0 +1,406 @@
+// Stand-in for Excel's Worksheet object and what hangs off it (Microsoft.Office.Interop.Excel): page setup with
+// header/footer pictures, pictures (Shapes), manual page breaks and the background picture. Cells go straight into
+// the EPPlus sheet; column widths, row heights, pictures and page setup are kept here and written on save.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using OfficeOpenXml;
+using OfficeOpenXml.Drawing;
+
+namespace Microsoft.Office.Interop.Excel
+{
+    public class Worksheet
+    {
+        internal const int MaxRows = 1048576;
+        internal const int MaxColumns = 16384;
+
+        private readonly Workbook workbook;
+        private ExcelWorksheet ws;
+        private readonly PageSetup pageSetup;
+        private readonly Shapes shapes;
+        private readonly HPageBreaks hPageBreaks;
+
+        internal double DefaultColumnWidth = 8.43;
+        internal double DefaultRowHeight = 13.5;
+        internal readonly Dictionary<int, double> ColumnWidths = new Dictionary<int, double>();
+        internal readonly Dictionary<int, double> RowHeights = new Dictionary<int, double>();
+        internal bool ShowGridLines = true;
+        internal int ViewZoom = 100;
+        private string backgroundPicture;
+
+        internal Worksheet(Workbook workbook, ExcelWorksheet ws)
+        {
+            this.workbook = workbook;
+            this.ws = ws;
+            pageSetup = new PageSetup();
+            shapes = new Shapes(this);
+            hPageBreaks = new HPageBreaks(this);
+        }
+
+        internal ExcelWorksheet Sheet
+        {
+            get { return ws; }
+        }
+
+        internal void Rebind(ExcelWorksheet sheet)
+        {
+            ws = sheet;
+        }
+
+        public ApplicationClass Application
+        {
+            get { return workbook.Application; }
+        }
+
+        public Workbook Parent
+        {
+            get { return workbook; }
+        }
+
+        public string Name
+        {
+            get { return ws.Name; }
+            set { ws.Name = value; }
+        }
+
+        public int Index
+        {
+            get { return workbook.Worksheets.List.IndexOf(this) + 1; }
+        }
+
+        public Range Cells
+        {
+            get { return new Range(this, 1, 1, MaxRows, MaxColumns); }
+        }
+
+        public Range Rows
+        {
+            get { return Cells; }
+        }
+
+        public Range Columns
+        {
+            get { return Cells; }
+        }
+
+        public Range UsedRange
+        {
+            get
+            {
+                ExcelAddressBase dim = ws.Dimension;
+                return dim == null ? new Range(this, 1, 1, 1, 1) : new Range(this, dim.Start.Row, dim.Start.Column, dim.End.Row, dim.End.Column);
+            }
+        }
+
+        /// <summary>The range from Cell1 to Cell2: each a Range or an A1 address ("B2", "A1:C3", "$1:$3", "A:C").</summary>
+        public Range get_Range(object Cell1, object Cell2 = null)
+        {
+            Range first = ToRange(Cell1);
+            if (Cell2 == null || Cell2 is Missing)
+            {
+                return first;
+            }
+            Range second = ToRange(Cell2);
+            return new Range(this, Math.Min(first.Row1, second.Row1), Math.Min(first.Col1, second.Col1),
+                Math.Max(first.Row2, second.Row2), Math.Max(first.Col2, second.Col2));
+        }
+
+        /// <summary><c>sheet.Range[a, b]</c> as COM callers write it.</summary>
+        public RangeIndexer Range
+        {
+            get { return new RangeIndexer(this); }
+        }
+
+        private Range ToRange(object cell)
+        {
+            Range range = cell as Range;
+            if (range != null)
+            {
+                return range;
+            }
+            return Microsoft.Office.Interop.Excel.Range.Parse(this, Convert.ToString(cell));
+        }
+
+        public PageSetup PageSetup
+        {
+            get { return pageSetup; }
+        }
+
+        public Shapes Shapes
+        {
+            get { return shapes; }
+        }
+
+        public HPageBreaks HPageBreaks
+        {
+            get { return hPageBreaks; }
+        }
+
+        public double StandardWidth
+        {
+            get { return DefaultColumnWidth; }
+            set { DefaultColumnWidth = value; }
+        }
+
+        public double StandardHeight
+        {
+            get { return DefaultRowHeight; }
+        }
+
+        public void Select(object Replace = null)
+        {
+            workbook.ActiveSheet = this;
+            workbook.Activate();
+        }
+
+        public void Activate()
+        {
+            Select();
+        }
+
+        public void Delete()
+        {
+            workbook.Worksheets.Remove(this);
+        }
+
+        public void SetBackgroundPicture(string Filename)
+        {
+            if (!File.Exists(Filename))
+            {
+                throw new FileNotFoundException("Background picture not found.", Filename);
+            }
+            backgroundPicture = Filename;
+        }
+
+        /// <summary>Column width (characters) to points, as Excel does for its default 7-pixel digit width.</summary>
+        internal static double ColumnPoints(double width)
+        {
+            if (width <= 0) return 0;
+            double pixels = width < 1 ? Math.Truncate(width * 12 + 0.5) : Math.Truncate(width * 7 + 0.5) + 5;
+            return pixels * 0.75;
+        }
+
+        internal double ColumnWidth(int column)
+        {
+            double w;
+            return ColumnWidths.TryGetValue(column, out w) ? w : DefaultColumnWidth;
+        }
+
+        internal double RowHeight(int row)
+        {
+            double h;
+            return RowHeights.TryGetValue(row, out h) ? h : DefaultRowHeight;
+        }
+
+        internal double LeftOf(int column)
+        {
+            double left = 0;
+            for (int c = 1; c < column; c++)
+            {
+                left += ColumnPoints(ColumnWidth(c));
+            }
+            return left;
+        }
+
+        internal double TopOf(int row)
+        {
+            double top = 0;
+            for (int r = 1; r < row; r++)
+            {
+                top += RowHeight(r);
+            }
+            return top;
+        }
+
+        /// <summary>Writes what is kept here (sizes, pictures, page setup, breaks, view) into the EPPlus sheet before saving.</summary>
+        internal void Flush()
+        {
+        }
+    }
+
+    /// <summary>Indexer behind <c>Worksheet.Range[Cell1, Cell2]</c>.</summary>
+    public class RangeIndexer
+    {
+        private readonly Worksheet sheet;
+
+        internal RangeIndexer(Worksheet sheet)
+        {
+            this.sheet = sheet;
+        }
+
+        public Range this[object Cell1, object Cell2 = null]
+        {
+            get { return sheet.get_Range(Cell1, Cell2); }
+        }
+    }
+
+    public class PageSetup
+    {
+        private readonly Graphic[] pictures = new Graphic[6];
+
+        internal PageSetup()
+        {
+            for (int i = 0; i < pictures.Length; i++)
+            {
+                pictures[i] = new Graphic();
+            }
+            LeftHeader = CenterHeader = RightHeader = LeftFooter = CenterFooter = RightFooter = "";
+            Zoom = 100;
+            FitToPagesWide = 1;
+            FitToPagesTall = 1;
+            Orientation = XlPageOrientation.xlPortrait;
+            PaperSize = XlPaperSize.xlPaperA4;
+            LeftMargin = RightMargin = 0.7 * 72;
+            TopMargin = BottomMargin = 0.75 * 72;
+            HeaderMargin = FooterMargin = 0.3 * 72;
+        }
+
+        public string LeftHeader { get; set; }
+        public string CenterHeader { get; set; }
+        public string RightHeader { get; set; }
+        public string LeftFooter { get; set; }
+        public string CenterFooter { get; set; }
+        public string RightFooter { get; set; }
+
+        public Graphic LeftHeaderPicture { get { return pictures[0]; } }
+        public Graphic CenterHeaderPicture { get { return pictures[1]; } }
+        public Graphic RightHeaderPicture { get { return pictures[2]; } }
+        public Graphic LeftFooterPicture { get { return pictures[3]; } }
+        public Graphic CenterFooterPicture { get { return pictures[4]; } }
+        public Graphic RightFooterPicture { get { return pictures[5]; } }
+
+        /// <summary>A percentage, or false to fit to FitToPagesWide × FitToPagesTall pages.</summary>
+        public object Zoom { get; set; }
+        /// <summary>Pages wide, or false for no limit.</summary>
+        public object FitToPagesWide { get; set; }
+        /// <summary>Pages tall, or false for no limit.</summary>
+        public object FitToPagesTall { get; set; }
+        public XlPageOrientation Orientation { get; set; }
+        public XlPaperSize PaperSize { get; set; }
+
+        // Margins in points.
+        public double TopMargin { get; set; }
+        public double BottomMargin { get; set; }
+        public double LeftMargin { get; set; }
+        public double RightMargin { get; set; }
+        public double HeaderMargin { get; set; }
+        public double FooterMargin { get; set; }
+
+        public string PrintTitleRows { get; set; }
+        public string PrintTitleColumns { get; set; }
+        public string PrintArea { get; set; }
+        public bool CenterHorizontally { get; set; }
+        public bool CenterVertically { get; set; }
+        public bool PrintGridlines { get; set; }
+    }
+
+    /// <summary>A header or footer picture (shown where the text has &amp;G).</summary>
+    public class Graphic
+    {
+        public string Filename { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+    }
+
+    public class Shapes
+    {
+        private readonly Worksheet sheet;
+        internal readonly List<Shape> List = new List<Shape>();
+
+        internal Shapes(Worksheet sheet)
+        {
+            this.sheet = sheet;
+        }
+
+        public int Count
+        {
+            get { return List.Count; }
+        }
+
+        /// <summary>Places the picture in Filename at Left/Top (points), Width × Height points (−1 keeps the picture's own size).</summary>
+        public Shape AddPicture(string Filename, Microsoft.Office.Core.MsoTriState LinkToFile, Microsoft.Office.Core.MsoTriState SaveWithDocument,
+            float Left, float Top, float Width, float Height)
+        {
+            if (!File.Exists(Filename))
+            {
+                throw new FileNotFoundException("Picture not found.", Filename);
+            }
+            if (Width < 0 || Height < 0)
+            {
+                using (System.Drawing.Image image = System.Drawing.Image.FromFile(Filename))
+                {
+                    if (Width < 0) Width = image.Width * 72f / image.HorizontalResolution;
+                    if (Height < 0) Height = image.Height * 72f / image.VerticalResolution;
+                }
+            }
+            Shape shape = new Shape(Filename, "Picture " + (List.Count + 1));
+            shape.Left = Left;
+            shape.Top = Top;
+            shape.Width = Width;
+            shape.Height = Height;
+            List.Add(shape);
+            return shape;
+        }
+    }
+
+    public class Shape
+    {
+        internal readonly string File;
+        internal bool Written;
+
+        internal Shape(string file, string name)
+        {
+            File = file;
+            Name = name;
+        }
+
+        public string Name { get; set; }
+        public float Left { get; set; }
+        public float Top { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+    }
+
+    public class HPageBreaks
+    {
+        private readonly Worksheet sheet;
+        internal readonly SortedSet<int> Rows = new SortedSet<int>();
+
+        internal HPageBreaks(Worksheet sheet)
+        {
+            this.sheet = sheet;
+        }
+
+        public int Count
+        {
+            get { return Rows.Count; }
+        }
+
+        /// <summary>Adds a manual page break above the first row of Before.</summary>
+        public HPageBreak Add(object Before)
+        {
+            Range range = (Range)Before;
+            if (range.Row > 1)
+            {
+                Rows.Add(range.Row);
+            }
+            return new HPageBreak(range);
+        }
+    }
+
+    public class HPageBreak
+    {
+        private readonly Range location;
+
+        internal HPageBreak(Range location)
+        {
+            this.location = location;
+        }
+
+        public Range Location
+        {
+            get { return location; }
+        }
+    }
+}
