@@ -1,4 +1,4 @@
-using BomVmCommon.ArchiveDb;
+using static BomVmCommon.ArchiveDb;
 using System;
 using System.ComponentModel;
 using System.Threading;

@@ -5,7 +5,7 @@ using System.Windows.Forms.DataVisualization.Charting;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Text;
-using BomVmCommon.ArchiveDb;
+using static BomVmCommon.ArchiveDb;
 
 namespace BomVmReportCreater
 {

@@ -1,5 +1,5 @@
 using BomVmCommon;
-using BomVmCommon.ArchiveDb;
+using static BomVmCommon.ArchiveDb;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
