@@ -225,17 +225,17 @@ namespace ReportCreater
 
         private static string GetDbConnectionString(string serverName, string dbName, int connectTimeout)
         {
-            return string.Format("Integrated Security=SSPI;Data Source={0};Initial Catalog={1};Persist Security Info=true;Asynchronous Processing=true;MultipleActiveResultSets=true;Connection Timeout={2};", serverName, dbName, connectTimeout);
+            return string.Format("Integrated Security=SSPI;Data Source={0};Initial Catalog={1};Persist Security Info=true;MultipleActiveResultSets=true;Connection Timeout={2};", serverName, dbName, connectTimeout);
         }
 
         private static string GetDbConnectionAsyncString(string serverName, string dbName, string userId, string password, int connectTimeout)
         {
-            return string.Format("Integrated Security=false;Data Source={0};Initial Catalog={1};Persist Security Info=true;Asynchronous Processing=true;MultipleActiveResultSets=true;Connection Timeout={4};User={2};Password={3};", serverName, dbName, userId, password,connectTimeout);
+            return string.Format("Integrated Security=false;Data Source={0};Initial Catalog={1};Persist Security Info=true;MultipleActiveResultSets=true;Connection Timeout={4};User={2};Password={3};", serverName, dbName, userId, password,connectTimeout);
         }
 
         private static string GetDbConnectionSyncString(string serverName, string dbName, string userId, string password, int connectTimeout)
         {
-            return string.Format("Integrated Security=false;Data Source={0};Initial Catalog={1};Persist Security Info=true;Asynchronous Processing=false;MultipleActiveResultSets=true;Connection Timeout={4};User={2};Password={3};", serverName, dbName, userId, password, connectTimeout);
+            return string.Format("Integrated Security=false;Data Source={0};Initial Catalog={1};Persist Security Info=true;MultipleActiveResultSets=true;Connection Timeout={4};User={2};Password={3};", serverName, dbName, userId, password, connectTimeout);
         }
     }
 }

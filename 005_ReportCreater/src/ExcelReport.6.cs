@@ -355,7 +355,7 @@ namespace ReportCreater
 
             //  概総合評価文
             CommentTemplateState outlineState = Comment.GetOutlineState(numOfExcellent,numOfGood,numOfWarning,numOfBad);
-            if(outlineState != CommentTemplateState.None)
+            if(outlineState != CommentTemplateState.NONE)
             {
                 CENTER_BOTTOM(sheet, 2, row);
                 FONT_BOLD(sheet, 2, row);

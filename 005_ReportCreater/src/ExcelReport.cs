@@ -57,7 +57,7 @@ namespace ReportCreater
                 sheet.Cells.Interior.ColorIndex = XlColorIndex.xlColorIndexNone;
 
                 //評価版と描かれた画像ファイルを一時保存
-                ReportCreater.Properties.Resources.EvaluationVersion.Save(Path.GetTempPath() + @"EvaluationVersion.gif", System.Drawing.Imaging.ImageFormat.Gif);
+                global::ReportCreater.Properties.Resources.EvaluationVersion.Save(Path.GetTempPath() + @"EvaluationVersion.gif", System.Drawing.Imaging.ImageFormat.Gif);
 
                 //シート背景に保存した一時ファイルを張り付け
                 sheet.SetBackgroundPicture(Path.GetTempPath() + @"EvaluationVersion.gif");
@@ -100,7 +100,7 @@ namespace ReportCreater
                 //ヘッダ / レポート名 / 機種名 / 指定端末名 / 出力期間
                 string str = "&09" +
                     Comment.GetCommentTextString(CommentTemplate.Type.General, "Title") +
-                    (reportFormatData.EvaluationVersion ? ReportCreater.Properties.Resources.EVALUATION : "") +
+                    (reportFormatData.EvaluationVersion ? global::ReportCreater.Properties.Resources.EVALUATION : "") +
                     " - " +
                     Comment.GetCommentTextString(CommentTemplate.Type.Device, "SheetName") +
                     " [" + reportFormatData.MachineName + "] " +
@@ -341,7 +341,7 @@ namespace ReportCreater
 				sheet.Cells.Interior.ColorIndex = XlColorIndex.xlColorIndexNone;
 
 				//評価版と描かれた画像ファイルを一時保存
-				ReportCreater.Properties.Resources.EvaluationVersion.Save(Path.GetTempPath() + @"EvaluationVersion.gif", System.Drawing.Imaging.ImageFormat.Gif);
+				global::ReportCreater.Properties.Resources.EvaluationVersion.Save(Path.GetTempPath() + @"EvaluationVersion.gif", System.Drawing.Imaging.ImageFormat.Gif);
 
 				//シート背景に保存した一時ファイルを張り付け
 				sheet.SetBackgroundPicture(Path.GetTempPath() + @"EvaluationVersion.gif");
@@ -381,7 +381,7 @@ namespace ReportCreater
 				//ヘッダ / レポート名 / 機種名 / 指定端末名 / 出力期間
 				string str = "&09" +
 					Comment.GetCommentTextString(CommentTemplate.Type.General, "Title") +
-					(reportFormatData.EvaluationVersion ? ReportCreater.Properties.Resources.EVALUATION : "") +
+					(reportFormatData.EvaluationVersion ? global::ReportCreater.Properties.Resources.EVALUATION : "") +
 					" - " +
 					Comment.GetCommentTextString(CommentTemplate.Type.SecurityLogDetail, "SheetName") +
 					" [" + reportFormatData.MachineName + "] " +

@@ -324,7 +324,7 @@ namespace ReportCreater {
 				//tiny font, since we don’t want it messing up the sheet.
 				string   strHeader = "&09" +
 					  		Comment.GetCommentTextString(CommentTemplate.Type.General, "Title") +
-							(this.reportFormatData.EvaluationVersion ? ReportCreater.Properties.Resources.EVALUATION : "") +
+							(this.reportFormatData.EvaluationVersion ? global::ReportCreater.Properties.Resources.EVALUATION : "") +
 							" - " +
 							Comment.GetCommentTextString(CommentTemplate.Type.ProcessDetail, "SheetName") +
 							string.Format(" [{0}] {1:yyyy/MM/dd}～{2:yyyy/MM/dd}", this.reportFormatData.MachineName, this.reportFormatData.StartDate, this.reportFormatData.EndDate);
@@ -524,7 +524,7 @@ namespace ReportCreater {
 				//tiny font, since we don't want it messing up the sheet.
 				string   strHeader = "&09" +
 					Comment.GetCommentTextString(CommentTemplate.Type.General, "Title") +
-				(this.reportFormatData.EvaluationVersion ? ReportCreater.Properties.Resources.EVALUATION : "") +
+				(this.reportFormatData.EvaluationVersion ? global::ReportCreater.Properties.Resources.EVALUATION : "") +
 				" - " +
 				Comment.GetCommentTextString(CommentTemplate.Type.Software, "SheetName") +
 				string.Format(" [{0}] {1:yyyy/MM/dd}～{2:yyyy/MM/dd}", this.reportFormatData.MachineName, this.reportFormatData.StartDate, this.reportFormatData.EndDate);

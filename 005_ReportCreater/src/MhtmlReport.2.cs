@@ -9,7 +9,7 @@ namespace ReportCreater
     /// <summary>
     /// Mhtml レポート
     /// </summary>
-    internal class MhtmlReport : ReportBase
+    internal partial class MhtmlReport : ReportBase
     {
         /// <summary>CheckupComparison 出力</summary>
         /// <param name="reportComparison">比較データ</param>

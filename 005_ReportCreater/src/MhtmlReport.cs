@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Mail;
 
 using ReportCreater;
-using Misc;
 
 namespace ReportCreater
 {

@@ -480,11 +480,11 @@ namespace ReportCreater
                     ReportFormatData format_info = new ReportFormatData();
                     format_info.MachineName = machine_info.MachineName;
                     format_info.MachineType = (machine_info.ProductCode == "20100" || machine_info.ProductCode == "20101") ?
-                        ReportFormatData.InstanceType.eBasic :
+                        ReportFormatData.InstanceType.Windows :
                         (machine_info.ProductCode == "21100" || machine_info.ProductCode == "21101") ?
-                        ReportFormatData.InstanceType.eStandard :
+                        ReportFormatData.InstanceType.Linux :
                         (machine_info.ProductCode == "22100" || machine_info.ProductCode == "22101") ?
-                        ReportFormatData.InstanceType.eProfessional : ReportFormatData.InstanceType.eUndefined;
+                        ReportFormatData.InstanceType.VMware : ReportFormatData.InstanceType.NONE;
                     format_info.SealNumber = (user_info != null) ? user_info.SealNumber : null;
                     format_info.IssueMonth = Property.OutputMonth;
                     format_info.StartDate = Property.OutputPeriodStart;

@@ -70,5 +70,10 @@ namespace ReportCreater
         /// プロセスログ
         /// </summary>
         PROCESS_LOG,
+
+        /// <summary>
+        /// その他のログ
+        /// </summary>
+        OTHER_LOG,
     }
 }
