@@ -163,6 +163,11 @@ namespace Microsoft.Office.Interop.Excel
             {
                 sheet.Flush();
             }
+            Worksheet active = ActiveSheet as Worksheet;
+            if (active != null)
+            {
+                package.Workbook.View.ActiveTab = sheets.List.IndexOf(active);
+            }
             byte[] data = package.GetAsByteArray();
             // GetAsByteArray closes the package: reload it so that the workbook stays usable after saving.
             package = new ExcelPackage(new MemoryStream(data));

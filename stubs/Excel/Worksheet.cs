@@ -25,14 +25,21 @@ namespace Microsoft.Office.Interop.Excel
         internal double DefaultRowHeight = 13.5;
         internal readonly Dictionary<int, double> ColumnWidths = new Dictionary<int, double>();
         internal readonly Dictionary<int, double> RowHeights = new Dictionary<int, double>();
+        internal readonly HashSet<int> AutoFitRows = new HashSet<int>();
         internal bool ShowGridLines = true;
         internal int ViewZoom = 100;
         private string backgroundPicture;
+
+        private ExcelColumn allColumns;
+        private bool headerFooterPicturesWritten;
 
         internal Worksheet(Workbook workbook, ExcelWorksheet ws)
         {
             this.workbook = workbook;
             this.ws = ws;
+            // One column entry for the whole sheet: sheet-wide styles land on it and the default width reaches every column.
+            allColumns = ws.Column(1);
+            allColumns.ColumnMax = MaxColumns;
             pageSetup = new PageSetup();
             shapes = new Shapes(this);
             hPageBreaks = new HPageBreaks(this);
@@ -46,6 +53,7 @@ namespace Microsoft.Office.Interop.Excel
         internal void Rebind(ExcelWorksheet sheet)
         {
             ws = sheet;
+            allColumns = null;
         }
 
         public ApplicationClass Application
@@ -213,9 +221,183 @@ namespace Microsoft.Office.Interop.Excel
             return top;
         }
 
+        /// <summary>The column that contains the point <paramref name="left"/> points from the sheet's left edge.</summary>
+        internal int ColumnAt(double left)
+        {
+            int c = 1;
+            double x = 0;
+            while (c < MaxColumns)
+            {
+                double w = ColumnPoints(ColumnWidth(c));
+                if (x + w > left) break;
+                x += w;
+                c++;
+            }
+            return c;
+        }
+
+        /// <summary>The row that contains the point <paramref name="top"/> points below the sheet's top edge.</summary>
+        internal int RowAt(double top)
+        {
+            int r = 1;
+            double y = 0;
+            while (r < MaxRows)
+            {
+                double h = RowHeight(r);
+                if (y + h > top) break;
+                y += h;
+                r++;
+            }
+            return r;
+        }
+
+        /// <summary>Column width as stored in the file (characters plus Excel's 5-pixel padding).</summary>
+        private static double FileWidth(double width)
+        {
+            return Math.Truncate(ColumnPoints(width) / 0.75 / 7 * 256) / 256;
+        }
+
+        private static string TakeOutPicture(string text)
+        {
+            int at = text.IndexOf("&G", StringComparison.Ordinal);
+            return at < 0 ? text : text.Remove(at, 2);
+        }
+
         /// <summary>Writes what is kept here (sizes, pictures, page setup, breaks, view) into the EPPlus sheet before saving.</summary>
         internal void Flush()
         {
+            // Column widths: the whole-sheet entry first, so that every part split off it keeps the default width.
+            if (allColumns != null)
+            {
+                allColumns.Width = FileWidth(DefaultColumnWidth);
+            }
+            ExcelAddressBase dim = ws.Dimension;
+            int lastColumn = dim == null ? 0 : dim.End.Column;
+            foreach (int c in ColumnWidths.Keys)
+            {
+                lastColumn = Math.Max(lastColumn, c);
+            }
+            foreach (Shape shape in shapes.List)
+            {
+                lastColumn = Math.Max(lastColumn, ColumnAt(shape.Left + shape.Width));
+            }
+            for (int c = 1; c <= lastColumn && c < MaxColumns; c++)
+            {
+                ws.Column(c).Width = FileWidth(ColumnWidth(c));
+            }
+            allColumns = null;
+            ws.DefaultColWidth = FileWidth(DefaultColumnWidth);
+
+            // Row heights: rows fitted by AutoFit are left for the reader to fit again.
+            ws.DefaultRowHeight = DefaultRowHeight;
+            foreach (KeyValuePair<int, double> row in RowHeights)
+            {
+                ws.Row(row.Key).Height = row.Value;
+                ws.Row(row.Key).CustomHeight = !AutoFitRows.Contains(row.Key);
+            }
+
+            // Pictures, anchored to the cells under their corners.
+            foreach (Shape shape in shapes.List)
+            {
+                if (shape.Written) continue;
+                ExcelPicture picture = ws.Drawings.AddPicture(shape.Name + "_" + Guid.NewGuid().ToString("N"), new FileInfo(shape.File));
+                Anchor(picture.From, shape.Left, shape.Top);
+                Anchor(picture.To, shape.Left + shape.Width, shape.Top + shape.Height);
+                shape.Written = true;
+            }
+
+            // Page setup.
+            ExcelPrinterSettings print = ws.PrinterSettings;
+            print.Orientation = pageSetup.Orientation == XlPageOrientation.xlLandscape ? eOrientation.Landscape : eOrientation.Portrait;
+            print.PaperSize = (ePaperSize)(int)pageSetup.PaperSize;
+            print.TopMargin = (decimal)(pageSetup.TopMargin / 72);
+            print.BottomMargin = (decimal)(pageSetup.BottomMargin / 72);
+            print.LeftMargin = (decimal)(pageSetup.LeftMargin / 72);
+            print.RightMargin = (decimal)(pageSetup.RightMargin / 72);
+            print.HeaderMargin = (decimal)(pageSetup.HeaderMargin / 72);
+            print.FooterMargin = (decimal)(pageSetup.FooterMargin / 72);
+            if (pageSetup.Zoom is bool && !(bool)pageSetup.Zoom)
+            {
+                print.FitToPage = true;
+                print.FitToWidth = pageSetup.FitToPagesWide is bool ? 0 : Convert.ToInt32(pageSetup.FitToPagesWide);
+                print.FitToHeight = pageSetup.FitToPagesTall is bool ? 0 : Convert.ToInt32(pageSetup.FitToPagesTall);
+            }
+            else
+            {
+                print.FitToPage = false;
+                print.Scale = Convert.ToInt32(pageSetup.Zoom);
+            }
+            if (!string.IsNullOrEmpty(pageSetup.PrintTitleRows))
+            {
+                print.RepeatRows = new ExcelAddress(pageSetup.PrintTitleRows);
+            }
+            if (!string.IsNullOrEmpty(pageSetup.PrintTitleColumns))
+            {
+                print.RepeatColumns = new ExcelAddress(pageSetup.PrintTitleColumns);
+            }
+            if (!string.IsNullOrEmpty(pageSetup.PrintArea))
+            {
+                print.PrintArea = ws.Cells[pageSetup.PrintArea.Replace("$", "")];
+            }
+            print.HorizontalCentered = pageSetup.CenterHorizontally;
+            print.VerticalCentered = pageSetup.CenterVertically;
+            print.ShowGridLines = pageSetup.PrintGridlines;
+
+            // Header and footer; a picture goes where its text has &G.
+            ExcelHeaderFooter hf = ws.HeaderFooter;
+            string[] texts = { pageSetup.LeftHeader, pageSetup.CenterHeader, pageSetup.RightHeader, pageSetup.LeftFooter, pageSetup.CenterFooter, pageSetup.RightFooter };
+            Graphic[] graphics = { pageSetup.LeftHeaderPicture, pageSetup.CenterHeaderPicture, pageSetup.RightHeaderPicture,
+                pageSetup.LeftFooterPicture, pageSetup.CenterFooterPicture, pageSetup.RightFooterPicture };
+            ExcelHeaderFooterText[] parts = { hf.OddHeader, hf.OddHeader, hf.OddHeader, hf.OddFooter, hf.OddFooter, hf.OddFooter };
+            PictureAlignment[] alignments = { PictureAlignment.Left, PictureAlignment.Centered, PictureAlignment.Right, PictureAlignment.Left, PictureAlignment.Centered, PictureAlignment.Right };
+            for (int i = 0; i < texts.Length; i++)
+            {
+                string text = texts[i] ?? "";
+                bool picture = !headerFooterPicturesWritten && !string.IsNullOrEmpty(graphics[i].Filename) && text.Contains("&G") && File.Exists(graphics[i].Filename);
+                if (picture)
+                {
+                    text = TakeOutPicture(text);
+                }
+                text = text.Length == 0 ? null : text;
+                switch (i % 3)
+                {
+                    case 0: parts[i].LeftAlignedText = text; break;
+                    case 1: parts[i].CenteredText = text; break;
+                    default: parts[i].RightAlignedText = text; break;
+                }
+                if (picture)
+                {
+                    OfficeOpenXml.Drawing.Vml.ExcelVmlDrawingPicture image = parts[i].InsertPicture(new FileInfo(graphics[i].Filename), alignments[i]);
+                    if (graphics[i].Width > 0) image.Width = graphics[i].Width;
+                    if (graphics[i].Height > 0) image.Height = graphics[i].Height;
+                }
+            }
+            headerFooterPicturesWritten = true;
+
+            if (backgroundPicture != null)
+            {
+                ws.BackgroundImage.SetFromFile(new FileInfo(backgroundPicture));
+                backgroundPicture = null;
+            }
+
+            foreach (int row in hPageBreaks.Rows)
+            {
+                ws.Row(row - 1).PageBreak = true;
+            }
+
+            ws.View.ShowGridLines = ShowGridLines;
+            ws.View.ZoomScale = ViewZoom;
+            ws.View.TabSelected = workbook.ActiveSheet == this;
+        }
+
+        /// <summary>Sets a drawing anchor to the cell under the point (left, top), in points, and the offset into it.</summary>
+        private void Anchor(ExcelDrawing.ExcelPosition position, double left, double top)
+        {
+            int column = ColumnAt(left), row = RowAt(top);
+            position.Column = column - 1;
+            position.ColumnOff = (int)((left - LeftOf(column)) * 12700);
+            position.Row = row - 1;
+            position.RowOff = (int)((top - TopOf(row)) * 12700);
         }
     }
 
@@ -344,10 +526,13 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
+    /// <summary>A picture, or the box of a comment; position and size in points.</summary>
     public class Shape
     {
         internal readonly string File;
         internal bool Written;
+        internal Action<Shape> Changed;
+        private float left, top, width, height;
 
         internal Shape(string file, string name)
         {
@@ -355,11 +540,25 @@ namespace Microsoft.Office.Interop.Excel
             Name = name;
         }
 
+        internal void SetQuietly(float left, float top, float width, float height)
+        {
+            this.left = left;
+            this.top = top;
+            this.width = width;
+            this.height = height;
+        }
+
+        private void Set(ref float field, float value)
+        {
+            field = value;
+            if (Changed != null) Changed(this);
+        }
+
         public string Name { get; set; }
-        public float Left { get; set; }
-        public float Top { get; set; }
-        public float Width { get; set; }
-        public float Height { get; set; }
+        public float Left { get { return left; } set { Set(ref left, value); } }
+        public float Top { get { return top; } set { Set(ref top, value); } }
+        public float Width { get { return width; } set { Set(ref width, value); } }
+        public float Height { get { return height; } set { Set(ref height, value); } }
     }
 
     public class HPageBreaks
