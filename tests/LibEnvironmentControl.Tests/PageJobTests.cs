@@ -74,6 +74,7 @@ namespace LibEnvironmentControl.Tests
             Assert.Equal("::1", smtp["SmtpServer2"]);
             Assert.Equal("587", smtp["SmtpPort2"]);
             Assert.Equal("PBS", smtp["AuthType2"]);
+            Assert.Equal("30", smtp["PBSWait2"]);  // Pop3TimeOut of LibEnvironmentControl.dll.config
             Assert.Equal("pop.example.com", smtp["Pop3Server2"]);
             var options1 = Ui.ParseOptions(smtp["SmtpOptions1"]);
             Assert.Equal("[$(SmtpServer1)]", options1["h"]);
