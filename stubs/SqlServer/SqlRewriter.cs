@@ -1,8 +1,9 @@
 // Part of the stand-in for Microsoft SQL Server (see Program.cs).
 // Turns the T-SQL that the suite sends into SQL that SQLite runs with the same meaning:
-//  - string literals holding a date in a client culture's format ('12/31/2024 00:00:00', '2024/12/31 0:00:00',
-//    '2024/12/31') become the stored form 'yyyy-MM-dd HH:mm:ss.fff' (dates are kept as that text);
-//  - CAST('<date>' AS DATETIME) becomes that literal;
+//  - a string literal compared with something and holding a date in a client culture's format
+//    ('12/31/2024 00:00:00', '2024/12/31 0:00:00', '2024/12/31') becomes the stored form 'yyyy-MM-dd HH:mm:ss.fff'
+//    (DATETIME columns hold that text; other literals, e.g. inserted values, stay as written);
+//  - CAST('<date>' AS DATETIME) becomes that stored form;
 //  - ISNULL(a, b) becomes IFNULL(a, b);
 //  - CONVERT(CHAR(23), x, 121) becomes the ODBC canonical text 'yyyy-MM-dd HH:mm:ss.fff' of x;
 //  - string + string becomes ||;
@@ -126,14 +127,17 @@ namespace SqlServerStandIn
                     before.Text = before.Text.Substring(0, before.Text.Length - 1);
                 }
 
-                DateTime? date = ParseDate(Unquote(token.Text));
+                bool compared = before != null && ComparisonBefore.IsMatch(before.Text);
+                bool cast = before != null && after != null && CastOpen.IsMatch(before.Text) && AsDateTimeClose.IsMatch(after.Text);
+                DateTime? date = compared || cast ? ParseDate(Unquote(token.Text)) : null;
                 if (date.HasValue)
                 {
                     token.Text = "'" + FormatDate(date.Value) + "'";
-                    if (before != null && after != null && CastOpen.IsMatch(before.Text) && AsDateTimeClose.IsMatch(after.Text))
+                    if (cast)
                     {
                         before.Text = CastOpen.Replace(before.Text, "");
                         after.Text = AsDateTimeClose.Replace(after.Text, "");
+                        compared = ComparisonBefore.IsMatch(before.Text);
                     }
                 }
 
@@ -145,7 +149,7 @@ namespace SqlServerStandIn
                 {
                     after.Text = PlusAfter.Replace(after.Text, "$1||");
                 }
-                if (before != null && ComparisonBefore.IsMatch(before.Text))
+                if (compared)
                 {
                     token.Text += " COLLATE NOCASE";
                 }
