@@ -206,6 +206,13 @@ namespace ReportWizard
             public const int NewDialogStyle = 0x40;
         }
 
+        /// <summary>ブラウズフォルダオプション.ファイルシステムのディレクトリのみ返す</summary>
+        public const int BIF_RETURNONLYFSDIRS = 0x0001;
+        /// <summary>ブラウズフォルダオプション.ドメインより下のネットワークフォルダを含めない</summary>
+        public const int BIF_DONTGOBELOWDOMAIN = 0x0002;
+        /// <summary>ブラウズフォルダオプション.新しいダイアログスタイル</summary>
+        public const int BIF_NEWDIALOGSTYLE = FolderBrowserOptions.NewDialogStyle;
+
         /// <summary>
         /// 最大パス長
         /// </summary>

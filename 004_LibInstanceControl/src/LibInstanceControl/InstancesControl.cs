@@ -19,6 +19,7 @@ using BomEasySettingWizard.Common;
 using LibPluginInterface;
 using BomEasySettingWizard;
 using NLog;
+using ReportWizard;
 
 
 namespace LibInstanceControl

@@ -7,7 +7,7 @@
  * BomLicense, so AttachInstanceWizard must be called before IsValid.
  */
 using BomEasySettingWizard;
-using InstancesControl;
+using static LibInstanceControl.InstancesControl;
 using LibInstanceControl.Properties;
 using LibPluginInterface;
 using NLog;
