@@ -439,17 +439,17 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        /// <summary>Sets the heights of the rows to fit their contents. As in Excel, merged cells are not taken into account.</summary>
+        /// <summary>Sets the heights of the range's rows to fit the contents of the whole rows. As in Excel, merged cells are not taken into account.</summary>
         public object AutoFit()
         {
             ExcelWorksheet ws = sheet.Sheet;
             ExcelAddressBase dim = ws.Dimension;
             int last = dim == null ? Row1 : Math.Min(Row2, Math.Max(Row1, dim.End.Row));
-            int lastCol = dim == null ? Col1 : Math.Min(Col2, dim.End.Column);
+            int lastCol = dim == null ? 0 : dim.End.Column;
             for (int r = Row1; r <= last; r++)
             {
                 double height = 0;
-                for (int c = Col1; c <= lastCol; c++)
+                for (int c = 1; c <= lastCol; c++)
                 {
                     ExcelRange cell = ws.Cells[r, c];
                     if (cell.Value == null || ws.MergedCells[r, c] != null) continue;
@@ -481,7 +481,7 @@ namespace Microsoft.Office.Interop.Excel
                 }
                 lines += Math.Max(1, (int)Math.Ceiling(w / Math.Max(1, width - 4)));
             }
-            return Math.Ceiling(lines * size * 1.35 * 4) / 4 + 1.5;
+            return Math.Ceiling(lines * size * 1.2 / 0.75) * 0.75;
         }
 
         // Position and size in points, from the column widths and row heights.
