@@ -190,7 +190,7 @@ namespace Microsoft.Office.Interop.Excel
                 string outDir = System.IO.Path.Combine(work, "out");
                 Directory.CreateDirectory(outDir);
                 string filter = target == "xls" ? "xls:\"MS Excel 97\"" : target == "pdf" ? "pdf:calc_pdf_Export" : target;
-                ProcessStartInfo info = new ProcessStartInfo(Office());
+                ProcessStartInfo info = new ProcessStartInfo("soffice");
                 info.Arguments = string.Format("-env:UserInstallation=file://{0} --headless --norestore --nologo --convert-to {1} --outdir \"{2}\" \"{3}\"",
                     Uri.EscapeUriString(System.IO.Path.Combine(work, "profile").Replace('\\', '/')), filter, outDir, source);
                 info.UseShellExecute = false;
@@ -198,16 +198,24 @@ namespace Microsoft.Office.Interop.Excel
                 info.RedirectStandardOutput = true;
                 info.RedirectStandardError = true;
                 string result = System.IO.Path.Combine(outDir, "book." + target);
-                using (Process process = Process.Start(info))
+                System.Text.StringBuilder output = new System.Text.StringBuilder();
+                using (Process process = new Process())
                 {
-                    string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                    process.StartInfo = info;
+                    process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+                    process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+                    process.Start();
+                    process.BeginOutputReadLine();
+                    process.BeginErrorReadLine();
                     if (!process.WaitForExit(300000))
                     {
                         process.Kill();
+                        throw new IOException("LibreOffice did not finish converting the workbook to " + target + ".");
                     }
+                    process.WaitForExit();
                     if (!File.Exists(result))
                     {
-                        throw new IOException("LibreOffice could not convert the workbook to " + target + ": " + output.Trim());
+                        throw new IOException("LibreOffice could not convert the workbook to " + target + ": " + output.ToString().Trim());
                     }
                 }
                 if (File.Exists(path))
@@ -220,13 +228,6 @@ namespace Microsoft.Office.Interop.Excel
             {
                 try { Directory.Delete(work, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
             }
-        }
-
-        /// <summary>The LibreOffice program: EXCEL_STUB_SOFFICE if set, else soffice on the PATH.</summary>
-        private static string Office()
-        {
-            string office = Environment.GetEnvironmentVariable("EXCEL_STUB_SOFFICE");
-            return string.IsNullOrEmpty(office) ? "soffice" : office;
         }
     }
 
