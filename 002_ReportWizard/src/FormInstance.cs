@@ -14,6 +14,7 @@ using System.Data.Odbc;
 using System.Windows.Forms;
 using System.Drawing;
 using Weltato.Common.Windows.Controls;
+using BomEasySettingWizard.Common;
 
 namespace ReportWizard
 {

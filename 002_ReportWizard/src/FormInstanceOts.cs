@@ -15,6 +15,7 @@ using System.Windows.Forms;
 using ReportCreater;
 using ReportWizard.Properties;
 using Weltato.Common.Windows.Controls;
+using BomEasySettingWizard.Common;
 
 namespace ReportWizard
 {

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using ReportCreater;
+using BomEasySettingWizard.Common;
 using Resources = ReportCreater.Properties.Resources;
 
 namespace ReportWizard

@@ -23,6 +23,9 @@ namespace BomEasySettingWizard.Common
     [DllImport("user32.dll")]
     public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wp, IntPtr lp);
 
+    /// <summary>ListView のヘッダー コントロールのハンドルを取得するメッセージ</summary>
+    public const int LVM_GETHEADER = 0x101F;
+
     ///-------------------------------------------------------------------
     /// <summary>指定したウィンドウのクライアント領域の座標を取得する</summary>
     /// <param name="hWnd">ウィンドウのハンドル</param>
@@ -160,5 +163,21 @@ namespace BomEasySettingWizard.Common
     [DllImport("kernel32.dll", SetLastError = true)]
     public static extern int GetConsoleProcessList([In, Out] int[] lpdwProcessList, int dwProcessCount);
 
+  }
+
+  /// <summary>
+  /// ウィンドウ メッセージ
+  /// </summary>
+  internal enum WM
+  {
+    RBUTTONDOWN = 0x0204
+  }
+
+  /// <summary>
+  /// ListView メッセージ
+  /// </summary>
+  internal enum LVM
+  {
+    GETHEADER = 0x101F
   }
 }

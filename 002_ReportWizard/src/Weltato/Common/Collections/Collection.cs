@@ -85,7 +85,7 @@ namespace Weltato.Common.Collections
                 // Empty x against non-empty y: in Asc, string.Compare("", "abc") is negative, so
                 // the empty value sorts first; in Desc the operands swap, the result is positive,
                 // and the empty value sorts last.
-                return (this.sortorder == SortOrder.Asc) ?
+                return (this.sortorder == SortOrder.Ascending) ?
                     string.Compare("", y.ToString()) : string.Compare(y.ToString(), "");
             }
 
@@ -93,7 +93,7 @@ namespace Weltato.Common.Collections
             // result.
             if (y == null || y.ToString().Equals(""))
             {
-                return (this.sortorder == SortOrder.Asc) ?
+                return (this.sortorder == SortOrder.Ascending) ?
                     string.Compare(x.ToString(), "") : string.Compare("", x.ToString());
             }
 
@@ -127,7 +127,7 @@ namespace Weltato.Common.Collections
 
             // xがyより小さい場合(昇順なら)負の値、
             // xがyより大きい場合(昇順なら)正の値
-            return (this.sortorder == SortOrder.Asc) ?
+            return (this.sortorder == SortOrder.Ascending) ?
                 string.Compare((string)x, (string)y) : string.Compare((string)y, (string)x);
         }
     }
@@ -159,7 +159,7 @@ namespace Weltato.Common.Collections
             if (DateTime.TryParse(x.ToString(), out antDateTimeVal) &&
                 DateTime.TryParse(y.ToString(), out otherDateTimeVal))
             {
-                return (this.sortorder == SortOrder.Asc) ?
+                return (this.sortorder == SortOrder.Ascending) ?
                 DateTime.Compare(antDateTimeVal, otherDateTimeVal) : DateTime.Compare(otherDateTimeVal, antDateTimeVal);
             }
 
@@ -195,7 +195,7 @@ namespace Weltato.Common.Collections
             if (decimal.TryParse(x.ToString(), out antNum) &&
                 decimal.TryParse(y.ToString(), out otherNum))
             {
-                return (this.sortorder == SortOrder.Asc) ?
+                return (this.sortorder == SortOrder.Ascending) ?
                 decimal.Compare(antNum, otherNum) : decimal.Compare(otherNum, antNum);
             }
 
@@ -233,7 +233,7 @@ namespace Weltato.Common.Collections
             antString = antString.Substring(6);
             otherString = otherString.Substring(6);
 
-            return (this.sortorder == SortOrder.Asc) ?
+            return (this.sortorder == SortOrder.Ascending) ?
             string.Compare(antString, otherString) : string.Compare(otherString, antString);
         }
     }
