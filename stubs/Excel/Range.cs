@@ -977,8 +977,10 @@ namespace Microsoft.Office.Interop.Excel
             shape = new Shape(null, "Comment");
             shape.Changed = Resize;
             OfficeOpenXml.ExcelComment c = Note;
-            shape.SetQuietly(0, 0, (float)(range.Worksheet.LeftOf(c.To.Column + 1) - range.Worksheet.LeftOf(c.From.Column + 1)),
-                (float)(range.Worksheet.TopOf(c.To.Row + 1) - range.Worksheet.TopOf(c.From.Row + 1)));
+            Worksheet sheet = range.Worksheet;
+            shape.SetQuietly(0, 0,
+                (float)(sheet.LeftOf(c.To.Column + 1) + c.To.ColumnOffset * 0.75 - sheet.LeftOf(c.From.Column + 1) - c.From.ColumnOffset * 0.75),
+                (float)(sheet.TopOf(c.To.Row + 1) + c.To.RowOffset * 0.75 - sheet.TopOf(c.From.Row + 1) - c.From.RowOffset * 0.75));
         }
 
         private OfficeOpenXml.ExcelComment Note
