@@ -102,11 +102,6 @@ namespace Microsoft.Office.Interop.Excel
             get { return this; }
         }
 
-        public Range Columns
-        {
-            get { return this; }
-        }
-
         public Range EntireRow
         {
             get { return new Range(sheet, Row1, 1, Row2, Worksheet.MaxColumns); }
@@ -150,15 +145,20 @@ namespace Microsoft.Office.Interop.Excel
             get { return get_Address(); }
         }
 
+        /// <summary>Value of the first cell; a date comes back as its serial number, as Excel gives it.</summary>
         public object Value2
         {
-            get { return sheet.Sheet.Cells[Row1, Col1].Value; }
+            get
+            {
+                object value = sheet.Sheet.Cells[Row1, Col1].Value;
+                return value is DateTime ? ((DateTime)value).ToOADate() : value;
+            }
             set { SetValue(value); }
         }
 
         public object Value
         {
-            get { return Value2; }
+            get { return sheet.Sheet.Cells[Row1, Col1].Value; }
             set { SetValue(value); }
         }
 

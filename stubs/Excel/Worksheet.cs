@@ -82,16 +82,6 @@ namespace Microsoft.Office.Interop.Excel
             get { return new Range(this, 1, 1, MaxRows, MaxColumns); }
         }
 
-        public Range Rows
-        {
-            get { return Cells; }
-        }
-
-        public Range Columns
-        {
-            get { return Cells; }
-        }
-
         public Range UsedRange
         {
             get
