@@ -137,10 +137,13 @@ namespace SqlServerStandIn
                     throw new ArgumentException("no database for " + script.Value);
                 }
                 using (SqliteConnection connection = OpenDatabase(path, true))
+                using (SqliteTransaction transaction = connection.BeginTransaction())
                 using (SqliteCommand command = connection.CreateCommand())
                 {
+                    command.Transaction = transaction;
                     command.CommandText = SqlRewriter.Rewrite(File.ReadAllText(script.Value));
                     command.ExecuteNonQuery();
+                    transaction.Commit();
                 }
             }
         }
