@@ -34,7 +34,7 @@ namespace ReportCreater
 
 			for (int i = 0; ; i++)
 			{
-				workingDirectory = Path.GetTempPath() + String.Format(@"{0}_{1:yyyyMM}_{2}\", this.reportFormatData.MachineName, this.reportFormatData.IssueMonth, i);
+				workingDirectory = Path.GetTempPath() + String.Format("{0}_{1:yyyyMM}_{2}", this.reportFormatData.MachineName, this.reportFormatData.IssueMonth, i) + Path.DirectorySeparatorChar;
 				if (!Directory.Exists(workingDirectory))
 				{
 					Directory.CreateDirectory(workingDirectory);
@@ -108,7 +108,7 @@ namespace ReportCreater
 			mhtmlMessage.Attachments.Add(new Attachment(workingDirectory + "main.html", "text/html"));
 
 			//MHTMLファイルを作成。
-			string mhtmlFile = reportOutFolderPath + @"\" + reportFilename;
+			string mhtmlFile = Path.Combine(reportOutFolderPath, reportFilename);
 			sw = new StreamWriter(new FileStream(mhtmlFile, FileMode.Create), Encoding.Default);
 			sw.Write(Mhtml.ToMhtml(mhtmlMessage));
 			sw.Close();

@@ -1367,7 +1367,7 @@ namespace ReportCreater
                 // 上書き保存する場合、重複しない番号にしない。
 
                 // 契約番号_会社名\契約番号_シール番号_機器名_yyyyMM.拡張子で保存
-                file_name = String.Format("{0}_{1}\\{0}_{2}_{3}_{4}.{5}", userInfo.ContractNumber, userInfo.CompanyName,
+                file_name = String.Format("{0}_{1}" + Path.DirectorySeparatorChar + "{0}_{2}_{3}_{4}.{5}", userInfo.ContractNumber, userInfo.CompanyName,
                     userInfo.SealNumber, userInfo.ComputerName, Property.OutputMonth.ToString("yyyyMM"), extension);
                 file_path = System.IO.Path.Combine(Property.OutputFolderPath, file_name);
                 string folderString = Path.GetDirectoryName(file_path);
@@ -1388,7 +1388,7 @@ namespace ReportCreater
                 while (true)
                 {
                     // 契約番号_会社名\契約番号_シール番号_機器名_yyyyMM(番号).拡張子で保存
-                    file_name = String.Format("{0}_{1}\\{0}_{2}_{3}_{4}{6}.{5}", userInfo.ContractNumber, userInfo.CompanyName,
+                    file_name = String.Format("{0}_{1}" + Path.DirectorySeparatorChar + "{0}_{2}_{3}_{4}{6}.{5}", userInfo.ContractNumber, userInfo.CompanyName,
                         userInfo.SealNumber, userInfo.ComputerName, Property.OutputMonth.ToString("yyyyMM"), extension,
                         (index == 1) ? "" : "(" + index + ")");
                     file_path = System.IO.Path.Combine(Property.OutputFolderPath, file_name);

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace ReportCreater.Tests
+{
+    /// <summary>
+    /// The report jobs behind the licence check, on the small archive database of ArchiveServer.
+    /// </summary>
+    public class ReportJobTests : IClassFixture<ArchiveServer>
+    {
+        private static readonly string[] AllFeatures =
+        {
+            "NodeInstanceSummary", "NodeCheckupComparison", "NodeGraph", "NodeBasicInfo", "NodeDevice", "NodeSoftware",
+            "NodeProcessDetail", "NodeSqlServer", "NodeDiskQuota", "NodeEventLogSummary", "NodeEventLogDetail",
+        };
+
+        private readonly ArchiveServer server;
+
+        public ReportJobTests(ArchiveServer server)
+        {
+            this.server = server;
+        }
+
+        private string NewFolder()
+        {
+            string folder = Path.Combine(server.Folder, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        [Fact]
+        public void MhtmlReportHasEverySectionWithData()
+        {
+            string folder = NewFolder();
+            Assert.True(Property.Parse(ReportRun.Args(server.Server, folder, Properties.Resources.MHTML, AllFeatures).ToArray()));
+            AllReportData all;
+            string file = Path.Combine(folder, "SRV01_202401.mht");
+            HashSet<string> had = ReportRun.Instance(server.Connect(), "101", file, out all);
+
+            Assert.Contains("OutputSummary", had);
+            string mht = File.ReadAllText(file, Encoding.Default);
+            Assert.Contains("Content-Location", mht);
+        }
+
+        [Fact(Skip = "stubs/Excel reads chart pictures at SaveAs, after the charts' temporary files are gone")]
+        public void ExcelReportHasEverySectionWithData()
+        {
+            string folder = NewFolder();
+            Assert.True(Property.Parse(ReportRun.Args(server.Server, folder, Properties.Resources.ExcelXLSX, AllFeatures).ToArray()));
+            AllReportData all;
+            string file = Path.Combine(folder, "SRV01_202401.xlsx");
+            HashSet<string> had = ReportRun.Instance(server.Connect(), "101", file, out all);
+            using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
+            {
+                Assert.True(package.Workbook.Worksheets.Count >= 6);
+            }
+        }
+
+        [Fact]
+        public void WholeSummaryListsEveryInstance()
+        {
+            string folder = NewFolder();
+            List<string> args = ReportRun.Args(server.Server, folder, Properties.Resources.MHTML, "NodeInstanceSummary", "NodeDevice", "NodeSoftware", "NodeInstanceOutline");
+            args.Add("-i:102");
+            Assert.True(Property.Parse(args.ToArray()));
+            var all = new List<AllReportData>();
+            ArchiveDb db = server.Connect();
+            foreach (string id in Property.SelectedInstance)
+            {
+                AllReportData one;
+                ReportRun.Instance(db, id, Path.Combine(folder, id + ".mht"), out one);
+                all.Add(one);
+            }
+            ReportBase report = new MhtmlReport(folder, "InstanceOutline_202401.mht");
+            report.StartOutput(ReportRun.Format(null));
+            Assert.True(report.OutputWholeSummary(all));
+            report.FinishOutput();
+
+            string html = Mht.Part(Path.Combine(folder, "InstanceOutline_202401.mht"), "main.html");
+            Assert.Contains("SRV01", html);
+            Assert.Contains("SRV02", html);
+        }
+
+        [Fact]
+        public void RangePicksInstancesWithDataInPeriod()
+        {
+            ArchiveDb db = server.Connect();
+            Assert.Equal(new[] { "101", "102" }, db.getInstanceSetupId("100", "200", new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)).OrderBy(x => x));
+            Assert.Equal(new[] { "101" }, db.getInstanceSetupId("100", "200", new DateTime(2023, 12, 1), new DateTime(2023, 12, 31)));
+            Assert.Equal(new[] { "102" }, db.getInstanceSetupId("102", "", new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)));
+        }
+
+        [Fact]
+        public void ResumeFileSkipsDoneInstancesOfTheSameMonth()
+        {
+            string file = Path.Combine(NewFolder(), "success.txt");
+            Assert.True(Property.Parse(ReportRun.Args(server.Server, "/tmp", Properties.Resources.MHTML, "NodeInstanceSummary").ToArray()));
+            var first = new ResumeReport(file, false);
+            Assert.True(first.WriteResumeInfo("101"));
+            Assert.Equal(new[] { "101" }, new ResumeReport(file, true).GetResumeInfo());
+            // A new batch (no resume) starts the file again.
+            Assert.Empty(new ResumeReport(file, false).GetResumeInfo());
+
+            new ResumeReport(file, false).WriteResumeInfo("101");
+            Property.OutputMonth = new DateTime(2024, 2, 1);
+            Assert.ThrowsAny<Exception>(() => new ResumeReport(file, true));
+        }
+
+        [Fact]
+        public void UserInfoWorkbookGivesRowsByUserId()
+        {
+            string file = Path.Combine(NewFolder(), "users.xlsx");
+            using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
+            {
+                var sheet = package.Workbook.Worksheets.Add("情報シート");
+                string[][] rows =
+                {
+                    new[] { "ユーザーID", "契約書番号", "会社名", "コンピューター名", "シール番号", "出力月" },
+                    new[] { "SRV01_BOM", "C-001", "株式会社A", "PC-A", "S-123", "2024/01" },
+                    new[] { "SRV02_BOM", "C-002", "株式会社B", "PC-B", "S-456", "2024/01" },
+                };
+                for (int r = 0; r < rows.Length; r++)
+                    for (int c = 0; c < rows[r].Length; c++) sheet.Cells[r + 1, c + 1].Value = rows[r][c];
+                package.Save();
+            }
+            var users = new UserInfoExcel();
+            Assert.True(users.Parse(file));
+            UserInfo user = users.GetUserInfo("SRV02_BOM");
+            Assert.Equal(new[] { "SRV02_BOM", "C-002", "株式会社B", "PC-B", "S-456", "2024/01" },
+                new[] { user.UserId, user.ContractNumber, user.CompanyName, user.ComputerName, user.SealNumber, user.OutputMonth });
+            Assert.Null(users.GetUserInfo("ユーザーID"));
+            Assert.Null(users.GetUserInfo("SRV09_BOM"));
+
+            File.WriteAllText(file, "not a workbook");
+            Assert.False(new UserInfoExcel().Parse(file));
+        }
+
+        [Fact]
+        public void UpdateServerLookupWritesReferenceLine()
+        {
+            string folder = NewFolder();
+            Assert.True(Property.Parse(ReportRun.Args(server.Server, folder, Properties.Resources.MHTML, "NodeInstanceSummary").ToArray()));
+            var update = new BOMUpdateDb(server.Server, "BOMUpdate", ArchiveServer.User, ArchiveServer.Password, 15, 300);
+            Assert.Null(update.getCustomerInfo("SRV02_BOM"));
+            CustomerInfo customer = update.getCustomerInfo("SRV01_BOM");
+            Assert.Equal("契約A", customer.CustomerContractName);
+            Assert.Equal("SRV01", customer.HostName);
+
+            string report = Path.Combine(folder, "REP0101_SRV01_BOM202401.mht");
+            File.WriteAllText(report, "report");
+            var refFile = new BomRefFile(Path.Combine(folder, "ref.tsv"));
+            string message;
+            Assert.True(refFile.WriteCustomerInfo(customer, report, out message), message);
+            string[] lines = File.ReadAllLines(refFile.RefFilePath, System.Text.Encoding.GetEncoding("shift_jis"));
+            Assert.Equal(2, lines.Length);
+            string[] items = lines[1].Split('\t');
+            Assert.Equal(BomRefFile.MAX_ITEM, items.Length);
+            Assert.Equal(new[] { "ALPHA01", "202401", "SRV01_BOM202401", "REP0101_SRV01_BOM202401.mht", "SRV01", "20231201" },
+                new[] { items[2], items[5], items[6], items[9], items[12], items[17] }.Select(x => x.Trim('"')));
+        }
+    }
+}
