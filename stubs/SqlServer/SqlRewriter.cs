@@ -31,7 +31,7 @@ namespace SqlServerStandIn
         }
 
         static readonly Regex YmdDate = new Regex(
-            @"^(\d{4})[/-](\d{1,2})[/-](\d{1,2})(?:[ T]+(\d{1,2}):(\d{2})(?::(\d{2})(?:\.(\d{1,7}))?)?\s*(AM|PM|午前|午後)?)?$",
+            @"^(\d{4})[/.-](\d{1,2})[/.-](\d{1,2})(?:[ T]+(\d{1,2}):(\d{2})(?::(\d{2})(?:\.(\d{1,7}))?)?\s*(AM|PM|午前|午後)?)?$",
             RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
         static readonly Regex MdyDate = new Regex(
             @"^(\d{1,2})/(\d{1,2})/(\d{4})(?:\s+(\d{1,2}):(\d{2})(?::(\d{2})(?:\.(\d{1,7}))?)?\s*(AM|PM)?)?$",
