@@ -136,7 +136,8 @@ namespace ReportCreater
             buf.Append(boundary);
             buf.Append("--");
 
-            return buf.ToString();
+            // MIME の行末は CRLF
+            return buf.ToString().Replace("\n", "\r\n");
         }
         #endregion
 
