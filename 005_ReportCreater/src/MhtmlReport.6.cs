@@ -147,6 +147,9 @@ namespace ReportCreater
                 mhtmlMessage.Attachments.Add(new Attachment(workingDirectory + Path.GetFileName(chartNetwork.GetImageFilePath()), "image/png"));
             }
 
+            // コメントを表示しないときは差し込み位置を消す
+            htmlMain = Regex.Replace(htmlMain, @"\[PROCESSDETAIL_(CPU|MEMORY|IO|NETWORK)_COMMENT\]", "");
+
             // 一日単位のランキング表（特異日）
             OutputProcessDetalSingularity(processDetailInfoListList);
 

@@ -98,6 +98,7 @@ namespace ReportCreater.Tests
                 new[] { "302", "201", "2", "メモリ空き容量", "Memory", "", "Available Bytes", "MB" },
                 new[] { "303", "201", "3", "ディスク負荷", "DiskStress", "_Total", "% Disk Time", "%" },
                 new[] { "304", "201", "4", "ディスク空き容量", "Disk", "C:", "FreeSpace", "MB" },
+                new[] { "305", "201", "5", "受信量", "Perf", "\\Network Interface(Intel[R] Ethernet)\\Bytes Received/sec", "CalculatedValue", "B/s" },
                 new[] { "311", "202", "1", "CPU使用率", "CPU", "_Total", "% Processor Time", "%" },
             };
             foreach (string[] w in watches)
@@ -116,6 +117,13 @@ namespace ReportCreater.Tests
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 302, {0}, '{1}', 0);\n", Time(t), freeMb * 1024 * 1024);
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 303, {0}, '{1}', 0);\n", Time(t), 5 + h % 5);
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 304, {0}, '{1}', 0);\n", Time(t), (40000L - d * 100) * 1024 * 1024);
+                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 305, {0}, '{1}', 0);\n", Time(t), (h >= 9 && h < 18 ? 5000000 : 500000) + d * 1000);
+                if (t.Hour % 6 == 0 && t.Month == 1)
+                {
+                    // Process list every 6 hours: name|pid|service|cpu|working set bytes|io bytes
+                    rows.AppendFormat("INSERT INTO bom_archive_history VALUES (101, 20, 'BOM', {0}, 'ProcessDetailInfo\r\n_Total|0||100|8000000000|90000\r\nIdle|0||{1}|0|0\r\nsqlservr|1200|MSSQLSERVER|{2}|2000000000|{3}\r\nw3wp|2200|W3SVC|15|500000000|8000\r\n');\n",
+                        Time(t), 70 - d % 7 * 5, 10 + d % 7 * 5, 20000 + d * 100);
+                }
                 if (t.Month == 1) rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (102, 311, {0}, '{1}', 0);\n", Time(t), 10 + h % 3);
             }
             sql.Append(rows);
@@ -132,6 +140,13 @@ namespace ReportCreater.Tests
                 new[] { "14", "root\\cimv2", "Win32_Product", "Name" }, new[] { "15", "root\\cimv2", "Win32_Product", "Vendor" },
                 new[] { "16", "root\\cimv2", "Win32_Product", "Version" }, new[] { "17", "root\\cimv2", "Win32_Product", "InstallDate" },
                 new[] { "18", "root\\cimv2", "Win32_OperatingSystem", "InstallDate" }, new[] { "19", "root\\cimv2", "Win32_ComputerSystem", "Manufacturer" },
+                new[] { "20", "root\\cimv2", "Win32_DiskQuota", "User" }, new[] { "21", "root\\cimv2", "Win32_DiskQuota", "QuotaVolume" },
+                new[] { "22", "root\\cimv2", "Win32_DiskQuota", "DiskSpaceUsed" }, new[] { "23", "root\\cimv2", "Win32_DiskQuota", "WarningLimit" },
+                new[] { "24", "root\\cimv2", "Win32_DiskQuota", "Limit" },
+                new[] { "25", "root\\cimv2", "Win32_NetworkAdapterConfiguration", "Index" }, new[] { "26", "root\\cimv2", "Win32_NetworkAdapterConfiguration", "Description" },
+                new[] { "27", "root\\cimv2", "Win32_NetworkAdapterConfiguration", "IPAddress" }, new[] { "28", "root\\cimv2", "Win32_NetworkAdapterConfiguration", "IPSubnet" },
+                new[] { "29", "root\\cimv2", "Win32_NetworkAdapter", "DeviceID" }, new[] { "30", "root\\cimv2", "Win32_NetworkAdapter", "Speed" },
+                new[] { "31", "root\\cimv2", "Win32_NetworkAdapter", "ConfigManagerErrorCode" },
             };
             foreach (string[] i in ids)
             {
@@ -145,6 +160,17 @@ namespace ReportCreater.Tests
                 info(4, 1, "8388608"); info(5, 1, "12582912"); info(6, 1, "Intel(R) Xeon(R) CPU");
                 info(18, 1, "20230401120000.000000+540"); info(19, 1, "Example Corp.");
                 info(7, 1, "C:"); info(8, 1, "3"); info(9, 1, "107374182400");
+                info(25, 1, "1"); info(26, 1, "Intel(R) Ethernet"); info(27, 1, "192.0.2.10"); info(28, 1, "255.255.255.0");
+                info(29, 1, "1"); info(30, 1, "1000000000"); info(31, 1, "0");
+                // Disk quotas of two users of domain CORP on C: (the usage grows month by month)
+                for (int u = 1; u <= 2; u++)
+                {
+                    info(20, u, "Win32_Account.Domain=\"CORP\",Name=\"user" + u + "\"");
+                    info(21, u, "Win32_LogicalDisk.DeviceID=\"C:\"");
+                    info(22, u, ((long)u * at.Month * 100 * 1024 * 1024).ToString());
+                    info(23, u, (4L * 1024 * 1024 * 1024).ToString());
+                    info(24, u, (5L * 1024 * 1024 * 1024).ToString());
+                }
                 string[][] devices = { new[] { "Win32_DiskDrive", "DISK0", "ディスク ドライブ", "OK" }, new[] { "Win32_Keyboard", "KBD0", "キーボード", "OK" } };
                 if (at.Month == 1) devices = new[] { devices[0], new[] { "Win32_USBHub", "USB0", "USB ハブ", "OK" } };
                 for (int n = 0; n < devices.Length; n++)

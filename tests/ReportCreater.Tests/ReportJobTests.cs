@@ -41,9 +41,19 @@ namespace ReportCreater.Tests
             string file = Path.Combine(folder, "SRV01_202401.mht");
             HashSet<string> had = ReportRun.Instance(server.Connect(), "101", file, out all);
 
-            Assert.Contains("OutputSummary", had);
-            string mht = File.ReadAllText(file, Encoding.Default);
-            Assert.Contains("Content-Location", mht);
+            Assert.Equal(new[] { "OutputCheckupComparison", "OutputDetail", "OutputDevice", "OutputDiskQuota", "OutputEventLog", "OutputEventLogDetail",
+                "OutputMachineBasicInfo", "OutputProcessDetail", "OutputSoftware", "OutputSummary" }, had.OrderBy(x => x));
+            string html = Mht.Part(file, "main.html");
+            // Every marker outside the commented-out row templates is filled.
+            string live = System.Text.RegularExpressions.Regex.Replace(html, "<!--.*?-->", "", System.Text.RegularExpressions.RegexOptions.Singleline);
+            Assert.Equal("", System.Text.RegularExpressions.Regex.Match(live.Replace("[SRV01]", ""), @"\[[A-Z_0-9]{4,}\]").Value);
+            // Values computed from the archive: CPU average of January, the disk, the devices and software, the System errors.
+            Assert.Contains("平均 34.15%", live);
+            Assert.Contains("容量 100GB 平均 62.50%", live);
+            Assert.Contains("<td>USB0</td>", live);
+            Assert.Contains("<td>Backup Agent</td>", live);
+            Assert.Contains("The driver detected a controller error.", live);
+            Assert.Contains("<li><a href=\"#System\">", live);
         }
 
         [Fact(Skip = "stubs/Excel reads chart pictures at SaveAs, after the charts' temporary files are gone")]
