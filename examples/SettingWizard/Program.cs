@@ -105,6 +105,9 @@ namespace SettingWizard
             return new List<IWizardPage> {
                 new LibEnvironmentControl.SMTPControl(),
                 new LibEnvironmentControl.SNMPControl(),
+                new LibInstanceControl.InstancesControl(),
+                new LibInstanceControl.LicenseControl(),
+                new LibInstanceControl.CompleteControl(),
             };
         }
 
