@@ -71,6 +71,24 @@ namespace ReportCreater.Tests
         }
 
         [Fact]
+        public void MhtmlDifferenceReportMarksAddedAndDeleted()
+        {
+            string folder = NewFolder();
+            List<string> args = ReportRun.Args(server.Server, folder, Properties.Resources.MHTML, "NodeDevice", "NodeSoftware");
+            args.RemoveAll(a => a.StartsWith("-output_period_s:"));
+            args.AddRange(new[] { "-output_period_s:20231201", "-diff_device_software" });
+            Assert.True(Property.Parse(args.ToArray()));
+            AllReportData all;
+            string file = Path.Combine(folder, "SRV01_202401.mht");
+            Assert.Equal(new[] { "OutputDiffDeviceSoftware" }, ReportRun.Instance(server.Connect(), "101", file, out all));
+
+            string html = System.Net.WebUtility.HtmlDecode(Mht.Part(file, "main.html"));
+            Assert.Matches("<td>USB0</td>.*<td>01/15 追加</td>", html);
+            Assert.Matches("<td>KBD0</td>.*<td>01/15 削除</td>", html);
+            Assert.Matches("<td>Backup Agent</td>.*<td>01/15 追加</td>", html);
+        }
+
+        [Fact]
         public void WholeSummaryListsEveryInstance()
         {
             string folder = NewFolder();
