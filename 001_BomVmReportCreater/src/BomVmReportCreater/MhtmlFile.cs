@@ -69,7 +69,7 @@ namespace BomVmReportCreater
         public void Save(string filepath)
         {
             var stream = new StreamWriter(new FileStream(filepath, FileMode.Create), Encoding.Default);
-            stream.Write(ToMhtml(this.MhtmlMessage));
+            stream.Write(ToMhtml(this.MhtmlMessage).Replace("\n", "\r\n"));
             stream.Close();
         }
 

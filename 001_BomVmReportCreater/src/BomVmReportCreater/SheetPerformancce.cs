@@ -248,17 +248,17 @@ namespace BomVmReportCreater
 
         public override void Postprocessing(ref string html)
         {
+            foreach (var chartData in _ChartDataList)
+            {
+                File.Delete(chartData.ChartFilePath);
+            }
+
             Match match = Regex.Match(html, "<!-- PERFORMANCECHART_BEGIN -->(.*)<!-- PERFORMANCECHART_END -->", RegexOptions.Singleline);
             if (!match.Success)
             {
                 return;
             }
             html = html.Remove(match.Index, match.Length);
-
-            foreach (var chartData in _ChartDataList)
-            {
-                File.Delete(chartData.ChartFilePath);
-            }
         }
 
         public override void Remove(ref string html)
