@@ -269,7 +269,7 @@ namespace ReportCreater
             int count = 0;
             foreach (ReportDetailData rdd in reportDetailDataList)
             {
-                if (count > 0 && count % (portrait ? 3 : 2) == 0)
+                if (count > 0 && count % (portrait ? 3 : 1) == 0)
                 {
                     sheet.HPageBreaks.Add(RANGE(sheet, 1, row));
                 }
@@ -448,7 +448,10 @@ namespace ReportCreater
                 chart.UnitSymbol = Resources.LOG_UNIT_SYMBOL;
                 chart.FontName = reportFormatData.FontName;
                 chart.Draw(null, barChartDataList);
-                AddPicture(sheet, chart.GetImageFilePath(), 2, row, 5, row + 29);
+                // 正方形のグラフ
+                Range chartRange = RANGE(sheet, 2, row, 2, row + 29);
+                sheet.Shapes.AddPicture(chart.GetImageFilePath(), MSO.MsoTriState.msoFalse, MSO.MsoTriState.msoTrue,
+                    (float)(double)chartRange.Left, (float)(double)chartRange.Top, (float)(double)chartRange.Height, (float)(double)chartRange.Height);
                 row += 31;
 
                 // エラー情報の一覧

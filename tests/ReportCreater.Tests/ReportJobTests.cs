@@ -64,9 +64,16 @@ namespace ReportCreater.Tests
             AllReportData all;
             string file = Path.Combine(folder, "SRV01_202401.xlsx");
             HashSet<string> had = ReportRun.Instance(server.Connect(), "101", file, out all);
+            Assert.Equal(new[] { "OutputCheckupComparison", "OutputDetail", "OutputDevice", "OutputDiskQuota", "OutputEventLog", "OutputEventLogDetail",
+                "OutputMachineBasicInfo", "OutputProcessDetail", "OutputSoftware", "OutputSummary" }, had.OrderBy(x => x));
             using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
             {
-                Assert.True(package.Workbook.Worksheets.Count >= 6);
+                var sheets = package.Workbook.Worksheets;
+                Assert.Equal(new[] { "診断結果", "健診比較", "詳細グラフ", "システム基本情報", "デバイス", "ソフトウェア", "プロセス詳細", "ディスククォータ",
+                    "イベントログ(セキュリティ)", "イベントログ(システム)", "PC操作ログ" }, sheets.Select(w => w.Name));
+                Assert.Equal("SRV01", sheets["システム基本情報"].Cells[4, 2].Text);
+                Assert.Equal("The driver detected a controller error.", sheets["イベントログ(システム)"].Cells[40, 6].Text);
+                Assert.True(sheets["詳細グラフ"].Drawings.Count >= 5);
             }
         }
 
