@@ -15,12 +15,14 @@
  *   that id as the thread id too (a process's main thread on Linux); 0 and *procId = 0 when the window
  *   or its client's pid is unknown.
  * SendMessage: WM_CLOSE goes out as a WM_PROTOCOLS / WM_DELETE_WINDOW client message to the top-level
- *   window that holds hWnd, as a window manager sends it, which Mono's WinForms turns into WM_CLOSE
- *   for the form's WndProc; the X event is only queued, not waited on.
- *   Answers 0. Any other message (e.g. LVM_GETHEADER) is not sent and answers 0: Mono's controls
- *   keep no Win32 window behind these ids, so no header window can be found.
+ *   window that holds hWnd, as a window manager sends it; Mono's WinForms hands it to the form's
+ *   WndProc as WM_SYSCOMMAND (SC_CLOSE) and then WM_CLOSE, also for a form never shown. The X event
+ *   is only queued, not waited on. Answers 0. Any other message (LVM_GETHEADER among them) is not
+ *   sent and answers 0: Mono's ListView header is a child control that no message here can name, so
+ *   no header window is found.
  *
- * Each call opens its own connection to $DISPLAY. X errors on that connection (a window gone
+ * Each call opens its own connection to $DISPLAY (a call from an EnumWindows callback shares the
+ * outer one). X errors on that connection (a window gone
  * meanwhile) fail the call instead of ending the process; errors on other connections go on to the
  * handler that was set before (Mono's).
  */
