@@ -383,8 +383,96 @@ namespace ReportCreater
 
         public override bool OutputSqlServer(SqlServerInfo sqlServerInfo, SqlServerInfo sqlServerInfoLast, SqlServerTableDetails sqlServerTableDetails, SqlServerTableDetails sqlServerTableDetailsLast, SqlServerTableDetails sqlServerTableDetailsBeforeLast)
         {
-            // MHTML と同じく、SQL Server のシートは出力しない
-            return false;
+            if (sqlServerInfo == null)
+            {
+                return false;
+            }
+
+            Worksheet sheet = GetWorkSheet("SqlServer_" + sqlServerInfo.ServiceName);
+            SetupForSheet(sheet, String.Format(Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "SheetName"), sqlServerInfo.ServiceName), XlPageOrientation.xlPortrait);
+            int[] widths = { 14, 22, 11, 11, 11, 11, 11, 11, 11 };
+            for (int col = 1; col <= widths.Length; col++)
+            {
+                RANGE(sheet, col, 1).ColumnWidth = widths[col - 1];
+            }
+            int row = OutputCaption(sheet, 1, widths.Length, String.Format(Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "Title"), sqlServerInfo.ServiceName), 18);
+
+            // CPU・メモリ・I/O・データファイルサイズ：当月と前月の平均・最大、当月のグラフ
+            var items = new[]
+            {
+                new { Info = sqlServerInfo.CpuWatchInfo, Summary = sqlServerInfo.CpuSummary, Data = sqlServerInfo.CpuLineChartDataList, Last = sqlServerInfoLast == null ? null : sqlServerInfoLast.CpuSummary },
+                new { Info = sqlServerInfo.MemoryWatchInfo, Summary = sqlServerInfo.MemorySummary, Data = sqlServerInfo.MemoryLineChartDataList, Last = sqlServerInfoLast == null ? null : sqlServerInfoLast.MemorySummary },
+                new { Info = sqlServerInfo.IoDataBytesWatchInfo, Summary = sqlServerInfo.IoDataBytesSummary, Data = sqlServerInfo.IoDataBytesLineChartDataList, Last = sqlServerInfoLast == null ? null : sqlServerInfoLast.IoDataBytesSummary },
+                new { Info = sqlServerInfo.DataFileSizeWatchInfo, Summary = sqlServerInfo.DataFileSizeSummary, Data = sqlServerInfo.DataFileSizeLineChartDataList, Last = sqlServerInfoLast == null ? null : sqlServerInfoLast.DataFileSizeSummary },
+            };
+            foreach (var item in items)
+            {
+                if (item.Info == null || item.Summary == null)
+                {
+                    continue;
+                }
+                row = OutputCaption(sheet, row, widths.Length, String.Format("{0} ({1})", item.Info.WatchName, item.Info.WatchUnitSymbol), 11);
+                int top = row;
+                OutputTableHeader(sheet, row, new string[] { Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "HeaderItem"),
+                    Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "CurrentPeriod"), Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "LastPeriod") });
+                row++;
+                Func<WatchSummary, bool, string> value = (summary, max) =>
+                    summary == null ? "" : ((long)((max ? summary.ValueMax : summary.ValueAvarage) / item.Info.WatchScale)).ToString("#,0");
+                OutputTableRow(sheet, row, 1, new string[] { Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "Average"), value(item.Summary, false), value(item.Last, false) });
+                row++;
+                OutputTableRow(sheet, row, 2, new string[] { Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "Max"), value(item.Summary, true), value(item.Last, true) });
+                row++;
+                BORDER(sheet, 1, top, 3, row - 1, XlLineStyle.xlContinuous, XlBorderWeight.xlMedium, reportFormatData.ColorTableLine);
+                ROW_HEIGHT(sheet, row, 6);
+                row++;
+
+                if (item.Data != null && item.Data.Count > 0)
+                {
+                    LineChart chart = new LineChart(1730, 436);
+                    chart.CaptionColor = Property.ColorText;
+                    chart.BackGroundColor = Property.ColorBack;
+                    chart.BackColor1 = Property.ColorLineChartBack1;
+                    chart.BackColor2 = Property.ColorLineChartBack2;
+                    chart.FontName = reportFormatData.FontName;
+                    List<LineChartData> scaled = item.Data.ConvertAll(d => new LineChartData(d.Date, d.Value / item.Info.WatchScale));
+                    chart.Draw(new List<LineChartInfo>() { new LineChartInfo(scaled, Property.ColorLineChartLine, 1, Property.ColorLineChartFore1, Property.ColorLineChartFore2) }, 0, false);
+                    AddPicture(sheet, chart.GetImageFilePath(), 1, row, widths.Length, row + 9);
+                    row += 11;
+                }
+            }
+
+            // テーブルサイズ（当月、前月、前々月の行数）
+            if (sqlServerTableDetails != null)
+            {
+                row = OutputCaption(sheet, row, widths.Length, Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "TableCaption"), 11);
+                string rowsHeader = Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "HeaderRows");
+                Func<SqlServerTableDetails, string> rowsTitle = details => details == null ? "" : String.Format(rowsHeader, details.Date.ToString("yyyy/MM/dd"));
+                int top = row;
+                OutputTableHeader(sheet, row, new string[] {
+                    Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "HeaderDbName"), Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "HeaderTableName"),
+                    rowsTitle(sqlServerTableDetailsBeforeLast), rowsTitle(sqlServerTableDetailsLast), rowsTitle(sqlServerTableDetails),
+                    Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "HeaderReserved"), Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "HeaderData"),
+                    Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "HeaderIndex"), Comment.GetCommentTextString(CommentTemplate.Type.SqlServer, "HeaderUnused") });
+                row++;
+                Func<SqlServerTableDetails, string, string, string> rows = (details, db, table) =>
+                    details != null && details.Map.ContainsKey(db) && details.Map[db].ContainsKey(table) ? details.Map[db][table].Rows.ToString("#,0") : "";
+                int count = 0;
+                foreach (KeyValuePair<string, Dictionary<string, SqlServerTableDetails.TableDetail>> db in sqlServerTableDetails.Map)
+                {
+                    foreach (SqlServerTableDetails.TableDetail table in db.Value.Values)
+                    {
+                        count++;
+                        OutputTableRow(sheet, row, count, new string[] { table.DbName, table.TableName,
+                            rows(sqlServerTableDetailsBeforeLast, db.Key, table.TableName), rows(sqlServerTableDetailsLast, db.Key, table.TableName), rows(sqlServerTableDetails, db.Key, table.TableName),
+                            GetSystemUnitsValueWithSiPrefix(table.ReservedSize * 1024) + "B", GetSystemUnitsValueWithSiPrefix(table.DataSize * 1024) + "B",
+                            GetSystemUnitsValueWithSiPrefix(table.IndexSize * 1024) + "B", GetSystemUnitsValueWithSiPrefix(table.UnusedSize * 1024) + "B" });
+                        UNDERLINE(sheet, 1, widths.Length, row, XlLineStyle.xlContinuous, XlBorderWeight.xlThin, reportFormatData.ColorTableLine);
+                        row++;
+                    }
+                }
+                BORDER(sheet, 1, top, widths.Length, row - 1, XlLineStyle.xlContinuous, XlBorderWeight.xlMedium, reportFormatData.ColorTableLine);
+            }
+            return true;
         }
 
         #endregion

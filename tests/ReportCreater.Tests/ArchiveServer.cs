@@ -99,12 +99,16 @@ namespace ReportCreater.Tests
                 new[] { "303", "201", "3", "ディスク負荷", "DiskStress", "_Total", "% Disk Time", "%" },
                 new[] { "304", "201", "4", "ディスク空き容量", "Disk", "C:", "FreeSpace", "MB" },
                 new[] { "305", "201", "5", "受信量", "Perf", "\\Network Interface(Intel[R] Ethernet)\\Bytes Received/sec", "CalculatedValue", "B/s" },
+                new[] { "306", "201", "6", "SQL Server CPU", "Process", "MSSQLSERVER", "% Processor Time", "%", "-SpecifyServiceName" },
+                new[] { "307", "201", "7", "SQL Server メモリ", "Process", "MSSQLSERVER", "Working Set", "B", "-SpecifyServiceName" },
+                new[] { "308", "201", "8", "SQL Server I/O", "Process", "MSSQLSERVER", "IO Data Bytes/sec", "B/s", "-SpecifyServiceName" },
+                new[] { "309", "201", "9", "データファイルサイズ", "Perf", "\\SQLServer:Databases(_Total)\\Data File(s) Size (KB)", "CalculatedValue", "KB" },
                 new[] { "311", "202", "1", "CPU使用率", "CPU", "_Total", "% Processor Time", "%" },
             };
             foreach (string[] w in watches)
             {
                 add(string.Format("INSERT INTO bom_watch VALUES ({0}, {1}, {2}, 1, '{3}', '{4}', '80', 1, '90', 1, '{3}の監視', 0);", w[0], w[1], w[2], w[3], w[4]));
-                add(string.Format("INSERT INTO bom_watch_condition VALUES ({0}, '{1}', '{2}', '', 1, '{3}');", w[0], w[5], w[6], w[7]));
+                add(string.Format("INSERT INTO bom_watch_condition VALUES ({0}, '{1}', '{2}', '{4}', 1, '{3}');", w[0], w[5], w[6], w[7], w.Length > 8 ? w[8] : ""));
             }
             // Hourly values; instance 102 only in January.
             var rows = new StringBuilder();
@@ -118,6 +122,16 @@ namespace ReportCreater.Tests
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 303, {0}, '{1}', 0);\n", Time(t), 5 + h % 5);
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 304, {0}, '{1}', 0);\n", Time(t), (40000L - d * 100) * 1024 * 1024);
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 305, {0}, '{1}', 0);\n", Time(t), (h >= 9 && h < 18 ? 5000000 : 500000) + d * 1000);
+                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 306, {0}, '{1}', 0);\n", Time(t), 5 + h % 4);
+                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 307, {0}, '{1}', 0);\n", Time(t), 2000000000L + t.Month * 1000000L);
+                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 308, {0}, '{1}', 0);\n", Time(t), 20000 + h * 100);
+                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 309, {0}, '{1}', 0);\n", Time(t), 5120000 + d * 1024);
+                if (t.Day == 20 && t.Hour == 1)
+                {
+                    // Table sizes (KB) of the SQL Server instance, once a month
+                    rows.AppendFormat("INSERT INTO bom_archive_history VALUES (101, 21, 'MSSQLSERVER', {0}, 'SQL Server(MSSQLSERVER)\r\nsales|orders|U|{1}|2048|1500|400|148|\r\nsales|customers|U|1200|512|400|80|32|\r\n');\n",
+                        Time(t), 10000 * (t.Month % 12 + 1));
+                }
                 if (t.Hour % 6 == 0 && t.Month == 1)
                 {
                     // Process list every 6 hours: name|pid|service|cpu|working set bytes|io bytes
