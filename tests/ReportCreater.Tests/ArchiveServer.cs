@@ -8,9 +8,10 @@ namespace ReportCreater.Tests
 {
     /// <summary>
     /// A small archive database served by the SQL Server stand-in (stubs/SqlServer) on a free port of 127.0.0.1:
-    /// one Windows instance (id 101, machine SRV01) with CPU, memory, disk-stress and disk watches hourly over
-    /// November 2023 to January 2024, its WMI data (OS, disk C:, one NIC, devices, software, disk quotas) and
-    /// some System and Security events; a second instance (102) has watch data in January only.
+    /// one Windows instance (id 101, machine SRV01) with CPU, memory, disk-stress, disk and NIC watches hourly over
+    /// November 2023 to January 2024, its WMI data (OS, disk C:, one NIC, devices, software, disk quotas), process
+    /// lists and some System and Security events; a second instance (102, SRV02) has CPU and SQL Server process
+    /// watches in January only and SQL Server table sizes of each month.
     /// </summary>
     public sealed class ArchiveServer : IDisposable
     {
@@ -99,10 +100,10 @@ namespace ReportCreater.Tests
                 new[] { "303", "201", "3", "ディスク負荷", "DiskStress", "_Total", "% Disk Time", "%" },
                 new[] { "304", "201", "4", "ディスク空き容量", "Disk", "C:", "FreeSpace", "MB" },
                 new[] { "305", "201", "5", "受信量", "Perf", "\\Network Interface(Intel[R] Ethernet)\\Bytes Received/sec", "CalculatedValue", "B/s" },
-                new[] { "306", "201", "6", "SQL Server CPU", "Process", "MSSQLSERVER", "% Processor Time", "%", "-SpecifyServiceName" },
-                new[] { "307", "201", "7", "SQL Server メモリ", "Process", "MSSQLSERVER", "Working Set", "B", "-SpecifyServiceName" },
-                new[] { "308", "201", "8", "SQL Server I/O", "Process", "MSSQLSERVER", "IO Data Bytes/sec", "B/s", "-SpecifyServiceName" },
-                new[] { "309", "201", "9", "データファイルサイズ", "Perf", "\\SQLServer:Databases(_Total)\\Data File(s) Size (KB)", "CalculatedValue", "KB" },
+                new[] { "312", "202", "2", "SQL Server CPU", "Process", "MSSQLSERVER", "% Processor Time", "%", "-SpecifyServiceName" },
+                new[] { "313", "202", "3", "SQL Server メモリ", "Process", "MSSQLSERVER", "Working Set", "B", "-SpecifyServiceName" },
+                new[] { "314", "202", "4", "SQL Server I/O", "Process", "MSSQLSERVER", "IO Data Bytes/sec", "B/s", "-SpecifyServiceName" },
+                new[] { "315", "202", "5", "データファイルサイズ", "Perf", "\\SQLServer:Databases(_Total)\\Data File(s) Size (KB)", "CalculatedValue", "KB" },
                 new[] { "311", "202", "1", "CPU使用率", "CPU", "_Total", "% Processor Time", "%" },
             };
             foreach (string[] w in watches)
@@ -122,14 +123,10 @@ namespace ReportCreater.Tests
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 303, {0}, '{1}', 0);\n", Time(t), 5 + h % 5);
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 304, {0}, '{1}', 0);\n", Time(t), (40000L - d * 100) * 1024 * 1024);
                 rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 305, {0}, '{1}', 0);\n", Time(t), (h >= 9 && h < 18 ? 5000000 : 500000) + d * 1000);
-                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 306, {0}, '{1}', 0);\n", Time(t), 5 + h % 4);
-                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 307, {0}, '{1}', 0);\n", Time(t), 2000000000L + t.Month * 1000000L);
-                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 308, {0}, '{1}', 0);\n", Time(t), 20000 + h * 100);
-                rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (101, 309, {0}, '{1}', 0);\n", Time(t), 5120000 + d * 1024);
                 if (t.Day == 20 && t.Hour == 1)
                 {
-                    // Table sizes (KB) of the SQL Server instance, once a month
-                    rows.AppendFormat("INSERT INTO bom_archive_history VALUES (101, 21, 'MSSQLSERVER', {0}, 'SQL Server(MSSQLSERVER)\r\nsales|orders|U|{1}|2048|1500|400|148|\r\nsales|customers|U|1200|512|400|80|32|\r\n');\n",
+                    // Table sizes (KB) of SRV02's SQL Server instance, once a month
+                    rows.AppendFormat("INSERT INTO bom_archive_history VALUES (102, 21, 'MSSQLSERVER', {0}, 'SQL Server(MSSQLSERVER)\r\nsales|orders|U|{1}|2048|1500|400|148|\r\nsales|customers|U|1200|512|400|80|32|\r\n');\n",
                         Time(t), 10000 * (t.Month % 12 + 1));
                 }
                 if (t.Hour % 6 == 0 && t.Month == 1)
@@ -137,6 +134,14 @@ namespace ReportCreater.Tests
                     // Process list every 6 hours: name|pid|service|cpu|working set bytes|io bytes
                     rows.AppendFormat("INSERT INTO bom_archive_history VALUES (101, 20, 'BOM', {0}, 'ProcessDetailInfo\r\n_Total|0||100|8000000000|90000\r\nIdle|0||{1}|0|0\r\nsqlservr|1200|MSSQLSERVER|{2}|2000000000|{3}\r\nw3wp|2200|W3SVC|15|500000000|8000\r\n');\n",
                         Time(t), 70 - d % 7 * 5, 10 + d % 7 * 5, 20000 + d * 100);
+                }
+                if (t.Month == 1)
+                {
+                    // SQL Server process of SRV02
+                    rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (102, 312, {0}, '{1}', 0);\n", Time(t), 5 + h % 4);
+                    rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (102, 313, {0}, '{1}', 0);\n", Time(t), 2000000000L + d * 1000000L);
+                    rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (102, 314, {0}, '{1}', 0);\n", Time(t), 20000 + h * 100);
+                    rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (102, 315, {0}, '{1}', 0);\n", Time(t), 5120000 + d * 1024);
                 }
                 if (t.Month == 1) rows.AppendFormat("INSERT INTO bom_archive_watch VALUES (102, 311, {0}, '{1}', 0);\n", Time(t), 10 + h % 3);
             }

@@ -65,17 +65,24 @@ namespace ReportCreater.Tests
             string file = Path.Combine(folder, "SRV01_202401.xlsx");
             HashSet<string> had = ReportRun.Instance(server.Connect(), "101", file, out all);
             Assert.Equal(new[] { "OutputCheckupComparison", "OutputDetail", "OutputDevice", "OutputDiskQuota", "OutputEventLog", "OutputEventLogDetail",
-                "OutputMachineBasicInfo", "OutputProcessDetail", "OutputSoftware", "OutputSqlServer", "OutputSummary" }, had.OrderBy(x => x));
+                "OutputMachineBasicInfo", "OutputProcessDetail", "OutputSoftware", "OutputSummary" }, had.OrderBy(x => x));
             using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
             {
                 var sheets = package.Workbook.Worksheets;
-                Assert.Equal(new[] { "診断結果", "健診比較", "詳細グラフ", "システム基本情報", "デバイス", "ソフトウェア", "プロセス詳細", "SQL Server(MSSQLSERVER)", "ディスククォータ",
+                Assert.Equal(new[] { "診断結果", "健診比較", "詳細グラフ", "システム基本情報", "デバイス", "ソフトウェア", "プロセス詳細", "ディスククォータ",
                     "イベントログ(セキュリティ)", "イベントログ(システム)", "PC操作ログ" }, sheets.Select(w => w.Name));
                 Assert.Equal("SRV01", sheets["システム基本情報"].Cells[4, 2].Text);
                 Assert.Equal("The driver detected a controller error.", sheets["イベントログ(システム)"].Cells[40, 6].Text);
                 Assert.True(sheets["詳細グラフ"].Drawings.Count >= 5);
+            }
+
+            // SRV02 runs SQL Server.
+            file = Path.Combine(folder, "SRV02_202401.xlsx");
+            Assert.Equal(new[] { "OutputSqlServer" }, ReportRun.Instance(server.Connect(), "102", file, out all).Where(x => x == "OutputSqlServer"));
+            using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
+            {
                 // Rows of sales.orders on 20 November, 20 December and 20 January
-                var sql = sheets["SQL Server(MSSQLSERVER)"];
+                var sql = package.Workbook.Worksheets["SQL Server(MSSQLSERVER)"];
                 var orders = Enumerable.Range(1, 200).Single(r => sql.Cells[r, 2].Text == "orders");
                 Assert.Equal(new[] { "120,000", "10,000", "20,000" }, new[] { sql.Cells[orders, 3].Text, sql.Cells[orders, 4].Text, sql.Cells[orders, 5].Text });
             }
