@@ -127,6 +127,7 @@ namespace BomVmReportCreater
                 creater.Abort = true;
                 creater.WaitForFinished();
                 Environment.ExitCode = 1;
+                eventargs.Cancel = true;
             }
             );
 

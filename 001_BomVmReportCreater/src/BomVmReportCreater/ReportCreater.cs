@@ -145,11 +145,20 @@ namespace BomVmReportCreater
         (IsSheetSelected(SHEET_SUMMARY) ? sheets : removed).Add(new SheetSummary(mhtml, chartDataCreator, _Property, objectionMap, styleMap, targets, _Property.SamplingInterval, font));
         (IsSheetSelected(SHEET_SYSTEM) ? sheets : removed).Add(new SheetSystem(mhtml, chartDataCreator, objectionMap, styleMap));
         (IsSheetSelected(SHEET_VMLIST) ? sheets : removed).Add(new SheetVmList(mhtml, chartDataCreator, objectionMap, styleMap));
+        // 性能のシートは HTML の同じ枠を使うので、1つも選択されないときだけ枠を取り除く
+        Sheet performanceRemover = null;
         foreach (var target in targets)
         {
-          bool selected = IsSheetSelected(SHEET_PERFORMANCE)
-            && ((_Property.VmNameList == null) || _Property.VmNameList.Contains(target.DisplayName));
-          (selected ? sheets : removed).Add(new SheetPerformancce(mhtml, chartDataCreator, objectionMap, styleMap, target, _Property.CounterGroupList, _Property.SamplingInterval));
+          var sheet = new SheetPerformancce(mhtml, chartDataCreator, objectionMap, styleMap, target, _Property.CounterGroupList, _Property.SamplingInterval);
+          if (IsSheetSelected(SHEET_PERFORMANCE)
+            && ((_Property.VmNameList == null) || _Property.VmNameList.Contains(target.DisplayName)))
+            sheets.Add(sheet);
+          else
+            performanceRemover = performanceRemover ?? sheet;
+        }
+        if ((performanceRemover != null) && !sheets.Exists(sheet => sheet is SheetPerformancce))
+        {
+          removed.Add(performanceRemover);
         }
         foreach (var sheet in removed)
         {
