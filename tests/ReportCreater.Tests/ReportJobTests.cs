@@ -36,7 +36,9 @@ namespace ReportCreater.Tests
         public void MhtmlReportHasEverySectionWithData()
         {
             string folder = NewFolder();
-            Assert.True(Property.Parse(ReportRun.Args(server.Server, folder, Properties.Resources.MHTML, AllFeatures).ToArray()));
+            List<string> args = ReportRun.Args(server.Server, folder, Properties.Resources.MHTML, AllFeatures);
+            args.AddRange(new[] { "-display_comment", "-color_title_back:4294901760", "-server_chart_scale:100" });
+            Assert.True(Property.Parse(args.ToArray()));
             AllReportData all;
             string file = Path.Combine(folder, "SRV01_202401.mht");
             HashSet<string> had = ReportRun.Instance(server.Connect(), "101", file, out all);
@@ -54,6 +56,9 @@ namespace ReportCreater.Tests
             Assert.Contains("<td>Backup Agent</td>", live);
             Assert.Contains("The driver detected a controller error.", live);
             Assert.Contains("<li><a href=\"#System\">", live);
+            // The watch's own comment under its detail chart, the colour option in the style sheet
+            Assert.Contains("CPU使用率の監視", live);
+            Assert.Contains("h1 { font-size: 16pt; color: #FFFFFF; background-color: #FF0000;", Mht.Part(file, "style.css"));
         }
 
         [Fact(Skip = "stubs/Excel reads chart pictures at SaveAs, after the charts' temporary files are gone")]
