@@ -245,7 +245,7 @@ namespace BomVmCommon
         /// <returns></returns>
         public static ulong ToTime_t(DateTime time)
         {
-            return Convert.ToUInt64((time - new DateTime(1970, 1, 1).ToLocalTime()).TotalSeconds);
+            return Convert.ToUInt64(Math.Floor((time - new DateTime(1970, 1, 1).ToLocalTime()).TotalSeconds));
         }
 
         /// <summary>
