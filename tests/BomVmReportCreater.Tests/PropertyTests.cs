@@ -48,6 +48,7 @@ namespace BomVmReportCreater.Tests
     [InlineData("-c:Foo -i:X", "c", "Foo")]
     [InlineData("-c:Remote -i:X -p:70000 -u:ExclusiveClass -h:srv -wd:pw", "p", "70000")]
     [InlineData("-c:Remote -i:X -p:5000 -u:Guest -h:srv -wd:pw", "u", "Guest")]
+    [InlineData("-c:Remote -i:X -p:5000 -u:ExclusiveClass -h:srv -w:notencrypted", "w", "notencrypted")]
     [InlineData("-c:Archive -i:X -s:PC1 -u:sa -ct:-1 -h:srv -wd:pw -template:{t}", "ct", "-1")]
     [InlineData("-c:Local -i:X -template:/no/such/template.xml", "template", "/no/such/template.xml")]
     [InlineData("-c:Local -i:X -template:{t} -begin:2024-1m", "begin", "2024-1m")]
@@ -78,6 +79,13 @@ namespace BomVmReportCreater.Tests
       Assert.Equal(5000, remote.HelperPort);
       Assert.Equal(2, remote.UserMode);
       Assert.Equal("pw", remote.PasswordPlain);
+
+      string crypt;
+      Assert.True(BomVmCommon.ArchiveDb.EncryptString("pw", out crypt));
+      var encrypted = new Property();
+      Assert.True(encrypted.ParseArgument(Args("-c:Remote -i:VC01 -h:srv -p:5000 -u:SharedClass -w:" + crypt + " -template:{t} -outdir:{o}")), encrypted.LastErrorMessage);
+      Assert.Equal(crypt, encrypted.Password);
+      Assert.Equal("pw", encrypted.PasswordPlain);
 
       var archive = new Property();
       Assert.True(archive.ParseArgument(Args("-c:Archive -i:VC01 -s:PC1 -u:sa -ct:30 -h:srv -wd:pw -template:{t} -outdir:{o}")), archive.LastErrorMessage);
