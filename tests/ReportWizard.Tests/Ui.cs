@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace ReportWizard.Tests
+{
+    /// <summary>
+    /// Drives the wizard's forms as a user would: the body runs on an STA thread and blocks in the
+    /// forms' own modal loops (ShowDialog, MessageBox), while a WinForms timer plays the steps of a
+    /// script in turn, each once its condition holds (a form or a message box is open).
+    /// </summary>
+    static class Ui
+    {
+        /// <summary>Settings (user.config) and logs of the tests go to a folder of their own.</summary>
+        public static readonly string Home = Path.Combine(Path.GetTempPath(), "p8wizard-" + Process.GetCurrentProcess().Id);
+
+        static Ui()
+        {
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Home, "data"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, "config"));
+        }
+
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> work = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        /// <summary>
+        /// Runs the body on the one UI thread of the tests, as the wizard runs all its forms on
+        /// one thread (Mono's WinForms does not take kindly to a new UI thread per test).
+        /// </summary>
+        public static void Run(Action body)
+        {
+            lock (work)
+            {
+                if (uiThread == null)
+                {
+                    uiThread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true };
+                    uiThread.SetApartmentState(ApartmentState.STA);
+                    uiThread.Start();
+                }
+            }
+            Exception error = null;
+            var done = new ManualResetEventSlim();
+            work.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            if (!done.Wait(120000)) throw new TimeoutException("UI thread hangs (an unanswered dialog?)");
+            if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        static Thread uiThread;
+
+        /// <summary>
+        /// Plays the steps from a timer on this (UI) thread. A step's action may open a modal
+        /// dialog: the next steps then run from inside that dialog's loop.
+        /// </summary>
+        public static void Script(params (Func<bool> when, Action act)[] steps)
+        {
+            int next = 0;
+            int held = 0;
+            var context = SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
+            var started = DateTime.Now;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                if (next >= steps.Length)
+                {
+                    timer.Stop();
+                    return;
+                }
+                if (DateTime.Now - started > TimeSpan.FromSeconds(60))
+                {
+                    // A step that never comes: close whatever is open so the test ends and fails.
+                    timer.Stop();
+                    Console.WriteLine("Ui.Script: step {0} never came; open: {1}", next,
+                        string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "" : "(hidden)"))));
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList()) f.Close();
+                    return;
+                }
+                var step = steps[next];
+                // A condition must hold on two ticks in a row: a form that has just become
+                // visible may not take a click yet.
+                if (!step.when())
+                {
+                    held = 0;
+                }
+                else if (++held >= 2)
+                {
+                    held = 0;
+                    // Posted, not run in the tick: Mono runs no timer tick while one is still in
+                    // a nested modal loop.
+                    next++;
+                    context.Post(_ => { try { step.act(); } catch (Exception ex) { Console.WriteLine("Ui.Script: step {0}: {1}", next - 1, ex); throw; } }, null);
+                }
+            };
+            timer.Start();
+        }
+
+        public static (Func<bool>, Action) When(Func<bool> when, Action act)
+        {
+            return (when, act);
+        }
+
+        /// <summary>The open, visible form of type T, or null.</summary>
+        public static T Shown<T>() where T : Form
+        {
+            return Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
+        }
+
+        /// <summary>The open message box (Mono's MessageBoxForm), or null.</summary>
+        public static Form Box()
+        {
+            return Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+        }
+
+        /// <summary>The text of a message box.</summary>
+        public static string BoxText(Form box)
+        {
+            return (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+        }
+
+        /// <summary>Answers a message box as its button would.</summary>
+        public static void Answer(Form box, DialogResult result)
+        {
+            box.DialogResult = result;
+        }
+
+        public static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(form);
+        }
+
+        /// <summary>
+        /// Clicks a button as the mouse does (Button.OnClick: its DialogResult, then its handlers).
+        /// PerformClick is not used: Mono ignores it until the form has taken focus.
+        /// </summary>
+        public static void Click(Form form, string button)
+        {
+            Button target = Field<Button>(form, button);
+            Assert.True(target.Enabled && target.Visible, button + " cannot be clicked");
+            typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, new object[] { EventArgs.Empty });
+        }
+
+        /// <summary>The wizard's own output folder (ReportWizard.exe and what it needs).</summary>
+        public static string WizardFolder
+        {
+            get { return Path.GetDirectoryName(typeof(FormMain).Assembly.Location); }
+        }
+    }
+}
