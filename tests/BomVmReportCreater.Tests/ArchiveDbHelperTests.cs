@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using BomVmCommon;
 using Xunit;
 
@@ -24,7 +23,7 @@ namespace BomVmReportCreater.Tests
       Environment.SetEnvironmentVariable("BOMHELPER_STORE_DIR", _dir);
       using (var db = new Store(Path.Combine(_dir, Instance + ".db")))
       {
-        db.Exec(File.ReadAllText(FindUp("stubs/BomHelperWrap/BomHelperWrap.sql")));
+        db.Exec(File.ReadAllText(Store.FindUp("stubs/BomHelperWrap/BomHelperWrap.sql")));
         const string inv = "INSERT INTO VmInventory(Target, DateTime, PropertyName, Value) VALUES (?, ?, ?, ?)";
         db.Run(inv, "", T1, "config.name", "esx01");
         db.Run(inv, "", T1, "hardware.memorySize", "1024");
@@ -122,66 +121,6 @@ namespace BomVmReportCreater.Tests
       Assert.Equal(password, plain);
 
       Assert.False(ArchiveDb.DecryptString("plaintext", out plain));
-    }
-
-    static string FindUp(string relative)
-    {
-      for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
-      {
-        var path = Path.Combine(dir.FullName, relative);
-        if (File.Exists(path))
-          return path;
-      }
-      throw new FileNotFoundException(relative);
-    }
-
-    /// <summary>Writes the fixture store through Debian's libsqlite3.</summary>
-    sealed class Store : IDisposable
-    {
-      const string Lib = "libsqlite3.so.0";
-      [DllImport(Lib, CharSet = CharSet.Unicode)] static extern int sqlite3_open16(string file, out IntPtr db);
-      [DllImport(Lib)] static extern int sqlite3_exec(IntPtr db, string sql, IntPtr callback, IntPtr arg, IntPtr err);
-      [DllImport(Lib, CharSet = CharSet.Unicode)] static extern int sqlite3_prepare16_v2(IntPtr db, string sql, int bytes, out IntPtr stmt, IntPtr tail);
-      [DllImport(Lib, CharSet = CharSet.Unicode)] static extern int sqlite3_bind_text16(IntPtr stmt, int index, string value, int bytes, IntPtr destructor);
-      [DllImport(Lib)] static extern int sqlite3_bind_int64(IntPtr stmt, int index, long value);
-      [DllImport(Lib)] static extern int sqlite3_bind_double(IntPtr stmt, int index, double value);
-      [DllImport(Lib)] static extern int sqlite3_step(IntPtr stmt);
-      [DllImport(Lib)] static extern int sqlite3_finalize(IntPtr stmt);
-      [DllImport(Lib)] static extern int sqlite3_close(IntPtr db);
-
-      readonly IntPtr _db;
-
-      public Store(string path)
-      {
-        Assert.Equal(0, sqlite3_open16(path, out _db));
-      }
-
-      public void Exec(string sql)
-      {
-        Assert.Equal(0, sqlite3_exec(_db, sql, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero));
-      }
-
-      public void Run(string sql, params object[] values)
-      {
-        IntPtr stmt;
-        Assert.Equal(0, sqlite3_prepare16_v2(_db, sql, -1, out stmt, IntPtr.Zero));
-        for (int i = 0; i < values.Length; i++)
-        {
-          if (values[i] is string)
-            sqlite3_bind_text16(stmt, i + 1, (string)values[i], -1, new IntPtr(-1));
-          else if (values[i] is double)
-            sqlite3_bind_double(stmt, i + 1, (double)values[i]);
-          else if (values[i] != null)
-            sqlite3_bind_int64(stmt, i + 1, (long)values[i]);
-        }
-        Assert.Equal(101 /* SQLITE_DONE */, sqlite3_step(stmt));
-        sqlite3_finalize(stmt);
-      }
-
-      public void Dispose()
-      {
-        sqlite3_close(_db);
-      }
     }
   }
 }
