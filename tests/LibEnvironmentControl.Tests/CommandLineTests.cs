@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TestHelpers;
 using Xunit;
 
 namespace LibEnvironmentControl.Tests

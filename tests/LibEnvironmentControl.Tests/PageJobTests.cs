@@ -3,6 +3,7 @@ using System.IO;
 using System.Windows.Forms;
 using LibPluginInterface;
 using SettingWizard;
+using TestHelpers;
 using Xunit;
 
 namespace LibEnvironmentControl.Tests

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Windows.Forms;
+using TestHelpers;
 using Xunit;
 
 namespace LibEnvironmentControl.Tests

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using LibPluginInterface;
+using TestHelpers;
 using Xunit;
 using static LibInstanceControl.InstancesControl;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using TestHelpers;
 using Xunit;
 using static LibInstanceControl.InstancesControl;
 
