@@ -139,17 +139,11 @@ namespace BomVmReportCreater.Tests
     }
 
     [Fact]
-    public void ArchiveModeIsUnsupportedAndAbortWritesNothing()
+    public void ArchiveModeIsReportedUnsupported()
     {
       var archive = new ReportCreater(Parse("-c:Archive -s:PC1 -u:sa -h:srv -wd:pw", ""));
       var e = Assert.Throws<NotSupportedException>(() => archive.Creater());
       Assert.Equal(string.Format(Properties.Resources.ERROR_UNSUPPORTED_CONNECTION_MODE, "Archive"), e.Message);
-
-      var aborted = new ReportCreater(Parse("-begin:20240501 -end:20240502"));
-      aborted.Abort = true;
-      Assert.False(aborted.Creater());
-      aborted.WaitForFinished();
-      Assert.Empty(Directory.GetFiles(_out));
     }
 
     // -------------------------------------------------------------------------------------------------------

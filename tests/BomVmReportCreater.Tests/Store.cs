@@ -42,7 +42,7 @@ namespace BomVmReportCreater.Tests
           sqlite3_bind_text16(stmt, i + 1, (string)values[i], -1, new IntPtr(-1));
         else if (values[i] is double)
           sqlite3_bind_double(stmt, i + 1, (double)values[i]);
-        else if (values[i] != null)
+        else
           sqlite3_bind_int64(stmt, i + 1, (long)values[i]);
       }
       Assert.Equal(101 /* SQLITE_DONE */, sqlite3_step(stmt));

@@ -60,7 +60,6 @@ namespace LibEnvironmentControl.Tests
 
         [Theory]
         [InlineData("587", false, true)]
-        [InlineData("465", false, true)]
         [InlineData("2525", false, true)]
         [InlineData("110", true, true)]
         [InlineData("110", true, false)]

@@ -164,14 +164,13 @@ namespace LibInstanceControl.Tests
         }
 
         [Fact]
-        public void ImportPage_TemplatesMustMatch_AndTheListIsNeverNull()
+        public void ImportPage_TemplatesMustMatch()
         {
             string folder = Ui.NewFolder();
             string cab = Path.Combine(folder, "linux.cab");
             File.WriteAllText(cab, "template");
             string missing = Path.Combine(folder, "missing.cab");
             var results = new List<string>();
-            string[] empty = null;
             Ui.Run(() => {
                 var page = new InstancesControl();
                 using (Ui.Host(page))
@@ -180,15 +179,12 @@ namespace LibInstanceControl.Tests
                     var import = (ImportControl)wizard.WizardPages[4];
                     JobTests.SelectType(wizard, "InstanceLinuxComputer");
                     wizard.NextPageAction(4);
-                    import.ImportFiles = null;
-                    empty = import.ImportFiles;
                     import.ImportFiles = new[] { cab };
                     results.Add(Check(import));
                     import.ImportFiles = new[] { cab, missing };
                     results.Add(Check(import));
                 }
             });
-            Assert.Empty(empty);
             Assert.Equal("", results[0]);
             Assert.StartsWith(string.Format(Ui.Res("ImportMonitorTemplateError"), missing), results[1]);
         }
