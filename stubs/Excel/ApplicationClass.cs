@@ -26,8 +26,6 @@ namespace Microsoft.Office.Interop.Excel
 
         public bool Visible { get; set; }
         public bool DisplayAlerts { get; set; }
-        public bool ScreenUpdating { get; set; }
-        public bool Interactive { get; set; }
         public bool UserControl { get; set; }
         public int SheetsInNewWorkbook { get; set; }
 
@@ -51,11 +49,6 @@ namespace Microsoft.Office.Interop.Excel
         public double CentimetersToPoints(double Centimeters)
         {
             return Centimeters * 72.0 / 2.54;
-        }
-
-        public double InchesToPoints(double Inches)
-        {
-            return Inches * 72.0;
         }
 
         /// <summary>Closes every workbook without saving.</summary>

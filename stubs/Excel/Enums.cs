@@ -76,22 +76,6 @@ namespace Microsoft.Office.Interop.Excel
         xlVAlignTop = -4160,
     }
 
-    public enum XlUnderlineStyle
-    {
-        xlUnderlineStyleNone = -4142,
-        xlUnderlineStyleSingle = 2,
-        xlUnderlineStyleDouble = -4119,
-        xlUnderlineStyleSingleAccounting = 4,
-        xlUnderlineStyleDoubleAccounting = 5,
-    }
-
-    public enum XlPattern
-    {
-        xlPatternAutomatic = -4105,
-        xlPatternNone = -4142,
-        xlPatternSolid = 1,
-    }
-
     public enum XlPageOrientation
     {
         xlPortrait = 1,
@@ -127,12 +111,6 @@ namespace Microsoft.Office.Interop.Excel
         xlTypeXPS = 1,
     }
 
-    public enum XlFixedFormatQuality
-    {
-        xlQualityStandard = 0,
-        xlQualityMinimum = 1,
-    }
-
     public enum XlSaveAsAccessMode
     {
         xlNoChange = 1,
@@ -140,27 +118,8 @@ namespace Microsoft.Office.Interop.Excel
         xlExclusive = 3,
     }
 
-    public enum XlSaveConflictResolution
-    {
-        xlUserResolution = 1,
-        xlLocalSessionChanges = 2,
-        xlOtherSessionChanges = 3,
-    }
-
-    public enum XlSheetType
-    {
-        xlWorksheet = -4167,
-    }
-
     public enum XlWBATemplate
     {
         xlWBATWorksheet = -4167,
-    }
-
-    public enum XlPageBreak
-    {
-        xlPageBreakAutomatic = -4105,
-        xlPageBreakManual = -4135,
-        xlPageBreakNone = -4142,
     }
 }

@@ -102,39 +102,6 @@ namespace Microsoft.Office.Interop.Excel
             get { return this; }
         }
 
-        public Range EntireRow
-        {
-            get { return new Range(sheet, Row1, 1, Row2, Worksheet.MaxColumns); }
-        }
-
-        public Range EntireColumn
-        {
-            get { return new Range(sheet, 1, Col1, Worksheet.MaxRows, Col2); }
-        }
-
-        public Range MergeArea
-        {
-            get
-            {
-                string merged = sheet.Sheet.MergedCells[Row1, Col1];
-                return merged == null ? new Range(sheet, Row1, Col1, Row1, Col1) : Parse(sheet, merged);
-            }
-        }
-
-        public Range get_Offset(object RowOffset = null, object ColumnOffset = null)
-        {
-            int dr = RowOffset == null || RowOffset is Missing ? 0 : Convert.ToInt32(RowOffset);
-            int dc = ColumnOffset == null || ColumnOffset is Missing ? 0 : Convert.ToInt32(ColumnOffset);
-            return new Range(sheet, Row1 + dr, Col1 + dc, Row2 + dr, Col2 + dc);
-        }
-
-        public Range get_Resize(object RowSize = null, object ColumnSize = null)
-        {
-            int rows = RowSize == null || RowSize is Missing ? Row2 - Row1 + 1 : Convert.ToInt32(RowSize);
-            int cols = ColumnSize == null || ColumnSize is Missing ? Col2 - Col1 + 1 : Convert.ToInt32(ColumnSize);
-            return new Range(sheet, Row1, Col1, Row1 + rows - 1, Col1 + cols - 1);
-        }
-
         public string get_Address(object RowAbsolute = null, object ColumnAbsolute = null)
         {
             return Cells2.Address;
@@ -305,25 +272,10 @@ namespace Microsoft.Office.Interop.Excel
             set { Style.ShrinkToFit = Convert.ToBoolean(value); }
         }
 
-        public object IndentLevel
-        {
-            get { return Style.Indent; }
-            set { Style.Indent = Convert.ToInt32(value); }
-        }
-
         public object Orientation
         {
             get { return Style.TextRotation; }
             set { Style.TextRotation = Convert.ToInt32(value); }
-        }
-
-        public object MergeCells
-        {
-            get { return sheet.Sheet.MergedCells[Row1, Col1] != null; }
-            set
-            {
-                if (Convert.ToBoolean(value)) Merge(); else UnMerge();
-            }
         }
 
         /// <summary>Merges the range into one cell (Across: each row on its own). Merged areas that overlap it are unmerged first.</summary>
@@ -371,20 +323,6 @@ namespace Microsoft.Office.Interop.Excel
         public Borders Borders
         {
             get { return new Borders(this); }
-        }
-
-        /// <summary>Draws the outer edges of the range.</summary>
-        public object BorderAround(object LineStyle = null, XlBorderWeight Weight = XlBorderWeight.xlThin, XlColorIndex ColorIndex = XlColorIndex.xlColorIndexAutomatic, object Color = null)
-        {
-            int line = Xl.Given(LineStyle) ? Convert.ToInt32(LineStyle) : (int)XlLineStyle.xlContinuous;
-            foreach (XlBordersIndex edge in new[] { XlBordersIndex.xlEdgeLeft, XlBordersIndex.xlEdgeTop, XlBordersIndex.xlEdgeBottom, XlBordersIndex.xlEdgeRight })
-            {
-                Border border = Borders[edge];
-                border.Set(line, (int)Weight);
-                if (Xl.Given(Color)) border.Color = Color;
-                else if (ColorIndex != XlColorIndex.xlColorIndexAutomatic && ColorIndex != XlColorIndex.xlColorIndexNone) border.ColorIndex = ColorIndex;
-            }
-            return true;
         }
 
         private bool AllRows
@@ -523,18 +461,6 @@ namespace Microsoft.Office.Interop.Excel
             get { return sheet.Sheet.Comments[new ExcelCellAddress(Row1, Col1)] == null ? null : new Comment(this); }
         }
 
-        public void ClearComments()
-        {
-            for (int i = sheet.Sheet.Comments.Count - 1; i >= 0; i--)
-            {
-                ExcelCellAddress a = new ExcelCellAddress(sheet.Sheet.Comments[i].Address);
-                if (a.Row >= Row1 && a.Row <= Row2 && a.Column >= Col1 && a.Column <= Col2)
-                {
-                    sheet.Sheet.Comments.RemoveAt(i);
-                }
-            }
-        }
-
         public Characters get_Characters(object Start = null, object Length = null)
         {
             int start = Start == null || Start is Missing ? 1 : Convert.ToInt32(Start);
@@ -556,12 +482,6 @@ namespace Microsoft.Office.Interop.Excel
         public object Clear()
         {
             Cells2.Clear();
-            return true;
-        }
-
-        public object ClearContents()
-        {
-            Cells2.Value = null;
             return true;
         }
 
@@ -638,23 +558,6 @@ namespace Microsoft.Office.Interop.Excel
             get { return Style.Italic; }
             set { bool b = Convert.ToBoolean(value); if (part != null) part.Apply(r => r.Italic = b); else Style.Italic = b; }
         }
-
-        /// <summary>An XlUnderlineStyle, or true/false.</summary>
-        public object Underline
-        {
-            get { return Style.UnderLine ? (int)XlUnderlineStyle.xlUnderlineStyleSingle : (int)XlUnderlineStyle.xlUnderlineStyleNone; }
-            set
-            {
-                bool on = value is bool ? (bool)value : Convert.ToInt32(value) != (int)XlUnderlineStyle.xlUnderlineStyleNone;
-                if (part != null) part.Apply(r => r.UnderLine = on); else Style.UnderLine = on;
-            }
-        }
-
-        public object Strikethrough
-        {
-            get { return Style.Strike; }
-            set { bool b = Convert.ToBoolean(value); if (part != null) part.Apply(r => r.Strike = b); else Style.Strike = b; }
-        }
     }
 
     /// <summary>Fill of a range.</summary>
@@ -698,12 +601,6 @@ namespace Microsoft.Office.Interop.Excel
                 Fill.PatternType = ExcelFillStyle.Solid;
                 Fill.BackgroundColor.SetColor(color.Value);
             }
-        }
-
-        public object Pattern
-        {
-            get { return Fill.PatternType == ExcelFillStyle.None ? (int)XlPattern.xlPatternNone : (int)XlPattern.xlPatternSolid; }
-            set { Fill.PatternType = Convert.ToInt32(value) == (int)XlPattern.xlPatternNone ? ExcelFillStyle.None : ExcelFillStyle.Solid; }
         }
     }
 

@@ -82,15 +82,6 @@ namespace Microsoft.Office.Interop.Excel
             get { return new Range(this, 1, 1, MaxRows, MaxColumns); }
         }
 
-        public Range UsedRange
-        {
-            get
-            {
-                ExcelAddressBase dim = ws.Dimension;
-                return dim == null ? new Range(this, 1, 1, 1, 1) : new Range(this, dim.Start.Row, dim.Start.Column, dim.End.Row, dim.End.Column);
-            }
-        }
-
         /// <summary>The range from Cell1 to Cell2: each a Range or an A1 address ("B2", "A1:C3", "$1:$3", "A:C").</summary>
         public Range get_Range(object Cell1, object Cell2 = null)
         {
@@ -133,17 +124,6 @@ namespace Microsoft.Office.Interop.Excel
         public HPageBreaks HPageBreaks
         {
             get { return hPageBreaks; }
-        }
-
-        public double StandardWidth
-        {
-            get { return DefaultColumnWidth; }
-            set { DefaultColumnWidth = value; }
-        }
-
-        public double StandardHeight
-        {
-            get { return DefaultRowHeight; }
         }
 
         public void Select(object Replace = null)
