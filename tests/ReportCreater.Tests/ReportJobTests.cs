@@ -93,6 +93,21 @@ namespace ReportCreater.Tests
             }
         }
 
+        [Theory]
+        [InlineData("ExcelPDF", "pdf", "%PDF")]
+        [InlineData("Excel", "xls", "\xD0\xCF\x11\xE0")]
+        public void ExcelPdfAndXlsAreConvertedFromTheWorkbook(string outputType, string extension, string magic)
+        {
+            string folder = NewFolder();
+            Assert.True(Property.Parse(ReportRun.Args(server.Server, folder, outputType, "NodeBasicInfo", "NodeDevice").ToArray()));
+            AllReportData all;
+            string file = Path.Combine(folder, "SRV01_202401." + extension);
+            Assert.Equal(2, ReportRun.Instance(server.Connect(), "101", file, out all).Count);
+            byte[] head = new byte[4];
+            using (FileStream stream = File.OpenRead(file)) stream.Read(head, 0, 4);
+            Assert.Equal(magic, Encoding.GetEncoding(28591).GetString(head));
+        }
+
         [Fact]
         public void MhtmlDifferenceReportMarksAddedAndDeleted()
         {
