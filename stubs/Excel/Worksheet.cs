@@ -270,7 +270,11 @@ namespace Microsoft.Office.Interop.Excel
             foreach (Shape shape in shapes.List)
             {
                 if (shape.Written) continue;
-                ExcelPicture picture = ws.Drawings.AddPicture(shape.Name + "_" + Guid.NewGuid().ToString("N"), new FileInfo(shape.File));
+                ExcelPicture picture;
+                using (System.Drawing.Image image = System.Drawing.Image.FromStream(new MemoryStream(shape.Picture)))
+                {
+                    picture = ws.Drawings.AddPicture(shape.Name + "_" + Guid.NewGuid().ToString("N"), image);
+                }
                 Anchor(picture.From, shape.Left, shape.Top);
                 Anchor(picture.To, shape.Left + shape.Width, shape.Top + shape.Height);
                 shape.Written = true;
@@ -486,7 +490,8 @@ namespace Microsoft.Office.Interop.Excel
                     if (Height < 0) Height = image.Height * 72f / image.VerticalResolution;
                 }
             }
-            Shape shape = new Shape(Filename, "Picture " + (List.Count + 1));
+            // Excel embeds the picture at once: the file may be gone by SaveAs.
+            Shape shape = new Shape(File.ReadAllBytes(Filename), "Picture " + (List.Count + 1));
             shape.Left = Left;
             shape.Top = Top;
             shape.Width = Width;
@@ -499,14 +504,14 @@ namespace Microsoft.Office.Interop.Excel
     /// <summary>A picture, or the box of a comment; position and size in points.</summary>
     public class Shape
     {
-        internal readonly string File;
+        internal readonly byte[] Picture;
         internal bool Written;
         internal Action<Shape> Changed;
         private float left, top, width, height;
 
-        internal Shape(string file, string name)
+        internal Shape(byte[] picture, string name)
         {
-            File = file;
+            Picture = picture;
             Name = name;
         }
 

@@ -61,7 +61,7 @@ namespace ReportCreater.Tests
             Assert.Contains("h1 { font-size: 16pt; color: #FFFFFF; background-color: #FF0000;", Mht.Part(file, "style.css"));
         }
 
-        [Fact(Skip = "stubs/Excel reads chart pictures at SaveAs, after the charts' temporary files are gone")]
+        [Fact]
         public void ExcelReportHasEverySectionWithData()
         {
             string folder = NewFolder();
