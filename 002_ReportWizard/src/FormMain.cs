@@ -985,7 +985,9 @@ namespace ReportWizard
 		{
 			this.Visible = false;
 			MainLoop();
-			Close();
+			// Closed once Load has returned: Mono disposes a form closed inside its own Load and
+			// then fails to show it.
+			BeginInvoke(new MethodInvoker(Close));
 		}
 	}
 }
