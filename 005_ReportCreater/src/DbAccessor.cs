@@ -42,7 +42,7 @@ namespace ReportCreater
         {
             get
             {
-                return ConnectionSync != null && ConnectionSync.State == ConnectionState.Open;
+                return ConnectionSync.State == ConnectionState.Open;
             }
         }
 

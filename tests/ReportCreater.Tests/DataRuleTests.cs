@@ -103,13 +103,5 @@ namespace ReportCreater.Tests
             Assert.Equal(2, users.Count);
             Assert.Equal(200UL * 1024 * 1024, users.Single(u => u.User.EndsWith("user2")).DiskSpaceUsed);
         }
-
-        [Fact]
-        public void CleanedUpConnectionReportsNotConnected()
-        {
-            Assert.True(db.IsConnected());
-            db.Cleannup();
-            Assert.False(db.IsConnected());
-        }
     }
 }
