@@ -79,7 +79,7 @@ namespace ReportCreater
         // 色
         public static Color ColorText, ColorBack, ColorTitleText, ColorTitleBack, ColorCaptionText, ColorCaptionBack;
         public static Color ColorTableHeaderText, ColorTableHeaderBack, ColorTableText, ColorTableBackOdd, ColorTableBackEven;
-        public static Color ColorTableBackWarning, ColorTableBackError, ColorTableLine, ColorCommentText, ColorCommentBack;
+        public static Color ColorTableBackWarning, ColorTableLine, ColorCommentText, ColorCommentBack;
         public static Color ColorChartLine, ColorChartFore1, ColorChartFore2, ColorChartBack1, ColorChartBack2;
         public static Color ColorLineChartLine, ColorLineChartFore1, ColorLineChartFore2, ColorLineChartBack1, ColorLineChartBack2;
         public static Color ColorBarChartLine, ColorBarChartBack1, ColorBarChartBack2;
@@ -174,7 +174,6 @@ namespace ReportCreater
             ret &= ParseColor(cmd, "color_table_back_odd", Resources.DEFAULT_COLOR_TABLE_BACK_ODD, out ColorTableBackOdd);
             ret &= ParseColor(cmd, "color_table_back_even", Resources.DEFAULT_COLOR_TABLE_BACK_EVEN, out ColorTableBackEven);
             ret &= ParseColor(cmd, "color_table_back_warning", Resources.DEFAULT_COLOR_TABLE_BACK_WARING, out ColorTableBackWarning);
-            ret &= ParseColor(cmd, "color_table_back_error", Resources.DEFAULT_COLOR_TABLE_BACK_ERROR, out ColorTableBackError);
             ret &= ParseColor(cmd, "color_table_line", Resources.DEFAULT_COLOR_TABLE_LINE, out ColorTableLine);
             ret &= ParseColor(cmd, "color_comment_text", Resources.DEFAULT_COLOR_COMMENT_TEXT, out ColorCommentText);
             ret &= ParseColor(cmd, "color_comment_back", Resources.DEFAULT_COLOR_COMMENT_BACK, out ColorCommentBack);

@@ -14,10 +14,6 @@ namespace ReportCreater
     {
         private Dictionary<string, UserInfo> userInfoTable = new Dictionary<string, UserInfo>();
 
-        public UserInfoExcel()
-        {
-        }
-
         /// <summary>
         /// ファイルを読み込む
         /// </summary>
