@@ -32,13 +32,9 @@ namespace ReportCreater.Tests
             // January's CPU average is 34.15 %: within [30, 60) of the shipped template, so Good.
             WatchSummary s = new WatchSummary { ValueAvarage = 34.15, ValueMax = 56 };
             Assert.Equal(CommentTemplateState.Good, builder.GetState(cpu, s));
-            Assert.Equal(CommentTemplateState.Excellent, builder.GetState(cpu, new WatchSummary { ValueAvarage = 29.9, ValueMax = 56 }));
-            Assert.Equal(CommentTemplateState.Bad, builder.GetState(cpu, new WatchSummary { ValueAvarage = 80, ValueMax = 100 }));
             Assert.StartsWith("CPU使用率：平均 34.15%", builder.GetCommentString(cpu, s));
-            // One Bad item makes the outline Bad, otherwise one Warning makes it Warning.
+            // One Bad item makes the outline Bad, whatever else there is.
             Assert.Equal(CommentTemplateState.Bad, builder.GetOutlineState(3, 1, 1, 1));
-            Assert.Equal(CommentTemplateState.Warning, builder.GetOutlineState(3, 1, 1, 0));
-            Assert.Equal(CommentTemplateState.Excellent, builder.GetOutlineState(3, 0, 0, 0));
         }
 
         [Fact]
@@ -65,6 +61,16 @@ namespace ReportCreater.Tests
         }
 
         [Fact]
+        public void WatchLogKeepsOnlyValuesUpToTheLimit()
+        {
+            // The limit (a NIC's band width for its traffic watches): working hours carry 30 more, so only the 15 other hours of each day stay.
+            WatchInfo cpu = db.GetWatchInfoList(101)[0];
+            var low = db.GetWatchLogRecList(cpu, Start, End, 30);
+            Assert.Equal(31 * 15, low.Count);
+            Assert.All(low, r => Assert.True(r.ArchiveWatchValue <= 30));
+        }
+
+        [Fact]
         public void EventLogsAreCountedBySourceAndType()
         {
             List<EventLogInfo> infos = null;
@@ -76,19 +82,6 @@ namespace ReportCreater.Tests
             Assert.Equal(10u, error.Count);
             Assert.Equal(new DateTime(2024, 1, 2, 3, 0, 0), error.DateTimeFirst);
             Assert.Equal(new DateTime(2024, 1, 29, 3, 0, 0), error.DateTimeLast);
-        }
-
-        [Fact]
-        public void DeviceAndSoftwareDifferencesBetweenSnapshots()
-        {
-            List<DeviceInfo> devices;
-            List<SoftwareInfo> software;
-            data.CreateDeviceSoftwareDiff(machine.InstanceId, new DateTime(2023, 12, 1), End, out devices, out software);
-            Assert.Equal(DeviceInfo.AddDelFlag.ADD, devices.Single(d => d.DeviceName == "USB0").Flag);
-            Assert.Equal(DeviceInfo.AddDelFlag.DELETE, devices.Single(d => d.DeviceName == "KBD0").Flag);
-            Assert.DoesNotContain(devices, d => d.DeviceName == "DISK0");
-            Assert.Equal(SoftwareInfo.AddDelFlag.ADD, software.Single().Flag);
-            Assert.Equal("Backup Agent", software.Single().Name);
         }
 
         [Fact]

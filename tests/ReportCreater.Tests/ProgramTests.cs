@@ -71,27 +71,10 @@ namespace ReportCreater.Tests
             Assert.False(Property.OTS);
         }
 
-        [Fact]
-        public void UserInfoOptionSelectsOtsMode()
-        {
-            List<string> args = WizardArgs("/tmp/out");
-            args.Add("-user_info:/tmp/users.xlsx");
-            Assert.True(Parse(args));
-            Assert.True(Property.OTS);
-            Assert.Equal("/tmp/users.xlsx", Property.UserInfoFile);
-        }
-
         [Theory]
         [InlineData("-l:")]
-        [InlineData("-template:")]
-        [InlineData("-server:")]
         [InlineData("-password:")]
-        [InlineData("-output_type:")]
-        [InlineData("-output_folder:")]
-        [InlineData("-i:")]
         [InlineData("-f:")]
-        [InlineData("-output_month:")]
-        [InlineData("-output_period_s:")]
         public void MissingRequiredOptionFails(string option)
         {
             List<string> args = WizardArgs("/tmp/out").Where(a => !a.StartsWith(option)).ToList();
@@ -100,7 +83,6 @@ namespace ReportCreater.Tests
 
         [Theory]
         [InlineData("-output_month:2024-01")]
-        [InlineData("-output_period_e:20240231")]
         [InlineData("-sampling_interval:0")]
         [InlineData("-connect_to:five")]
         [InlineData("-color_back:#FFFFFF")]

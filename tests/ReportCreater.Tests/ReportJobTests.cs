@@ -45,6 +45,8 @@ namespace ReportCreater.Tests
 
             Assert.Equal(new[] { "OutputCheckupComparison", "OutputDetail", "OutputDevice", "OutputDiskQuota", "OutputEventLog", "OutputEventLogDetail",
                 "OutputMachineBasicInfo", "OutputProcessDetail", "OutputSoftware", "OutputSummary" }, had.OrderBy(x => x));
+            // MIME lines end in CRLF (a browser reads no part of an LF-only file).
+            Assert.DoesNotMatch("[^\r]\n", File.ReadAllText(file));
             string html = Mht.Part(file, "main.html");
             // Every marker outside the commented-out row templates is filled.
             string live = System.Text.RegularExpressions.Regex.Replace(html, "<!--.*?-->", "", System.Text.RegularExpressions.RegexOptions.Singleline);
@@ -124,6 +126,7 @@ namespace ReportCreater.Tests
             Assert.Matches("<td>USB0</td>.*<td>01/15 追加</td>", html);
             Assert.Matches("<td>KBD0</td>.*<td>01/15 削除</td>", html);
             Assert.Matches("<td>Backup Agent</td>.*<td>01/15 追加</td>", html);
+            Assert.DoesNotContain("<td>DISK0</td>", html);
         }
 
         [Fact]
@@ -155,9 +158,11 @@ namespace ReportCreater.Tests
         public void RangePicksInstancesWithDataInPeriod()
         {
             ArchiveDb db = server.Connect();
-            Assert.Equal(new[] { "101", "102" }, db.getInstanceSetupId("100", "200", new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)).OrderBy(x => x));
+            // SRV02 (102) has data in January only.
             Assert.Equal(new[] { "101" }, db.getInstanceSetupId("100", "200", new DateTime(2023, 12, 1), new DateTime(2023, 12, 31)));
             Assert.Equal(new[] { "102" }, db.getInstanceSetupId("102", "", new DateTime(2024, 1, 1), new DateTime(2024, 1, 31)));
+            // An id without an instance is skipped.
+            Assert.Null(db.GetMachineInfo("999"));
         }
 
         [Fact]
