@@ -35,7 +35,8 @@ namespace ReportWizard
         }
 
         /// <summary>
-        /// Passed unchanged as the child process arguments and also written to the debug log.
+        /// The whole command line as the confirm step shows it: the quoted generator path, then its
+        /// options. The options are the child process arguments and are also written to the debug log.
         /// </summary>
         public string CommandLineString = "";
 
@@ -86,7 +87,6 @@ namespace ReportWizard
             // The generator is looked up in the running assembly's folder. Redirected output
             // without shell execute is what lets TailLogMain read StandardOutput.
             ProcessStartInfo processStartInfo = new ProcessStartInfo(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ReportCreater.exe"));
-            processStartInfo.Arguments = CommandLineString;
             processStartInfo.WindowStyle = ProcessWindowStyle.Normal;
             processStartInfo.CreateNoWindow = true;
             processStartInfo.RedirectStandardOutput = true;
@@ -94,6 +94,9 @@ namespace ReportWizard
 
             try
             {
+                // The path at the head of the command line is the file started, not one of its
+                // arguments.
+                processStartInfo.Arguments = CommandLineString.Substring(processStartInfo.FileName.Length + 2);
                 Logger.Debug("{0}", processStartInfo.Arguments);
 
                 progressProcess = Process.Start(processStartInfo);
@@ -111,7 +114,8 @@ namespace ReportWizard
                 // Exit code 0 reveals the open-folder checkbox and hides the animation. A positive
                 // code reports an interruption. Any other outcome, including a negative code or no
                 // process, reports abnormal termination. In every case Abort is disabled and End
-                // gets focus.
+                // gets focus. The code is read as a signed byte: where exit codes have 8 bits,
+                // the generator's -2 arrives as 254.
                 if (progressProcess != null && progressProcess.ExitCode == 0)
                 {
                     checkBoxProgressOpenExplorer.Visible = true;
@@ -119,7 +123,7 @@ namespace ReportWizard
                 }
                 else
                 {
-                    if (progressProcess != null && progressProcess.ExitCode > 0)
+                    if (progressProcess != null && (sbyte)progressProcess.ExitCode > 0)
                     {
                         pictureBoxProgressAnimation.Enabled = false;
                         labelProgressDetails.Text = "中断しました。";
