@@ -37,34 +37,36 @@ namespace ReportWizard.Tests
             Directory.CreateDirectory(output);
             Ui.Run(() =>
             {
-                var progress = new FormProgress();
-                progress.SetVersionInfoString("Version 5.0.2", "");
-                progress.OutputType = Resources.MHTML;
-                progress.InstanceList = new List<string> { "SRV01_BOM" };
-                progress.FeatureList = new List<string> { "NodeInstanceReport", "NodeInstanceSummary" };
-                progress.CommandLineString = CommandLine(output);
-                string detail = null, log = null;
-                bool abortEnabled = true;
-                Ui.Script(Ui.When(() => Ui.Field<Button>(progress, "buttonEnd").Enabled, () =>
+                using (var progress = new FormProgress())
                 {
-                    detail = Ui.Field<Label>(progress, "labelProgressDetails").Text;
-                    log = Ui.Field<RichTextBox>(progress, "richTextBoxProgressLog").Text;
-                    abortEnabled = Ui.Field<Button>(progress, "buttonAbort").Enabled;
-                    // 出力フォルダーを開く stays ticked though hidden; Mono 6.8 cannot start a folder (Process.Start
-                    // throws Win32Exception without trying xdg-open), so 終了 is tried here without opening one.
-                    Ui.Field<CheckBox>(progress, "checkBoxProgressOpenExplorer").Checked = false;
-                    Ui.Click(progress, "buttonEnd");
-                }));
-                Assert.Equal(DialogResult.OK, progress.ShowDialog());
+                    progress.SetVersionInfoString("Version 5.0.2", "");
+                    progress.OutputType = Resources.MHTML;
+                    progress.InstanceList = new List<string> { "SRV01_BOM" };
+                    progress.FeatureList = new List<string> { "NodeInstanceReport", "NodeInstanceSummary" };
+                    progress.CommandLineString = CommandLine(output);
+                    string detail = null, log = null;
+                    bool abortEnabled = true;
+                    Ui.Script(Ui.When(() => Ui.Field<Button>(progress, "buttonEnd").Enabled, () =>
+                    {
+                        detail = Ui.Field<Label>(progress, "labelProgressDetails").Text;
+                        log = Ui.Field<RichTextBox>(progress, "richTextBoxProgressLog").Text;
+                        abortEnabled = Ui.Field<Button>(progress, "buttonAbort").Enabled;
+                        // 出力フォルダーを開く stays ticked though hidden; Mono 6.8 cannot start a folder (Process.Start
+                        // throws Win32Exception without trying xdg-open), so 終了 is tried here without opening one.
+                        Ui.Field<CheckBox>(progress, "checkBoxProgressOpenExplorer").Checked = false;
+                        Ui.Click(progress, "buttonEnd");
+                    }));
+                    Assert.Equal(DialogResult.OK, progress.ShowDialog());
 
-                Assert.Contains(Resources.MsgErrInvalidLicense, log);
-                // ReportCreater ends with -2 after the refusal (254 where exit codes have 8 bits).
-                Assert.Equal("異常終了しました。", detail);
-                Assert.False(abortEnabled);
-                // The path heading the command line is the program started, not one of its arguments.
-                var child = Ui.Field<Process>(progress, "progressProcess");
-                Assert.DoesNotContain("ReportCreater.exe", child.StartInfo.Arguments);
-                Assert.StartsWith(" -l:", child.StartInfo.Arguments);
+                    Assert.Contains(Resources.MsgErrInvalidLicense, log);
+                    // ReportCreater ends with -2 after the refusal (254 where exit codes have 8 bits).
+                    Assert.Equal("異常終了しました。", detail);
+                    Assert.False(abortEnabled);
+                    // The path heading the command line is the program started, not one of its arguments.
+                    var child = Ui.Field<Process>(progress, "progressProcess");
+                    Assert.DoesNotContain("ReportCreater.exe", child.StartInfo.Arguments);
+                    Assert.StartsWith(" -l:", child.StartInfo.Arguments);
+                }
             });
         }
 
