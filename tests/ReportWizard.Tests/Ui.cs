@@ -55,49 +55,51 @@ namespace ReportWizard.Tests
         static Thread uiThread;
 
         /// <summary>
-        /// Plays the steps from a timer on this (UI) thread. A step's action may open a modal
-        /// dialog: the next steps then run from inside that dialog's loop.
+        /// Plays the steps from a thread of its own that looks at the UI thread's forms every
+        /// 100 ms (Control.Invoke) and posts each step's action to it (Control.BeginInvoke) once
+        /// its condition has held twice in a row: a form that has just become visible may not
+        /// take a click yet. An action may open a modal dialog; the next steps then run from
+        /// inside that dialog's loop.
         /// </summary>
         public static void Script(params (Func<bool> when, Action act)[] steps)
         {
-            int next = 0;
-            int held = 0;
-            var context = SynchronizationContext.Current ?? new WindowsFormsSynchronizationContext();
-            var started = DateTime.Now;
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
+            var marshal = new Control();
+            marshal.CreateControl();
+            var player = new Thread(() =>
             {
-                if (next >= steps.Length)
+                var started = DateTime.Now;
+                int held = 0;
+                for (int next = 0; next < steps.Length;)
                 {
-                    timer.Stop();
-                    return;
-                }
-                if (DateTime.Now - started > TimeSpan.FromSeconds(60))
-                {
-                    // A step that never comes: close whatever is open so the test ends and fails.
-                    timer.Stop();
-                    Console.WriteLine("Ui.Script: step {0} never came; open: {1}", next,
-                        string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "" : "(hidden)"))));
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList()) f.Close();
-                    return;
-                }
-                var step = steps[next];
-                // A condition must hold on two ticks in a row: a form that has just become
-                // visible may not take a click yet.
-                if (!step.when())
-                {
+                    Thread.Sleep(100);
+                    if (DateTime.Now - started > TimeSpan.FromSeconds(60))
+                    {
+                        // A step that never comes: close whatever is open so the test ends and fails.
+                        marshal.BeginInvoke((Action)(() =>
+                        {
+                            Console.WriteLine("Ui.Script: step {0} never came; open: {1}", next,
+                                string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "" : "(hidden)"))));
+                            foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList()) f.Close();
+                        }));
+                        return;
+                    }
+                    if (!(bool)marshal.Invoke(steps[next].when))
+                    {
+                        held = 0;
+                        continue;
+                    }
+                    if (++held < 2) continue;
                     held = 0;
+                    Action act = steps[next].act;
+                    int index = next++;
+                    marshal.BeginInvoke((Action)(() =>
+                    {
+                        try { act(); }
+                        catch (Exception ex) { Console.WriteLine("Ui.Script: step {0}: {1}", index, ex); throw; }
+                    }));
                 }
-                else if (++held >= 2)
-                {
-                    held = 0;
-                    // Posted, not run in the tick: Mono runs no timer tick while one is still in
-                    // a nested modal loop.
-                    next++;
-                    context.Post(_ => { try { step.act(); } catch (Exception ex) { Console.WriteLine("Ui.Script: step {0}: {1}", next - 1, ex); throw; } }, null);
-                }
-            };
-            timer.Start();
+            }) { IsBackground = true };
+            player.Start();
         }
 
         public static (Func<bool>, Action) When(Func<bool> when, Action act)
@@ -111,10 +113,11 @@ namespace ReportWizard.Tests
             return Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
         }
 
-        /// <summary>The open message box (Mono's MessageBoxForm), or null.</summary>
+        /// <summary>The open message box (Mono's MessageBoxForm, owned by the form that shows it), or null.</summary>
         public static Form Box()
         {
-            return Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+            return Application.OpenForms.Cast<Form>().SelectMany(f => f.OwnedForms.Concat(new[] { f }))
+                .LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
         }
 
         /// <summary>The text of a message box.</summary>
