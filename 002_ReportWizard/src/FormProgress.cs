@@ -329,8 +329,12 @@ namespace ReportWizard
 			
 			if (checkBoxProgressOpenExplorer.Checked)
 			{
-                // Starting a folder path hands it to the shell, which opens it in a file window.
-                Process.Start(Properties.Settings.Default.OutputFolderPath);
+                // Starting a folder path hands it to the shell, which opens it in a file window;
+                // Mono has no such shell, so there the desktop's opener takes the folder.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    Process.Start("xdg-open", "\"" + Properties.Settings.Default.OutputFolderPath + "\"");
+                else
+                    Process.Start(Properties.Settings.Default.OutputFolderPath);
 			}
 			
             DialogResult = System.Windows.Forms.DialogResult.OK;

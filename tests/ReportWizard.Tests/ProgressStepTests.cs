@@ -51,12 +51,29 @@ namespace ReportWizard.Tests
                         detail = Ui.Field<Label>(progress, "labelProgressDetails").Text;
                         log = Ui.Field<RichTextBox>(progress, "richTextBoxProgressLog").Text;
                         abortEnabled = Ui.Field<Button>(progress, "buttonAbort").Enabled;
-                        // 出力フォルダーを開く stays ticked though hidden; Mono 6.8 cannot start a folder (Process.Start
-                        // throws Win32Exception without trying xdg-open), so 終了 is tried here without opening one.
-                        Ui.Field<CheckBox>(progress, "checkBoxProgressOpenExplorer").Checked = false;
+                        // 出力フォルダーを開く stays ticked though hidden: 終了 hands the folder to the desktop's
+                        // opener, here a script that notes what it was given.
+                        Assert.True(Ui.Field<CheckBox>(progress, "checkBoxProgressOpenExplorer").Checked);
                         Ui.Click(progress, "buttonEnd");
                     }));
-                    Assert.Equal(DialogResult.OK, progress.ShowDialog());
+                    string bin = Path.Combine(output, "bin"), opened = Path.Combine(output, "opened.txt");
+                    Directory.CreateDirectory(bin);
+                    File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > '" + opened + "'\n");
+                    Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+                    string path = Environment.GetEnvironmentVariable("PATH"), saved = Properties.Settings.Default.OutputFolderPath;
+                    Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+                    Properties.Settings.Default.OutputFolderPath = output;
+                    try
+                    {
+                        Assert.Equal(DialogResult.OK, progress.ShowDialog());
+                    }
+                    finally
+                    {
+                        Environment.SetEnvironmentVariable("PATH", path);
+                        Properties.Settings.Default.OutputFolderPath = saved;
+                    }
+                    for (int i = 0; i < 50 && !File.Exists(opened); i++) System.Threading.Thread.Sleep(100);
+                    Assert.Equal(output, File.ReadAllText(opened).Trim());
 
                     Assert.Contains(Resources.MsgErrInvalidLicense, log);
                     // ReportCreater ends with -2 after the refusal (254 where exit codes have 8 bits).
