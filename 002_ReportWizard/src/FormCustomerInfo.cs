@@ -38,6 +38,9 @@ namespace ReportWizard
         public FormCustomerInfo()
         {
             InitializeComponent();
+            // Lists arrive from the archive fetches on worker threads, before the form is first
+            // shown; with its handle made now, InvokeRequired hands them to the UI thread.
+            CreateHandle();
             // Callers hand over the instance list by calling OnListSelectCompleted with a
             // ListSelectCompletedEventArgs. Any other EventArgs type is logged as fatal and
             // ignored by the handler.

@@ -178,6 +178,9 @@ namespace ReportWizard
         {
             // Must run first, because the lookups below use tree nodes that it creates.
             this.InitializeComponent();
+            // Lists arrive from the archive fetches on worker threads, before the form is first
+            // shown; with its handle made now, InvokeRequired hands them to the UI thread.
+            CreateHandle();
 
             // When Property.OTS is false, the SQL Server sheet is taken out of the tree. It then
             // can't be selected, restored from settings or listed as selected.

@@ -117,6 +117,9 @@ namespace ReportWizard
         public FormInstance()
         {
             InitializeComponent();
+            // Lists arrive from the archive fetches on worker threads, before the form is first
+            // shown; with its handle made now, InvokeRequired hands them to the UI thread.
+            CreateHandle();
             // Must exist before any row is checked, since ItemChecked writes into it.
             this.InstanceTable = new Dictionary<InstanceInfo, InstanceStatus>();
             // The form handles its own event, so a notification raised through

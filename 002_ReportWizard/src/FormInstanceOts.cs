@@ -144,6 +144,9 @@ namespace ReportWizard
         public FormInstanceOts()
         {
             this.InitializeComponent();
+            // Lists arrive from the archive fetches on worker threads, before the form is first
+            // shown; with its handle made now, InvokeRequired hands them to the UI thread.
+            CreateHandle();
             this.InstanceTable = new Dictionary<InstanceInfo, InstanceStatus>();
             // The form subscribes to its own event, so OnListSelectCompleted is how callers hand
             // it data, and the args must be ListSelectCompletedEventArgs.

@@ -6,6 +6,7 @@ using Xunit;
 namespace ReportWizard.Tests
 {
     /// <summary>One test per job of the wizard's start: start, welcome, detailed settings, one copy, licence step.</summary>
+    [Collection("Wizard")]
     public class JobTests
     {
         [Fact]

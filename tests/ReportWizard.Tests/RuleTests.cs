@@ -8,6 +8,7 @@ using Xunit;
 namespace ReportWizard.Tests
 {
     /// <summary>The rules the start rests on: options, the detailed settings' checks, the licence in force, the archive connection.</summary>
+    [Collection("Wizard")]
     public class RuleTests
     {
         [Fact]

@@ -47,7 +47,17 @@ namespace ReportWizard.Tests
             }
             Exception error = null;
             var done = new ManualResetEventSlim();
-            work.Add(() => { try { body(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            work.Add(() =>
+            {
+                try { body(); }
+                catch (Exception e) { error = e; }
+                finally
+                {
+                    // Each test leaves no form behind (a closed dialog stays open until disposed).
+                    foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose();
+                    done.Set();
+                }
+            });
             if (!done.Wait(120000)) throw new TimeoutException("UI thread hangs (an unanswered dialog?)");
             if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
         }
@@ -78,7 +88,8 @@ namespace ReportWizard.Tests
                         marshal.BeginInvoke((Action)(() =>
                         {
                             Console.WriteLine("Ui.Script: step {0} never came; open: {1}", next,
-                                string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "" : "(hidden)"))));
+                                string.Join(", ", Application.OpenForms.Cast<Form>().SelectMany(f => f.OwnedForms.Concat(new[] { f }))
+                                    .Select(f => f.GetType().Name + (f.Visible ? "" : "(hidden)"))));
                             foreach (Form f in Application.OpenForms.Cast<Form>().Reverse().ToList()) f.Close();
                         }));
                         return;
@@ -113,11 +124,15 @@ namespace ReportWizard.Tests
             return Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible);
         }
 
-        /// <summary>The open message box (Mono's MessageBoxForm, owned by the form that shows it), or null.</summary>
+        /// <summary>
+        /// The open message box (Mono's MessageBoxForm, owned by the form that shows it), or null.
+        /// Now and then Mono reports a box that waits for its answer as not visible, so a box that
+        /// is still modal counts as open too.
+        /// </summary>
         public static Form Box()
         {
             return Application.OpenForms.Cast<Form>().SelectMany(f => f.OwnedForms.Concat(new[] { f }))
-                .LastOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+                .LastOrDefault(f => f.GetType().Name == "MessageBoxForm" && !f.IsDisposed && (f.Visible || f.Modal));
         }
 
         /// <summary>The text of a message box.</summary>
@@ -126,10 +141,11 @@ namespace ReportWizard.Tests
             return (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
         }
 
-        /// <summary>Answers a message box as its button would.</summary>
+        /// <summary>Answers a message box with its button (Mono labels them OK, Yes, No, Cancel).</summary>
         public static void Answer(Form box, DialogResult result)
         {
-            box.DialogResult = result;
+            Button button = box.Controls.OfType<Button>().Single(b => b.Text == result.ToString());
+            typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, new object[] { EventArgs.Empty });
         }
 
         public static T Field<T>(object form, string name)
