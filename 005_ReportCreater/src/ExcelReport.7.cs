@@ -506,25 +506,7 @@ namespace ReportCreater
                 row += 3;
 
                 // 積み上げ棒グラフ
-                List<BarChartData> barChartDataList = new List<BarChartData>();
-                uint eventLogNumAll = 0;
-                foreach (EventLogNum eventLogNum in eventLogData.EventLogNumList)
-                {
-                    BarChartData barChartData = new BarChartData(eventLogNum.Source);
-                    if (Property.EventlogChartType != "Stacked")
-                    {
-                        barChartData.AddValue("", eventLogNumAll, Color.FromArgb(0));
-                    }
-                    barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameCritical"), eventLogNum.Critical, Color.Crimson);
-                    barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameError"), eventLogNum.Error, Color.IndianRed);
-                    barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameWarning"), eventLogNum.Warning, Color.Yellow);
-                    barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameInformation"), eventLogNum.Information, Color.LightBlue);
-                    barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameVerbose"), eventLogNum.Verbose, Color.Blue);
-                    barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameFailureAudit"), eventLogNum.FailureAudit, Color.Purple);
-                    barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameSuccessAudit"), eventLogNum.SuccessAudit, Color.Green);
-                    barChartDataList.Add(barChartData);
-                    eventLogNumAll += eventLogNum.GetSum();
-                }
+                List<BarChartData> barChartDataList = CreateEventLogBarChartData(eventLogData);
 
                 BarChart chart = new BarChart(770, 770, BarChart.Direction.HORIZONTAL, BarChart.LegendPosition.RIGHT);
                 chart.DrawSumItemHorizontal = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 
 namespace ReportCreater
 {
@@ -59,6 +60,35 @@ namespace ReportCreater
                 case "System": return "システム";
                 default: return logName;
             }
+        }
+
+        /// <summary>
+        /// イベントログ集計の積み上げ棒グラフのデータ（ソースごと）
+        /// </summary>
+        protected List<BarChartData> CreateEventLogBarChartData(EventLogData eventLogData)
+        {
+            List<BarChartData> barChartDataList = new List<BarChartData>();
+            uint eventLogNumAll = 0;
+
+            foreach (EventLogNum eventLogNum in eventLogData.EventLogNumList)
+            {
+                BarChartData barChartData = new BarChartData(eventLogNum.Source);
+                if (Property.EventlogChartType != "Stacked")
+                {
+                    barChartData.AddValue("", eventLogNumAll, Color.FromArgb(0));
+                }
+                barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameCritical"), eventLogNum.Critical, Color.Crimson);
+                barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameError"), eventLogNum.Error, Color.IndianRed);
+                barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameWarning"), eventLogNum.Warning, Color.Yellow);
+                barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameInformation"), eventLogNum.Information, Color.LightBlue);
+                barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameVerbose"), eventLogNum.Verbose, Color.Blue);
+                barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameFailureAudit"), eventLogNum.FailureAudit, Color.Purple);
+                barChartData.AddValue(Comment.GetCommentTextString(CommentTemplate.Type.EventLogSummary, "ItemNameSuccessAudit"), eventLogNum.SuccessAudit, Color.Green);
+
+                barChartDataList.Add(barChartData);
+                eventLogNumAll += eventLogNum.GetSum();
+            }
+            return barChartDataList;
         }
     }
 }
