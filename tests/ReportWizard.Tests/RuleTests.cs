@@ -1,6 +1,4 @@
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 using ReportWizard.Properties;
 using Xunit;
@@ -65,16 +63,22 @@ namespace ReportWizard.Tests
         [Fact]
         public void Licence_WithoutOneTheWizardGoesFromWelcomeToTheLicenceStep_NotToTheArchive()
         {
-            using (var wizard = new Wizard())
+            Ui.Run(() =>
             {
-                Assert.True(wizard.WaitFor("Current Phase: PHASE_WELCOME"), wizard.Output);
-                // Enter on the welcome step (its 次へ is the accept button), typed as a user does.
-                Thread.Sleep(2000);
-                Process.Start("xdotool", "search --onlyvisible --name \"BOM 5.0\" windowfocus --sync key Return").WaitForExit();
-                Assert.True(wizard.WaitFor("Current Phase: PHASE_LICENSE", 30), wizard.Output);
-                Thread.Sleep(2000);
-                Assert.DoesNotContain("PHASE_DB_CONNECT", wizard.Output);
-            }
+                var main = new FormMain();
+                bool licenceShown = false;
+                Ui.Script(
+                    Ui.When(() => Ui.Shown<FormWelcome>() != null, () => Ui.Click(Ui.Shown<FormWelcome>(), "buttonNext")),
+                    // Whichever step comes next is left with its cancel; only the licence step passes the test.
+                    Ui.When(() => Ui.Shown<FormLicense>() != null || Ui.Shown<FormDbConnect>() != null, () =>
+                    {
+                        licenceShown = Ui.Shown<FormLicense>() != null;
+                        Ui.Click((Form)Ui.Shown<FormLicense>() ?? Ui.Shown<FormDbConnect>(), "buttonCancel");
+                    }),
+                    Ui.When(() => Ui.Box() != null, () => Ui.Answer(Ui.Box(), DialogResult.Yes)));
+                main.ShowDialog();
+                Assert.True(licenceShown);
+            });
         }
 
         [Fact]
