@@ -12,8 +12,9 @@ namespace ReportCreater.Tests
     /// November 2023 to January 2024, its WMI data (OS, disk C:, one NIC, devices, software, disk quotas), process
     /// lists and some System and Security events; a second instance (102, SRV02) has CPU and SQL Server process
     /// watches in January only and SQL Server table sizes of each month.
+    /// The wizard's tests link this file and add rows of their own.
     /// </summary>
-    public sealed class ArchiveServer : IDisposable
+    public sealed partial class ArchiveServer : IDisposable
     {
         public const string User = "sa";
         public const string Password = "pw";
@@ -21,12 +22,12 @@ namespace ReportCreater.Tests
         public readonly string Server;
         private readonly Process process;
 
-        public ArchiveServer()
+        public ArchiveServer(string moreSeed = "")
         {
             Folder = Path.Combine(Path.GetTempPath(), "ReportCreaterTests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             string seed = Path.Combine(Folder, "seed.sql");
-            File.WriteAllText(seed, Seed(), new UTF8Encoding(false));
+            File.WriteAllText(seed, Seed() + moreSeed, new UTF8Encoding(false));
             string seedUpdate = Path.Combine(Folder, "seed_update.sql");
             File.WriteAllText(seedUpdate, SeedUpdate, new UTF8Encoding(false));
             string schemas = Path.Combine(RepoRoot, "stubs", "SqlServer");
@@ -56,11 +57,6 @@ namespace ReportCreater.Tests
                 while (!File.Exists(Path.Combine(dir, "ReportSuite.sln"))) dir = Path.GetDirectoryName(dir);
                 return dir;
             }
-        }
-
-        internal ArchiveDb Connect()
-        {
-            return new ArchiveDb(Server, "BOMArchive", User, Password, 15, 300);
         }
 
         public void Dispose()
