@@ -22,7 +22,11 @@ namespace ReportCreater.Tests
         public readonly string Server;
         private readonly Process process;
 
-        public ArchiveServer(string moreSeed = "")
+        public ArchiveServer() : this("")
+        {
+        }
+
+        internal ArchiveServer(string moreSeed)
         {
             Folder = Path.Combine(Path.GetTempPath(), "ReportCreaterTests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
