@@ -110,10 +110,10 @@ namespace ReportWizard.Tests
         [Fact]
         public void InOts_TheSqlServerSheetIsOffered_SavedChecksComeBack_NothingTickedIsRefused()
         {
-            Property.Parse(new[] { "ReportWizard.exe", "-ots" });
-            try
+            Ui.Run(() =>
             {
-                Ui.Run(() =>
+                Property.Parse(new[] { "ReportWizard.exe", "-ots" });
+                try
                 {
                     Settings.Default.Reset();
                     Settings.Default.SelectedFeature = new System.Collections.Specialized.StringCollection { "NodeSqlServer", "NodeWholeReport", "__System__" };
@@ -135,11 +135,12 @@ namespace ReportWizard.Tests
                         });
                         Assert.Equal(new[] { "NodeSqlServer", "__System__", "NodeWholeReport", "NodeInstanceOutline" }, restored);
                         Assert.Equal(Resources.MsgErrSelectFeature, message);
+                        // Back saves the checks too: none.
                         Assert.Empty(Settings.Default.SelectedFeature);
                     }
-                });
-            }
-            finally { Property.Parse(new[] { "ReportWizard.exe" }); }
+                }
+                finally { Property.Parse(new[] { "ReportWizard.exe" }); }
+            });
         }
     }
 }

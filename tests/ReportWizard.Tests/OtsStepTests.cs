@@ -39,9 +39,12 @@ namespace ReportWizard.Tests
         /// <summary>Runs the body with the wizard in its -ots mode, as the start sets it from its arguments.</summary>
         static void Ots(Action body)
         {
-            Property.Parse(new[] { "ReportWizard.exe", "-ots" });
-            try { Ui.Run(body); }
-            finally { Property.Parse(new[] { "ReportWizard.exe" }); }
+            Ui.Run(() =>
+            {
+                Property.Parse(new[] { "ReportWizard.exe", "-ots" });
+                try { body(); }
+                finally { Property.Parse(new[] { "ReportWizard.exe" }); }
+            });
         }
 
         /// <summary>The user-information step as MainLoop shows it, the workbook typed in and Next pressed.</summary>
