@@ -17,9 +17,15 @@
  * SendMessage: WM_CLOSE goes out as a WM_PROTOCOLS / WM_DELETE_WINDOW client message to the top-level
  *   window that holds hWnd, as a window manager sends it; Mono's WinForms hands it to the form's
  *   WndProc as WM_SYSCOMMAND (SC_CLOSE) and then WM_CLOSE, also for a form never shown. The X event
- *   is only queued, not waited on. Answers 0. Any other message (LVM_GETHEADER among them) is not
- *   sent and answers 0: Mono's ListView header is a child control that no message here can name, so
- *   no header window is found.
+ *   is only queued, not waited on. Answers 0.
+ *   LVM_GETHEADER answers the header window of a Mono ListView in Details view: Mono makes each
+ *   control an X window (its whole window) holding one child, the client window whose id is the
+ *   control's Handle and the HWnd of its messages. The list's header and its item area are mapped
+ *   children of the list's client window, both at its top-left (0,0), the header stacked over the
+ *   higher item area; the answer is the client window of the topmost mapped child at (0,0) that lies
+ *   over a higher one there. Where none does (other views, HeaderStyle None: Mono then maps no
+ *   header window), no header window is found and it answers 0. Any other message is not sent and
+ *   answers 0.
  *
  * Each call opens its own connection to $DISPLAY (a call from an EnumWindows callback shares the
  * outer one). X errors on that connection (a window gone
@@ -39,6 +45,7 @@ typedef intptr_t LRESULT;
 typedef int (*EnumerateWindowsCallback)(HWND hWnd, int lParam);
 
 #define WM_CLOSE 0x0010
+#define LVM_GETHEADER 0x101F
 
 static Display *own_display;
 static int own_depth;
@@ -84,6 +91,18 @@ static void close_display(Display *dpy)
   own_display = NULL;
 }
 
+/* The only child of w (a Mono control's client window in its whole window), else w itself. */
+static Window only_child(Display *dpy, Window w)
+{
+  Window root, parent, *children = NULL, result = w;
+  unsigned int n = 0;
+  if (XQueryTree(dpy, w, &root, &parent, &children, &n) && n == 1)
+    result = children[0];
+  if (children)
+    XFree(children);
+  return result;
+}
+
 /* The form's client window for a Mono form frame (see above), else the window itself. */
 static Window form_window(Display *dpy, Window w)
 {
@@ -98,14 +117,7 @@ static Window form_window(Display *dpy, Window w)
   }
   if (!takes_delete)
     return w;
-
-  Window root, parent, *children = NULL, result = w;
-  unsigned int n = 0;
-  if (XQueryTree(dpy, w, &root, &parent, &children, &n) && n == 1)
-    result = children[0];
-  if (children)
-    XFree(children);
-  return result;
+  return only_child(dpy, w);
 }
 
 /* The child of the root window that holds w (w itself when top-level); None when w is unknown. */
@@ -178,10 +190,42 @@ DWORD GetWindowThreadProcessId(HWND hWnd, DWORD *procId)
   return pid;
 }
 
+/* The client window of the list's header (see above); None when none is found. */
+static Window header_window(Display *dpy, Window list)
+{
+  Window root, parent, *children = NULL, header = None;
+  unsigned int n = 0;
+  if (!XQueryTree(dpy, list, &root, &parent, &children, &n))
+    return None;
+  int highest_below = 0;
+  for (unsigned int i = 0; i < n; i++)
+  {
+    XWindowAttributes a;
+    if (!XGetWindowAttributes(dpy, children[i], &a) || a.map_state == IsUnmapped || a.x != 0 || a.y != 0)
+      continue;
+    if (a.height < highest_below)
+      header = children[i];
+    if (a.height > highest_below)
+      highest_below = a.height;
+  }
+  if (children)
+    XFree(children);
+  return header == None ? None : only_child(dpy, header);
+}
+
 LRESULT SendMessage(HWND hWnd, int msg, intptr_t wp, intptr_t lp)
 {
   (void)wp;
   (void)lp;
+  if (msg == LVM_GETHEADER)
+  {
+    Display *dpy = open_display();
+    if (dpy == NULL)
+      return 0;
+    Window header = header_window(dpy, (Window)(uintptr_t)hWnd);
+    close_display(dpy);
+    return (LRESULT)header;
+  }
   if (msg != WM_CLOSE)
     return 0;
 
