@@ -76,17 +76,18 @@ namespace ReportWizard.Tests
                     var step = archive.Step<FormInstance>("formInstancce");
                     var list = Ui.Field<ListView>(step, "listViewSelectInstance");
                     var orders = new System.Collections.Generic.List<string>();
-                    void ColumnClick(int column)
+                    void ColumnClick(int column, int rows = 3)
                     {
                         typeof(ListView).GetMethod("OnColumnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { new ColumnClickEventArgs(column) });
-                        orders.Add(string.Join(",", list.Items.Cast<ListViewItem>().Select(i => i.Text + (i.Checked ? "+" : ""))));
+                        orders.Add(string.Join(",", list.Items.Cast<ListViewItem>().Take(rows).Select(i => i.Text + (i.Checked ? "+" : ""))));
                     }
                     ShowFilled(archive, Ui.When(() => true, () =>
                     {
                         Tick(list, "SRV02_BOM");
                         ColumnClick(0);
                         ColumnClick(0);
-                        ColumnClick(3);
+                        // 0 before 3720 (the two 3720 rows in either order).
+                        ColumnClick(3, 1);
                         ColumnClick(1);
                         orders.Add(Ui.Field<Label>(step, "labelNote3").Text);
                         Ui.Click(step, "buttonPrev");
@@ -95,7 +96,7 @@ namespace ReportWizard.Tests
                     {
                         "SRV01_BOM,SRV02_BOM+,VC01_BOM",
                         "VC01_BOM,SRV02_BOM+,SRV01_BOM",
-                        "VC01_BOM,SRV02_BOM+,SRV01_BOM",
+                        "VC01_BOM",
                         "SRV01_BOM,SRV02_BOM+,VC01_BOM",
                         Resources.SelectedCount + " 1 / 3",
                     }, orders);
@@ -175,6 +176,9 @@ namespace ReportWizard.Tests
                             seen.Add(State());
                             Ui.Click(step, "buttonPrev");
                         }));
+                    // FormMain never disposes its steps: the menu's text box, once shown, is disposed here, on the UI thread (Mono's
+                    // finalizer of its control calls the X display after the runner has unloaded the test domain, and the run fails).
+                    menu.Dispose();
                     Assert.NotEqual(IntPtr.Zero, header);
                     // The handle the form got is the one Mono's header control takes its messages under.
                     Assert.Equal(headerControl, header);
