@@ -148,8 +148,10 @@ namespace ReportWizard.Tests
                             seen.Add(RightClick(list.Handle, 200) + " " + RightClick(header, 540) + " " + RightClick(header, 590) + " " + menu.Visible);
                             // 監視元コンピューター名 (140–280) filtered by "01".
                             seen.Add(RightClick(header, 200) + " " + Menu());
-                            filter.Text = "01";
-                            menu.Close();
+                            // A click into the box clears the placeholder (Mono raises the click on the hosted text box only), "01" typed, Enter.
+                            typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(filter.TextBox, new object[] { EventArgs.Empty });
+                            filter.TextBox.AppendText("01");
+                            typeof(ToolStripControlHost).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(filter, new object[] { new KeyPressEventArgs('\r') });
                         }),
                         Ui.When(() => !menu.Visible, () =>
                         {
