@@ -248,7 +248,7 @@ namespace ReportWizard
             this.toolStripTextBoxFilter.Text = "<テキストフィルタリング>";
             this.toolStripTextBoxFilter.ToolTipText = "指定した文字列を含む行のみを表示します。";
             this.toolStripTextBoxFilter.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.toolStripTextBoxFilter_KeyPress);
-            this.toolStripTextBoxFilter.Click += new System.EventHandler(this.toolStripTextBoxFilter_Click);
+            this.toolStripTextBoxFilter.TextBox.Click += new System.EventHandler(this.toolStripTextBoxFilter_Click);
             // 
             // toolStripSeparator1
             // 

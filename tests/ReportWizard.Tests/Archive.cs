@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ReportCreater.Tests;
@@ -52,6 +53,12 @@ namespace ReportWizard.Tests
             return Ui.Field<T>(Main, field);
         }
 
+        static T[] Fields<T>(object owner)
+        {
+            return owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                .Where(f => typeof(T).IsAssignableFrom(f.FieldType)).Select(f => (T)f.GetValue(owner)).ToArray();
+        }
+
         Callback MainCallback(string name)
         {
             return (Callback)Delegate.CreateDelegate(typeof(Callback), Main, name);
@@ -60,6 +67,14 @@ namespace ReportWizard.Tests
         public void Dispose()
         {
             Step<FormDbConnect>("formDbConnect").archiveDb.Cleannup();
+            // FormMain keeps its steps and never disposes them; they are disposed here, on the UI thread (Mono's
+            // finalizer of a menu's text box calls GDI+ after the runner has unloaded the test domain), their menus
+            // too: Mono's ContextMenuStrip(IContainer) does not join the form's container.
+            foreach (Form step in Fields<Form>(Main))
+            {
+                foreach (ContextMenuStrip menu in Fields<ContextMenuStrip>(step)) menu.Dispose();
+                step.Dispose();
+            }
             Main.Dispose();
             Server.Dispose();
         }

@@ -178,9 +178,6 @@ namespace ReportWizard.Tests
                             seen.Add(State());
                             Ui.Click(step, "buttonPrev");
                         }));
-                    // FormMain never disposes its steps: the menu's text box, once shown, is disposed here, on the UI thread (Mono's
-                    // finalizer of its control calls the X display after the runner has unloaded the test domain, and the run fails).
-                    menu.Dispose();
                     Assert.NotEqual(IntPtr.Zero, header);
                     // The handle the form got is the one Mono's header control takes its messages under.
                     Assert.Equal(headerControl, header);

@@ -196,7 +196,10 @@ namespace ReportWizard.Tests
                     void Filter(int column, string text)
                     {
                         Assert.True(RightClickHeader(step, column));
-                        seen.Add(column + ":" + filter.Text + ":" + selectAll.Enabled);
+                        string shownText = filter.Text;
+                        // A click into the box clears the placeholder only.
+                        typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(filter.TextBox, new object[] { EventArgs.Empty });
+                        seen.Add(column + ":" + shownText + ":" + selectAll.Enabled + ":" + filter.Text);
                         filter.Text = text;
                         menu.Close();
                     }
@@ -225,14 +228,14 @@ namespace ReportWizard.Tests
                     Assert.Equal(new[]
                     {
                         Resources.MsgErrSelectInstance,
-                        "2:" + Resources.DetaultTextFilter + ":False",
+                        "2:" + Resources.DetaultTextFilter + ":False:",
                         "SRV01_BOM|C-001|株式会社A|PC-A|S-123|1|3720",
                         "SRV02_BOM|C-002|有限会社B|PC-B|S-456|1|3720|x",
-                        "0:" + Resources.DetaultTextFilter + ":True",
+                        "0:" + Resources.DetaultTextFilter + ":True:",
                         "SRV01_BOM|C-001|株式会社A|PC-A|S-123|1|3720",
                         Resources.SelectedCount + " 2 / 3",
-                        "2:会社:False",
-                        "0:SRV01:True",
+                        "2:会社:False:会社",
+                        "0:SRV01:True:SRV01",
                         "False",
                         "SRV01_BOM|C-001|株式会社A|PC-A|S-123|1|3720|x",
                         "SRV02_BOM|C-002|有限会社B|PC-B|S-456|1|3720|x",
