@@ -10,13 +10,6 @@ namespace ReportWizard.Tests
     /// <summary>The instance step (FormInstance), filled by FormMain from the archive and shown as MainLoop shows it after the period step.</summary>
     public class InstanceStepTests
     {
-        static string[] Rows(ListView list)
-        {
-            return list.Items.Cast<ListViewItem>()
-                .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text)) + (i.Checked ? "|x" : ""))
-                .ToArray();
-        }
-
         [Fact]
         public void Instances_AndTheirJanuaryLogCountsComeFromTheArchive_TheTickedOneGoesOn()
         {
@@ -31,7 +24,7 @@ namespace ReportWizard.Tests
                     Ui.Script(
                         Ui.When(() => Ui.Shown<FormInstance>() != null && list.Items.Count == 3 && list.Items[0].SubItems[3].Text != "", () =>
                         {
-                            shown = Rows(list);
+                            shown = Ui.Rows(list);
                             list.Items.Cast<ListViewItem>().Single(i => i.Text == "SRV01_BOM").Checked = true;
                             count = Ui.Field<Label>(step, "labelNote3").Text;
                             Ui.Click(step, "buttonNext");

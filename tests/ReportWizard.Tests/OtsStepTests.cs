@@ -58,11 +58,23 @@ namespace ReportWizard.Tests
             return step;
         }
 
-        static string[] Rows(ListView list)
+        /// <summary>
+        /// The OTS instance step as MainLoop shows it after a user-information step that took a good
+        /// workbook: the step's UserInfoData handed on from that step.
+        /// </summary>
+        static FormInstanceOts OtsInstanceStep(Archive archive)
         {
-            return list.Items.Cast<ListViewItem>()
-                .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text)) + (i.Checked ? "|x" : ""))
-                .ToArray();
+            string good = Workbook();
+            FormUserInfo users = archive.Step<FormUserInfo>("formUserInfo");
+            UserInfoStep(archive, Ui.When(() => Ui.Shown<FormUserInfo>() != null, () =>
+            {
+                Ui.Field<TextBox>(users, "textBoxUserInfoFile").Text = good;
+                Ui.Click(users, "buttonNext");
+            }));
+            var step = archive.Step<FormInstanceOts>("formInstancceOts");
+            step.SetVersionInfoString("Version 5.0.2", "");
+            step.UserInfoData = users.UserInfoData;
+            return step;
         }
 
         [Fact]
@@ -110,26 +122,16 @@ namespace ReportWizard.Tests
             Ots(() =>
             {
                 Settings.Default.Reset();
-                string good = Workbook();
                 using (var archive = new Archive())
                 {
-                    FormUserInfo users = archive.Step<FormUserInfo>("formUserInfo");
-                    UserInfoStep(archive, Ui.When(() => Ui.Shown<FormUserInfo>() != null, () =>
-                    {
-                        Ui.Field<TextBox>(users, "textBoxUserInfoFile").Text = good;
-                        Ui.Click(users, "buttonNext");
-                    }));
-
-                    var step = archive.Step<FormInstanceOts>("formInstancceOts");
-                    step.SetVersionInfoString("Version 5.0.2", "");
-                    step.UserInfoData = users.UserInfoData;
+                    FormInstanceOts step = OtsInstanceStep(archive);
                     var list = Ui.Field<ListView>(step, "listViewSelectInstance");
                     string[] shown = null;
                     string count = null;
                     Ui.Script(
                         Ui.When(() => Ui.Shown<FormInstanceOts>() != null && list.Items.Count == 3 && list.Items[0].SubItems[6].Text != "", () =>
                         {
-                            shown = Rows(list);
+                            shown = Ui.Rows(list);
                             list.Items.Cast<ListViewItem>().Single(i => i.Text == "SRV01_BOM").Checked = true;
                             count = Ui.Field<Label>(step, "labelNote3").Text;
                             Ui.Click(step, "buttonNext");
@@ -175,19 +177,9 @@ namespace ReportWizard.Tests
             Ots(() =>
             {
                 Settings.Default.Reset();
-                string good = Workbook();
                 using (var archive = new Archive())
                 {
-                    FormUserInfo users = archive.Step<FormUserInfo>("formUserInfo");
-                    UserInfoStep(archive, Ui.When(() => Ui.Shown<FormUserInfo>() != null, () =>
-                    {
-                        Ui.Field<TextBox>(users, "textBoxUserInfoFile").Text = good;
-                        Ui.Click(users, "buttonNext");
-                    }));
-
-                    var step = archive.Step<FormInstanceOts>("formInstancceOts");
-                    step.SetVersionInfoString("Version 5.0.2", "");
-                    step.UserInfoData = users.UserInfoData;
+                    FormInstanceOts step = OtsInstanceStep(archive);
                     var list = Ui.Field<ListView>(step, "listViewSelectInstance");
                     var menu = Ui.Field<ContextMenuStrip>(step, "contextMenuStripListViewHeader");
                     var filter = Ui.Field<ToolStripTextBox>(step, "toolStripTextBoxFilter");
@@ -210,9 +202,9 @@ namespace ReportWizard.Tests
                         {
                             list.Items.Cast<ListViewItem>().Single(i => i.Text == "SRV02_BOM").Checked = true;
                             Filter(2, "会社");
-                            seen.AddRange(Rows(list));
+                            seen.AddRange(Ui.Rows(list));
                             Filter(0, "SRV01");
-                            seen.AddRange(Rows(list));
+                            seen.AddRange(Ui.Rows(list));
                             // 全選択 on the user ID column ticks the one row shown.
                             Assert.True(RightClickHeader(step, 0));
                             Click(menu, selectAll);
@@ -221,7 +213,7 @@ namespace ReportWizard.Tests
                             Filter(2, Resources.DetaultTextFilter);
                             Filter(0, "");
                             seen.Add(RightClickHeader(step, 6).ToString());
-                            seen.AddRange(Rows(list));
+                            seen.AddRange(Ui.Rows(list));
                             Ui.Click(step, "buttonNext");
                         }));
                     Assert.Equal(DialogResult.Yes, step.ShowDialog());

@@ -135,6 +135,14 @@ namespace ReportWizard.Tests
                 .LastOrDefault(f => f.GetType().Name == "MessageBoxForm" && !f.IsDisposed && (f.Visible || f.Modal));
         }
 
+        /// <summary>A list view's rows, each as its cells' texts joined by "|", "|x" added when ticked.</summary>
+        public static string[] Rows(ListView list)
+        {
+            return list.Items.Cast<ListViewItem>()
+                .Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text)) + (i.Checked ? "|x" : ""))
+                .ToArray();
+        }
+
         /// <summary>The text of a message box.</summary>
         public static string BoxText(Form box)
         {
