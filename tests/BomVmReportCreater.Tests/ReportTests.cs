@@ -11,7 +11,7 @@ namespace BomVmReportCreater.Tests
 {
   /// <summary>
   /// The report job as Program.Main joins it: Property.ParseArgument, then ReportCreater.Creater(), on a store
-  /// of the BomHelperWrap.dll stand-in: one ESX host ("esx01") and two VMs, hourly samples on 2024-05-01/02.
+  /// of the BomHelperWrap.dll stand-in: one ESX host ("kumo-esx01") and two VMs, hourly samples on 2024-05-01/02.
   /// </summary>
   public class ReportTests : IDisposable
   {
@@ -33,7 +33,7 @@ namespace BomVmReportCreater.Tests
         foreach (var day in new[] { 0, 1 })
         {
           long t = Time(Day1.AddDays(day));
-          db.Run(inv, "", t, "config.name", "esx01");
+          db.Run(inv, "", t, "config.name", "kumo-esx01");
           db.Run(inv, "", t, "hardware.memorySize", (64L << 30 << day).ToString());
           db.Run(inv, "vm-1", t, "config.name", "ウェブ01");
           db.Run(inv, "vm-1", t, "runtime.powerState", "1");
@@ -66,8 +66,8 @@ namespace BomVmReportCreater.Tests
       var mht = Report("-begin:20240501 -end:20240502");
 
       Assert.Equal(Path.Combine(_out, Instance + "_20240501-20240502.mht"), mht.Path);
-      Assert.Equal(new[] { "サマリー", "システム情報", "仮想マシン一覧", "esx01 パフォーマンス", "ウェブ01 パフォーマンス", "db02 パフォーマンス" }, mht.Sections);
-      Assert.Contains("<td>esx01</td>", mht.Html);
+      Assert.Equal(new[] { "サマリー", "システム情報", "仮想マシン一覧", "kumo-esx01 パフォーマンス", "ウェブ01 パフォーマンス", "db02 パフォーマンス" }, mht.Sections);
+      Assert.Contains("<td>kumo-esx01</td>", mht.Html);
       Assert.Contains("2024/05/01～2024/05/02", mht.Html);
       Assert.Contains("<td>ウェブ01</td><td>パワーオン", mht.Html);
       Assert.Contains("<td>db02</td><td>パワーオフ", mht.Html);
@@ -81,7 +81,7 @@ namespace BomVmReportCreater.Tests
     [Theory]
     [InlineData("-sheet System VMList", new[] { "システム情報", "仮想マシン一覧" }, 0)]
     [InlineData("-sheet Summary Performance -vm db02", new[] { "サマリー", "db02 パフォーマンス" }, 7)]
-    [InlineData("-vm ウェブ01 -group Memory", new[] { "サマリー", "システム情報", "仮想マシン一覧", "ウェブ01 パフォーマンス" }, 6)]
+    [InlineData("-vm kumo-esx01 ウェブ01 -group Memory", new[] { "サマリー", "システム情報", "仮想マシン一覧", "kumo-esx01 パフォーマンス", "ウェブ01 パフォーマンス" }, 7)]
     [InlineData("-sheet Performance -vm nothing", new string[0], 0)]
     public void SheetVmAndGroupOptionsSelectTheSections(string options, string[] sections, int images)
     {

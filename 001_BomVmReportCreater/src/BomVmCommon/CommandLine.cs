@@ -112,7 +112,7 @@ namespace BomVmCommon
 
     private void ParseCommandLine(string[] args)
     {
-      Regex r = new Regex("-([^ :]+)(?::)?(.*)");
+      Regex r = new Regex("^-([^ :]+)(?::)?(.*)");
       string paramName = "";
       foreach (string arg in args)
       {
