@@ -99,15 +99,16 @@ namespace SettingWizard
 
     static class Program
     {
-        /// <summary>The pages in the order the wizard shows them.</summary>
+        /// <summary>
+        /// The pages in the order the wizard shows them. The licence and completion pages are not
+        /// among them: InstancesControl shows them in its own sub-wizard on Add and Edit.
+        /// </summary>
         static List<IWizardPage> CreatePages()
         {
             return new List<IWizardPage> {
                 new LibEnvironmentControl.SMTPControl(),
                 new LibEnvironmentControl.SNMPControl(),
                 new LibInstanceControl.InstancesControl(),
-                new LibInstanceControl.LicenseControl(),
-                new LibInstanceControl.CompleteControl(),
             };
         }
 

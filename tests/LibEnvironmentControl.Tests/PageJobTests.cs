@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using LibPluginInterface;
 using SettingWizard;
@@ -14,6 +15,7 @@ namespace LibEnvironmentControl.Tests
     /// </summary>
     public class PageJobTests
     {
+        const string Next = "次へ(&N) >";
         const string Finish = "完了(&F)";
 
         static string NewFolder()
@@ -27,9 +29,19 @@ namespace LibEnvironmentControl.Tests
         public void SmtpPage_TwoServersWithAuthentication_ExportsAndImports()
         {
             string root = NewFolder();
+            // an installer tree made by hand with one instance, which the instances page needs
+            string tree = NewFolder();
+            Directory.CreateDirectory(Path.Combine(tree, "Environment", "Instance", "srv01"));
+            File.WriteAllText(Path.Combine(tree, "Environment", "Instance", "srv01", "Instance.ini"),
+                "[BomCmdInstance]\r\nParameter=-d srv01.example.com -t 1\r\n\r\n[Service]\r\nstartup=auto\r\n");
+            Directory.CreateDirectory(Path.Combine(tree, "License"));
+            File.WriteAllText(Path.Combine(tree, "License", "srv01"), "[licence]\r\nkey=\r\n");
             Ui.Run(() => {
-                var page = new SMTPControl();
-                using (var host = new WizardForm(new List<IWizardPage> { page }, root, null))
+                // the host's own pages (Program.CreatePages): 完了 is reached through all of them
+                var pages = (List<IWizardPage>)typeof(WizardForm).Assembly.GetType("SettingWizard.Program", true)
+                    .GetMethod("CreatePages", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                var page = (SMTPControl)pages[0];
+                using (var host = new WizardForm(pages, root, tree))
                 {
                     host.Show();
                     Ui.Find<TextBox>(page, "textServer1").Text = "mail1.example.com";
@@ -58,10 +70,15 @@ namespace LibEnvironmentControl.Tests
                     {
                         Ui.Find<Button>(page, "btnDetailSetting2").PerformClick();
                     }
+                    Ui.Click(host, Next);
+                    Ui.Find<TextBox>(pages[1].Content, "textManager").Text = "::1";
+                    Ui.Click(host, Next);
                     Ui.Click(host, Finish);
                     Assert.Equal(DialogResult.OK, host.DialogResult);
                 }
             });
+            Assert.True(File.Exists(Path.Combine(root, "Environment", "Config", "SNMP.xml")));
+            Assert.True(File.Exists(Path.Combine(root, "Environment", "Instance", "srv01", "Instance.ini")));
 
             var smtp = Ui.ReadConfig(Path.Combine(root, "Environment", "Config", "SMTP.xml")).Config;
             Assert.Equal("mail1.example.com", smtp["SmtpServer1"]);
