@@ -31,11 +31,7 @@ namespace LibEnvironmentControl.Tests
             string root = NewFolder();
             // an installer tree made by hand with one instance, which the instances page needs
             string tree = NewFolder();
-            Directory.CreateDirectory(Path.Combine(tree, "Environment", "Instance", "srv01"));
-            File.WriteAllText(Path.Combine(tree, "Environment", "Instance", "srv01", "Instance.ini"),
-                "[BomCmdInstance]\r\nParameter=-d srv01.example.com -t 1\r\n\r\n[Service]\r\nstartup=auto\r\n");
-            Directory.CreateDirectory(Path.Combine(tree, "License"));
-            File.WriteAllText(Path.Combine(tree, "License", "srv01"), "[licence]\r\nkey=\r\n");
+            Ui.AddInstance(tree, "srv01", "-d srv01.example.com -t 1", "auto");
             Ui.Run(() => {
                 // the host's own pages (Program.CreatePages): 完了 is reached through all of them
                 var pages = (List<IWizardPage>)typeof(WizardForm).Assembly.GetType("SettingWizard.Program", true)

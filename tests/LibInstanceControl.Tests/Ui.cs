@@ -13,7 +13,7 @@ namespace TestHelpers
 {
     /// <summary>
     /// LibInstanceControl's part of the test helpers (tests/Shared/Ui.cs holds the rest): reads the
-    /// library's own message texts and builds installer trees by hand.
+    /// library's own message texts.
     /// </summary>
     static partial class Ui
     {
@@ -72,24 +72,6 @@ namespace TestHelpers
             string path = Path.Combine(Path.GetTempPath(), "p7inst-" + Path.GetRandomFileName());
             Directory.CreateDirectory(path);
             return path;
-        }
-
-        /// <summary>
-        /// One instance of a hand-made installer tree: Environment/Instance/ID/Instance.ini with
-        /// the command line and start type, its templates, and License/ID.
-        /// </summary>
-        public static void AddInstance(string root, string id, string parameter, string startup, params string[] templates)
-        {
-            string folder = Path.Combine(root, "Environment", "Instance", id);
-            Directory.CreateDirectory(folder);
-            Directory.CreateDirectory(Path.Combine(root, "License"));
-            File.WriteAllText(Path.Combine(folder, "Instance.ini"),
-                "[BomCmdInstance]\r\nParameter=" + parameter + "\r\n\r\n[Service]\r\nstartup=" + startup + "\r\n");
-            foreach (string template in templates)
-            {
-                File.WriteAllText(Path.Combine(folder, template), "template " + template);
-            }
-            File.WriteAllText(Path.Combine(root, "License", id), "[licence]\r\nkey=\r\nnum=0\r\n");
         }
 
         public static string[] Row(ListViewItem item)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -9,8 +10,9 @@ using System.Windows.Forms;
 namespace TestHelpers
 {
     /// <summary>
-    /// Runs WinForms code on an STA thread and finds controls by name (shared by the control
-    /// libraries' test projects as a linked file; each adds its own members in its Ui.cs).
+    /// Runs WinForms code on an STA thread, finds controls by name and builds installer trees by
+    /// hand (shared by the control libraries' test projects as a linked file; each adds its own
+    /// members in its Ui.cs).
     /// </summary>
     static partial class Ui
     {
@@ -27,6 +29,24 @@ namespace TestHelpers
         public static T Find<T>(Control root, string name) where T : Control
         {
             return (T)root.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// One instance of a hand-made installer tree: Environment/Instance/ID/Instance.ini with
+        /// the command line and start type, its templates, and License/ID.
+        /// </summary>
+        public static void AddInstance(string root, string id, string parameter, string startup, params string[] templates)
+        {
+            string folder = Path.Combine(root, "Environment", "Instance", id);
+            Directory.CreateDirectory(folder);
+            Directory.CreateDirectory(Path.Combine(root, "License"));
+            File.WriteAllText(Path.Combine(folder, "Instance.ini"),
+                "[BomCmdInstance]\r\nParameter=" + parameter + "\r\n\r\n[Service]\r\nstartup=" + startup + "\r\n");
+            foreach (string template in templates)
+            {
+                File.WriteAllText(Path.Combine(folder, template), "template " + template);
+            }
+            File.WriteAllText(Path.Combine(root, "License", id), "[licence]\r\nkey=\r\nnum=0\r\n");
         }
     }
 
