@@ -161,6 +161,10 @@ namespace BomVmCommon
 
       foreach (List<string> row in csvTable)
       {
+        if (string.IsNullOrEmpty(row[0]))
+        {
+          return null;
+        }
         DateTime retVal = Utils.ToDateTimeFromTime_t(UInt64.Parse(row[0]));
         return retVal;
       }
@@ -1050,7 +1054,7 @@ namespace BomVmCommon
           }
           else
           {
-            double dtmp = end + 1.0 * end / samplingInterval;
+            double dtmp = end + 1.0;
             builder.Append(dtmp - 0.5);
           }
           builder.Append(" ");
@@ -1104,7 +1108,7 @@ namespace BomVmCommon
         }
         else
         {
-          double dtmp = end + 1.0 * end / samplingInterval;
+          double dtmp = end + 1.0;
           builder.Append(dtmp - 0.5);
         }
         builder.Append(" ");
