@@ -339,6 +339,8 @@ namespace BomVmCommon {
             });
 
             int dataCount = 0;
+            int completedCount = 0;
+            bool failed = false;
             foreach (var target in targetList) {
                 foreach (var counterId in coutnerIdList) {
                     if (instanceListByCounterId.ContainsKey(counterId)) {
@@ -346,9 +348,15 @@ namespace BomVmCommon {
                         foreach (var instance in instances) {
                             PerformaceChartKey chartKey = new PerformaceChartKey(target, counterId, instance);
                             d.BeginInvoke(chartKey, (ar) => {
-                                ChartData data = d.EndInvoke(ar);
-                                lock (retVal) {
-                                    retVal.Add(chartKey, data);
+                                try {
+                                    ChartData data = d.EndInvoke(ar);
+                                    lock (retVal) {
+                                        retVal[chartKey] = data;
+                                    }
+                                } catch (Exception) {
+                                    failed = true;
+                                } finally {
+                                    System.Threading.Interlocked.Increment(ref completedCount);
                                 }
                             }, null);
                             dataCount++;
@@ -358,15 +366,16 @@ namespace BomVmCommon {
             }
             while (true) {
                 int addedCharDataCount;
-                lock (retVal) {
-                    addedCharDataCount = retVal.Count;
-                }
+                addedCharDataCount = System.Threading.Thread.VolatileRead(ref completedCount);
                 if (addedCharDataCount == dataCount) {
                     break;
                 }
                 System.Threading.Thread.Sleep(100);
             }
 
+            if (failed) {
+                return null;
+            }
             return retVal;
         }
 
