@@ -188,7 +188,7 @@ namespace BomVmCommon
         return 1;
 
       // 未処理の文字列がある場合には追加します
-      if (builder.Length > 0)
+      if ((builder.Length > 0) || (fieldList.Count > 0))
       {
         fieldList.Add(builder.ToString());
         TableData.Add(fieldList);
@@ -210,7 +210,7 @@ namespace BomVmCommon
             first = false;
           else
             builder.Append(_Delimiter.ToString());
-          if (value.Contains(_Delimiter.ToString()))
+          if (value.Contains(_Delimiter.ToString()) || value.Contains("\"") || value.Contains("\n"))
           {
             builder.Append("\"");
             builder.Append(value.Replace("\"", "\"\""));
