@@ -312,7 +312,7 @@ namespace BomVmCommon
 
         public static double HardwareValueFromCurrentReading(string stringValue, out string unit)
         {
-            var regex = new Regex(@"[^0-9,.]*([0-9,.]+) *(.*)");
+            var regex = new Regex(@"[^0-9,.]*?(-?[0-9,.]+) *(.*)");
             var match = regex.Match(stringValue);
 
             if (!match.Success)
