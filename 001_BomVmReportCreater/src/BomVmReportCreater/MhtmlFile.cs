@@ -26,6 +26,10 @@ namespace BomVmReportCreater
         ~MhtmlFile()
         {
             try {
+                this.MhtmlMessage.Dispose();
+            } catch {
+            }
+            try {
                 System.IO.Directory.Delete(this.WorkingDirectory, true);
             } catch {
             }
