@@ -909,9 +909,10 @@ namespace BomVmReportCreater
           }
         }
 
+        bool relativeDay = textD.EndsWith("d");
         if (day != -1)
         {
-          absoluteDate = new DateTime(year, month, day);
+          absoluteDate = new DateTime(year, month, relativeDay ? day : 1);
         }
         else
         {
@@ -920,6 +921,10 @@ namespace BomVmReportCreater
 
         absoluteDate = absoluteDate.AddYears(diffYear);
         absoluteDate = absoluteDate.AddMonths(diffMonth);
+        if (day != -1 && !relativeDay)
+        {
+          absoluteDate = new DateTime(absoluteDate.Year, absoluteDate.Month, day);
+        }
         absoluteDate = absoluteDate.AddDays(diffDay);
 
         if (day == -1)
