@@ -272,6 +272,23 @@ namespace BomVmReportCreater
             foreach (System.Windows.Forms.DataVisualization.Charting.Chart item in new System.Windows.Forms.DataVisualization.Charting.Chart[] { chartCpu, chartMemory, chartNetwork, chartDisk, chartDataStore }) {
                 temp(item);
             }
+            foreach (System.Windows.Forms.DataVisualization.Charting.Chart item in new System.Windows.Forms.DataVisualization.Charting.Chart[] { chartCpu, chartMemory, chartNetwork, chartDisk, chartDataStore }) {
+                List<System.Drawing.Font> fonts = new List<System.Drawing.Font>();
+                if (_Font != null) {
+                    fonts.Add(item.Font);
+                    foreach (ChartArea area in item.ChartAreas) {
+                        fonts.Add(area.AxisX.LabelStyle.Font);
+                        fonts.Add(area.AxisY.LabelStyle.Font);
+                    }
+                    foreach (Legend legend in item.Legends) {
+                        fonts.Add(legend.Font);
+                    }
+                }
+                item.Dispose();
+                foreach (System.Drawing.Font f in fonts) {
+                    f.Dispose();
+                }
+            }
         }
 
         public override void Mainprocessing(ref string html) {
