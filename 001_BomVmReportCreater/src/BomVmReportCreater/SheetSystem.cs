@@ -82,7 +82,7 @@ namespace BomVmReportCreater
                     var key = string.Format(valueKey, index);
                     if (inventoryMap.ContainsKey(key))
                     {
-                        values.Add(MhtmlFile.ToEscapeString(string.Format(inventoryMap[key].Value, index)));
+                        values.Add(MhtmlFile.ToEscapeString(inventoryMap[key].Value));
                     }
                     else
                     {
