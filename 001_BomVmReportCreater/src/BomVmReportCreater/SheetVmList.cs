@@ -73,7 +73,7 @@ namespace BomVmReportCreater
           else if (elem2.PropertyName == "runtime.powerState")
             vmInformation.Status = elem2.Value;
           else if (elem2.PropertyName == "runtime.bootTime")
-            vmInformation.SuspendedTime = BomVmCommon.Utils.ToDateTimeFromTime_t(UInt64.Parse(elem2.Value));
+            vmInformation.PowerOnTime = BomVmCommon.Utils.ToDateTimeFromTime_t(UInt64.Parse(elem2.Value));
           else if (elem2.PropertyName == "runtime.suspendTime")
             vmInformation.SuspendedTime = BomVmCommon.Utils.ToDateTimeFromTime_t(UInt64.Parse(elem2.Value));
           else if (elem2.PropertyName == "config.guestFullName")
