@@ -30,6 +30,9 @@ namespace ReportWizard
             /// <summary>
             /// Win32API用IMalloc
             /// </summary>
+            [ComImport]
+            [Guid("00000002-0000-0000-C000-000000000046")]
+            [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
             public interface IMalloc
             {
                 /// <summary>
@@ -322,7 +325,7 @@ namespace ReportWizard
                 bi = new Win32API.Shell32.BROWSEINFO();
                 // Buffer the dialog fills with the chosen item's display name. It is allocated on
                 // every call and freed on both the cancel path and the success path.
-                pszDisplayName = Marshal.AllocHGlobal(MAX_PATH);
+                pszDisplayName = Marshal.AllocHGlobal(MAX_PATH * Marshal.SystemDefaultCharSize);
                 bi.pidlRoot = pidlRoot;
                 bi.hwndOwner = hwndOwner;
                 bi.pszDisplayName = pszDisplayName;
