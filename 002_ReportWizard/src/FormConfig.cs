@@ -424,8 +424,8 @@ namespace ReportWizard
             this.comboBoxChartType.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxChartType.FormattingEnabled = true;
             this.comboBoxChartType.Items.AddRange(new object[] {
-            "件数に応じてシフトする",
-            "軸線に固定する"});
+            "ガントチャート",
+            "積み上げ棒グラフ"});
             this.comboBoxChartType.Location = new System.Drawing.Point(175, 305);
             this.comboBoxChartType.Name = "comboBoxChartType";
             this.comboBoxChartType.Size = new System.Drawing.Size(140, 19);
@@ -951,7 +951,7 @@ namespace ReportWizard
             // pictureBoxSettingColorBarChartBack2
             // 
             this.pictureBoxSettingColorBarChartBack2.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.pictureBoxSettingColorBarChartBack2.Location = new System.Drawing.Point(393, 33);
+            this.pictureBoxSettingColorBarChartBack2.Location = new System.Drawing.Point(393, 57);
             this.pictureBoxSettingColorBarChartBack2.Name = "pictureBoxSettingColorBarChartBack2";
             this.pictureBoxSettingColorBarChartBack2.Size = new System.Drawing.Size(21, 17);
             this.pictureBoxSettingColorBarChartBack2.TabIndex = 923;
@@ -970,7 +970,7 @@ namespace ReportWizard
             // pictureBoxSettingColorBarChartBack1
             // 
             this.pictureBoxSettingColorBarChartBack1.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.pictureBoxSettingColorBarChartBack1.Location = new System.Drawing.Point(393, 57);
+            this.pictureBoxSettingColorBarChartBack1.Location = new System.Drawing.Point(393, 34);
             this.pictureBoxSettingColorBarChartBack1.Name = "pictureBoxSettingColorBarChartBack1";
             this.pictureBoxSettingColorBarChartBack1.Size = new System.Drawing.Size(21, 17);
             this.pictureBoxSettingColorBarChartBack1.TabIndex = 921;
@@ -1782,10 +1782,16 @@ namespace ReportWizard
 			// Building a Font and reading its Name stores the family that the Font actually
 			// resolved to, so a typed name the system lacks is saved as the substitute family
 			// rather than as typed.
-			Properties.Settings.Default.ReportFontName = new Font(textBoxFont.Text, 10).Name;
+			using (Font font = new Font(textBoxFont.Text, 10))
+			{
+				Properties.Settings.Default.ReportFontName = font.Name;
+			}
 			Properties.Settings.Default.LogoImageFile = textBoxLogo.Text;
 			Properties.Settings.Default.LogoFooterImageFile = textBoxLogoFooter.Text;
-			Properties.Settings.Default.ReportFontName = new Font(textBoxFont.Text, 10).Name;
+			using (Font font = new Font(textBoxFont.Text, 10))
+			{
+				Properties.Settings.Default.ReportFontName = font.Name;
+			}
 			// Only the landscape button is read; if neither button is checked, the result is
 			// Portrait.
 			Properties.Settings.Default.PrintDetailGraph
@@ -2019,11 +2025,14 @@ namespace ReportWizard
 		/// </summary>
 		private void buttonFont_Click(object sender, EventArgs e)
 		{
-			fontDialog.Font = new Font(textBoxFont.Text, 10);
-			DialogResult result = fontDialog.ShowDialog();
-			if (result == DialogResult.OK)
+			using (Font font = new Font(textBoxFont.Text, 10))
 			{
-				textBoxFont.Text = fontDialog.Font.Name;
+				fontDialog.Font = font;
+				DialogResult result = fontDialog.ShowDialog();
+				if (result == DialogResult.OK)
+				{
+					textBoxFont.Text = fontDialog.Font.Name;
+				}
 			}
 		}
 
