@@ -125,6 +125,8 @@ namespace ReportWizard
             // The form handles its own event, so a notification raised through
             // OnListSelectCompleted fills this list.
             this.ListSelectCompleted += new EventHandler(FormInstance_ListSelectCompleted);
+            // The filter registered on Load is removed when the form closes.
+            this.FormClosed += (s, ev) => Application.RemoveMessageFilter(this);
             // Three empty entries, one per ColumnEnum member, so indexing by the enum never fails
             // and no column starts filtered.
             _filterStringList = new List<string>() { "", "", ""};
