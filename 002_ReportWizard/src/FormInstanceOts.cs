@@ -205,13 +205,13 @@ namespace ReportWizard
                 ListViewItem listViewItem = new ListViewItem();
                 listViewItem.Checked = false;
                 listViewItem.Tag = instance;
-                // Text starts null so the loop puts the first value in Text and appends the
-                // remaining values as subitems.
+                // Text starts null; the loop puts the user ID in Text and appends the remaining
+                // values as subitems.
                 listViewItem.Text = null;
 
                 foreach (var col in cols)
                 {
-                    if (listViewItem.Text == null || listViewItem.Text.Length == 0)
+                    if (col.ID == ColumnEnum.USER_ID)
                     {
                         listViewItem.Text = col.Value;
                     }
