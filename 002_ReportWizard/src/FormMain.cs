@@ -284,15 +284,16 @@ namespace ReportWizard
 						if (this.formDbConnect.archiveDb.IsConnected())
 						{
 							this.archiveDb = this.formDbConnect.archiveDb;
+							ArchiveDb db = this.archiveDb;
 
 							// アーカイブＤＢのインスタンス一覧取得
 							new MethodInvoker(delegate
 							{
-								while (this.archiveDb.IsConnected())
+								while (db.IsConnected())
 								{
 									try
 									{
-										this.archiveDb.GetInstanceInfoListAsync(CallBackSelectInstanceList);
+										db.GetInstanceInfoListAsync(CallBackSelectInstanceList);
 									}
 									catch
 									{
@@ -305,11 +306,11 @@ namespace ReportWizard
 							// アーカイブＤＢのイベントログ一覧取得
 							new MethodInvoker(delegate
 							{
-								while (this.archiveDb.IsConnected())
+								while (db.IsConnected())
 								{
 									try
 									{
-										this.archiveDb.GetEventLogNameListAsync(CallBackSelectEventLogNameList);
+										db.GetEventLogNameListAsync(CallBackSelectEventLogNameList);
 									}
 									catch
 									{
@@ -370,13 +371,14 @@ namespace ReportWizard
 						this.formInstancce.OnListSelectCompleted(args);
 						this.formInstancceOts.OnListSelectCompleted(args);
 						// アーカイブＤＢのインスタンスログ件数取得バックグラウンド処理
+						ArchiveDb db = this.archiveDb;
 						new MethodInvoker(delegate
 						{
-							while (this.archiveDb.IsConnected())
+							while (db.IsConnected())
 							{
 								try
 								{
-									this.archiveDb.GetInstanceInfoListCountAsync(
+									db.GetInstanceInfoListCountAsync(
 										this.instanceInfoList,
 										CallBackSelectInstanceList,
 										this.formPeriod.OutputStartDate,
@@ -916,13 +918,14 @@ namespace ReportWizard
 				(!this.instanceInfoList[0].NumOfLog.HasValue))
 			{
 				// 件数情報を取得できていない場合は、部分情報で更新して、件数取得を再開始
+				ArchiveDb db = this.archiveDb;
 				new MethodInvoker(delegate
 				{
-					while (this.archiveDb.IsConnected())
+					while ((db != null) && db.IsConnected())
 					{
 						try
 						{
-							this.archiveDb.GetInstanceInfoListCountAsync(
+							db.GetInstanceInfoListCountAsync(
 							this.instanceInfoList,
 								CallBackSelectInstanceList,
 								this.formPeriod.OutputStartDate,
