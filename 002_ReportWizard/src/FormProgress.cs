@@ -321,6 +321,19 @@ namespace ReportWizard
             threadTailLog.Start();
         }
 
+        protected override void OnFormClosed(System.Windows.Forms.FormClosedEventArgs e)
+        {
+            // Workers still running are stopped before the child process handle and its output
+            // pipe are released; the child itself is not terminated.
+            if (threadProgress.IsAlive) threadProgress.Abort();
+            if (threadTailLog.IsAlive) threadTailLog.Abort();
+            if (progressProcess != null)
+            {
+                progressProcess.Dispose();
+            }
+            base.OnFormClosed(e);
+        }
+
 		private void buttonEnd_Click(System.Object sender, System.EventArgs e)
 		{
 			// Stops both workers before closing; the child process itself is left alone here.
