@@ -35,6 +35,10 @@ namespace ReportWizard
             {
                 components.Dispose();
             }
+            if (disposing && (_formConfig != null))
+            {
+                _formConfig.Dispose();
+            }
             base.Dispose(disposing);
         }
 
