@@ -223,10 +223,15 @@ namespace LibEnvironmentControl
                 // POP before SMTP判定し、パラメータ格納
                 _orgSMTPConf.AuthType = AuthenticationType;
                 // PopServer and PopPort are stored for every method, not only POP-first; the port
-                // text is parsed as a whole number, so "110" becomes 110.
+                // text is parsed as a whole number, so "110" becomes 110, and text that is not a
+                // number leaves the stored port as it was.
                 _orgSMTPConf.PopServer = textPopServer.Text;
 
-                _orgSMTPConf.PopPort = int.Parse(textPopPort.Text);
+                int popPort;
+                if (int.TryParse(textPopPort.Text, out popPort))
+                {
+                    _orgSMTPConf.PopPort = popPort;
+                }
                 return _orgSMTPConf;
             }
         }
