@@ -176,7 +176,7 @@ namespace BomEasySettingWizard
         idx++;
       }
 
-      MakeCommandLine(buf, buf.Capacity, keys, values, paramValues.Count);
+      var res = MakeCommandLine(buf, buf.Capacity, keys, values, paramValues.Count);
       for (int i = 0; i < keys.Length; i++)
       {
         keys[i] = null;
@@ -184,7 +184,7 @@ namespace BomEasySettingWizard
       }
       keys = null;
       values = null;
-      return buf.ToString();
+      return res ? buf.ToString() : "";
     }
 
     /// <summary>
