@@ -79,6 +79,7 @@ namespace BomEasySettingWizard
           // タブコントロール
           var tabControl = (TabControl)control;
           tabControl.Selected += this.LogTabControlSelected;
+          this.AttachLogging(tabControl.Controls);
         }
         else if (control is LinkLabel)
         {
