@@ -414,7 +414,8 @@ GROUP BY
 FROM
 	bom_watch_value_string";
 
-				SqlDataReader resultReader = this.dbAccessor.ExecuteQuery(insertSqlCommand);
+				using (SqlDataReader resultReader = this.dbAccessor.ExecuteQuery(insertSqlCommand))
+				{
 
 				//読込む
 				String watchKind = String.Empty;
@@ -443,6 +444,7 @@ FROM
 					{
 						stringValueMap.Add(archiveWatchValue, watchValueString);
 					}
+				}
 				}
 			}
 			catch
