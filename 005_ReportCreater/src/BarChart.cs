@@ -37,6 +37,8 @@ namespace ReportCreater
         private int _width;
         // 画像の縦
         private int _height;
+        // 指定された画像の縦
+        private int _baseHeight;
         // チャート位置
         private RectangleF _chartRect;
         // 凡例の位置
@@ -91,6 +93,7 @@ namespace ReportCreater
             _direction = direction;
             _width = width < 128 ? 128 : width;
             _height = height < 128 ? 128 : height;
+            _baseHeight = _height;
             _chartRect = new RectangleF();
             _legendPosition = legendPosition;
             _image = null;
@@ -134,6 +137,33 @@ namespace ReportCreater
             }
         }
 
+        // 一時画像ファイルを削除する
+        private void DeleteImageFiles()
+        {
+            try
+            {
+                if (_bitmapFile != null)
+                {
+                    File.Delete(_bitmapFile);
+                }
+            }
+            catch
+            {
+            }
+            try
+            {
+                if (_legendBitmapFile != null)
+                {
+                    File.Delete(_legendBitmapFile);
+                }
+            }
+            catch
+            {
+            }
+            _bitmapFile = null;
+            _legendBitmapFile = null;
+        }
+
         public void Resize(int width, int height)
         {
             if (_direction == BarChart.Direction.HORIZONTAL)
@@ -146,6 +176,8 @@ namespace ReportCreater
             }
             _width = width < 128 ? 128 : width;
             _height = height < 128 ? 128 : height;
+            _baseHeight = _height;
+            DeleteImageFiles();
             _chartRect = new RectangleF();
             _image = null;
             _graphics = null;
@@ -163,6 +195,7 @@ namespace ReportCreater
         //     true 成功;  false 失敗
         public bool Draw(string title, List<BarChartData> itemList)
         {
+            DeleteImageFiles();
             switch (_direction)
             {
                 case BarChart.Direction.HORIZONTAL:
@@ -528,9 +561,10 @@ namespace ReportCreater
                     Size size = TextRenderer.MeasureText(sum.ToString(), font);
                     sw = size.Width;
                 }
+                dx = _legendPosition == LegendPosition.LEFT ? GetLegendSize(itemList).Width : 0;
                 for (i = 0; i < chartData.Name.Length; i++)
                 {
-                    if (TextRenderer.MeasureText(chartData.Name.Substring(start, 1 + i - start), font).Width > _chartRect.X - sw)
+                    if (TextRenderer.MeasureText(chartData.Name.Substring(start, 1 + i - start), font).Width > _chartRect.X - sw - dx)
                     {
                         if (start != 0)
                         {
@@ -541,7 +575,6 @@ namespace ReportCreater
                     }
                     sb.Append(chartData.Name[i]);
                 }
-                dx = _legendPosition == LegendPosition.LEFT ? GetLegendSize(itemList).Width : 0;
                 dy = _chartRect.Y + _barSize * index + (start == 0 ? (_barSize - font.Height) / 2 : 0);
                 _graphics.DrawString(sb.ToString(), font, (new SolidBrush(CaptionColor)), new PointF(dx, dy));
 
@@ -558,7 +591,7 @@ namespace ReportCreater
         // 入力項目： タイトル
         private float GetTitleHeight(string title)
         {
-            float titleHeight = Math.Max(_height * TITLE_COEFFICIENT, TITLE_MIN_HEIGHT);
+            float titleHeight = Math.Max(_baseHeight * TITLE_COEFFICIENT, TITLE_MIN_HEIGHT);
             if (title == null)
             {
                 titleHeight = 0;
@@ -573,6 +606,7 @@ namespace ReportCreater
             Font font = null;
             for (float titleFontHeight = 128; titleFontHeight >= 24; titleFontHeight *= 0.9f)
             {
+                if (font != null) font.Dispose();
                 try
                 {
                     font = new Font(FontName, (int)titleFontHeight);
@@ -609,6 +643,7 @@ namespace ReportCreater
             Font font = null;
             for (float fontHeight = 64; fontHeight >= 8; fontHeight *= 0.9f)
             {
+                if (font != null) font.Dispose();
                 try
                 {
                     font = new Font(FontName, (int)fontHeight);
@@ -633,6 +668,7 @@ namespace ReportCreater
             {
                 for (float fontHeight = 128; fontHeight >= 8; fontHeight *= 0.9f)
                 {
+                    if (font != null) font.Dispose();
                     try
                     {
                         font = new Font(FontName, (int)fontHeight);
@@ -655,6 +691,7 @@ namespace ReportCreater
             {
                 for (float fontHeight = 128; fontHeight >= 8; fontHeight *= 0.9f)
                 {
+                    if (font != null) font.Dispose();
                     try
                     {
                         font = new Font(FontName, (int)fontHeight);
