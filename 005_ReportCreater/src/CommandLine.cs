@@ -58,7 +58,7 @@ namespace ReportCreater
 
         private void parseCommandLine(string[] args)
         {
-            Regex paramPatern = new Regex(@"-([^ :]+)(?::)?(.*)");
+            Regex paramPatern = new Regex(@"^-([^ :]+)(?::)?(.*)");
             string paramName = "";
             foreach (string arg in args)
             {
