@@ -212,6 +212,10 @@ namespace ReportCreater
                 {
                     return _iconBad.GetFilePath();
                 }
+                else if (template.TmplStatus == CommentTemplateState.NONE)
+                {
+                    return _iconNone.GetFilePath();
+                }
                 else
                 {
                     return null;
