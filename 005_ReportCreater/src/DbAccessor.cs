@@ -42,7 +42,7 @@ namespace ReportCreater
         {
             get
             {
-                return ConnectionSync.State == ConnectionState.Open;
+                return ConnectionSync != null && ConnectionSync.State == ConnectionState.Open;
             }
         }
 
@@ -199,6 +199,15 @@ namespace ReportCreater
             try
             {
                 ret.Close();
+            }
+            catch { }
+            try
+            {
+                lock (SqlSyncRoot)
+                {
+                    ConnectionAsyncList.Remove(info.SqlCommand.Connection);
+                }
+                info.SqlCommand.Connection.Close();
             }
             catch { }
         }
