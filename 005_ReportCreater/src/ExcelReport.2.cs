@@ -589,11 +589,11 @@ namespace ReportCreater
 						switch (cpnt)
 						{
 							case 0:
-								if (reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap.ContainsKey(nicName))
+								if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap.ContainsKey(nicName))
 								{
 									itemDataBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap[nicName];
 								}
-								if (reportComparison.ReportSummaryDataLast.NicUsedInMap.ContainsKey(nicName))
+								if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedInMap.ContainsKey(nicName))
 								{
 									itemDataLast = reportComparison.ReportSummaryDataLast.NicUsedInMap[nicName];
 								}
@@ -610,11 +610,11 @@ namespace ReportCreater
 								needInDiagnosis = true;
 								break;
 							case 1:
-								if (reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap.ContainsKey(nicName))
+								if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap.ContainsKey(nicName))
 								{
 									itemDataBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap[nicName];
 								}
-								if (reportComparison.ReportSummaryDataLast.NicUsedOutMap.ContainsKey(nicName))
+								if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedOutMap.ContainsKey(nicName))
 								{
 									itemDataLast = reportComparison.ReportSummaryDataLast.NicUsedOutMap[nicName];
 								}
@@ -633,11 +633,11 @@ namespace ReportCreater
 							case 2:
 								if (!needInDiagnosis || !needOutDiagnosis)
 								{
-									if (reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap.ContainsKey(nicName))
+									if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap.ContainsKey(nicName))
 									{
 										itemDataBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap[nicName];
 									}
-									if (reportComparison.ReportSummaryDataLast.NicUsedTotalMap.ContainsKey(nicName))
+									if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedTotalMap.ContainsKey(nicName))
 									{
 										itemDataLast = reportComparison.ReportSummaryDataLast.NicUsedTotalMap[nicName];
 									}
@@ -653,11 +653,11 @@ namespace ReportCreater
 								}
 								break;
 							case 3:
-								if (reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap.ContainsKey(nicName))
+								if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap.ContainsKey(nicName))
 								{
 									itemDataBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap[nicName];
 								}
-								if (reportComparison.ReportSummaryDataLast.NicErrsInMap.ContainsKey(nicName))
+								if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicErrsInMap.ContainsKey(nicName))
 								{
 									itemDataLast = reportComparison.ReportSummaryDataLast.NicErrsInMap[nicName];
 								}
@@ -673,11 +673,11 @@ namespace ReportCreater
 								itemShortName = String.Format(Comment.GetCommentTextString(CommentTemplate.Type.Summary, "NicInLossItemShortName"), nicIndex);
 								break;
 							case 4:
-								if (reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap.ContainsKey(nicName))
+								if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap.ContainsKey(nicName))
 								{
 									itemDataBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap[nicName];
 								}
-								if (reportComparison.ReportSummaryDataLast.NicErrsOutMap.ContainsKey(nicName))
+								if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicErrsOutMap.ContainsKey(nicName))
 								{
 									itemDataLast = reportComparison.ReportSummaryDataLast.NicErrsOutMap[nicName];
 								}
