@@ -248,7 +248,7 @@ namespace ReportCreater
 
             #region サーバ診断項目
 
-            ROW_HEIGHT(sheet, 11, 15.75);
+            ROW_HEIGHT(sheet, row, 15.75);
             FONT_COLOR(sheet, 2, row, 58, row, reportFormatData.ColorCaptionText);
             BACK_COLOR(sheet, 2, row, 58, row, reportFormatData.ColorCaptionBack);
             FONT_BOLD(sheet, 2, row);
