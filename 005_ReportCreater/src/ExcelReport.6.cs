@@ -209,7 +209,7 @@ namespace ReportCreater
             }
 
             //  グラフの配置
-            if (cnt > 2)
+            if (networkRates.Count > 2)
             {
                 //  通信状況のレーダーチャート
                 RadarChart radarChart = new RadarChart(566, 433);
