@@ -218,6 +218,8 @@ namespace ReportCreater
             x -= TextRenderer.MeasureText(str, font).Width / 2;
             y -= TextRenderer.MeasureText(str, font).Height / 2;
             _graphics.DrawString(str, font, brush, (float)x, (float)y);
+            font.Dispose();
+            brush.Dispose();
         }
 
 
@@ -240,6 +242,10 @@ namespace ReportCreater
             Font font = null;
             for (int i = 4; i < 40; i++)
             {
+                if (font != null)
+                {
+                    font.Dispose();
+                }
                 font = new Font(FontName, (float)(width * 1.5 / i));
                 if (font.Height * InfoList.Count <= height)
                 {
@@ -268,22 +274,23 @@ namespace ReportCreater
                 x += TextRenderer.MeasureText("■", font).Width;
                 g.DrawString(InfoList[i].Name, font, tblack, x, y);
                 y += font.Height;
+                t_col.Dispose();
             }
+            tblack.Dispose();
+            font.Dispose();
+            g.Dispose();
             return _legendImage;
         }
 
 
         public string GetLegendImageFilePath(int width, int height)
         {
-            if (_legendImage == null)
-            {
-                GetLegendImage(width, height);
-            }
+            GetLegendImage(width, height);
             if (_legendBitmapFile == null)
             {
                 _legendBitmapFile = Path.GetTempPath() + Path.GetRandomFileName() + ".png";
-                _legendImage.Save(_legendBitmapFile, ImageFormat.Png);
             }
+            _legendImage.Save(_legendBitmapFile, ImageFormat.Png);
             return _legendBitmapFile;
         }
 
@@ -297,8 +304,8 @@ namespace ReportCreater
             if (_bitmapFile == null)
             {
                 _bitmapFile = Path.GetTempPath() + Path.GetRandomFileName() + ".png";
-                _image.Save(_bitmapFile, ImageFormat.Png);
             }
+            _image.Save(_bitmapFile, ImageFormat.Png);
             return _bitmapFile;
         }
 
@@ -410,6 +417,7 @@ namespace ReportCreater
 
             for (int i = 5; i < 40; i++)
             {
+                 font.Dispose();
                  font = new Font(FontName, (float)(_chartRect.Height*1.5*0.25/ i));
                 if (TextRenderer.MeasureText(format, font).Width <= tateheight)
                 {
@@ -435,12 +443,15 @@ namespace ReportCreater
 
                 _graphics.DrawString(date.ToString(format), font, brush, pf);
                 _graphics.Transform = old;
+                m.Dispose();
 
                 //薄い縦線
                 _graphics.DrawLine(p, (float)x, _chartRect.Y, (float)x, _chartRect.Y + _chartRect.Height);
             }
 
             _graphics.Transform = old;
+            old.Dispose();
+            font.Dispose();
         }
 
         private void DrawScale(double scaleUnit)
@@ -487,6 +498,7 @@ namespace ReportCreater
             {
                 LinearGradientBrush lgb = new LinearGradientBrush(_chartRect, info.ForeColor1, info.ForeColor2, LinearGradientMode.Vertical);
                 _graphics.FillPolygon(lgb, valueList.ToArray());
+                lgb.Dispose();
 
                 valueList.Clear();
                 foreach (var v in info.ItemList)
@@ -510,6 +522,7 @@ namespace ReportCreater
                     }
                     before = v;
                 }
+                pen.Dispose();
             }
         }
 
