@@ -406,9 +406,9 @@ namespace ReportCreater
                         switch (nicCount)
                         {
                             case 0: // NIC下り通信量
-                                if (reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap.ContainsKey(nicNamenicTemp))
+                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap.ContainsKey(nicNamenicTemp))
                                     nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataLast.NicUsedInMap.ContainsKey(nicNamenicTemp))
+                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedInMap.ContainsKey(nicNamenicTemp))
                                     nicLast = reportComparison.ReportSummaryDataLast.NicUsedInMap[nicNamenicTemp];
                                 if (reportComparison.ReportSummaryDataCurrent.NicUsedInMap.ContainsKey(nicNamenicTemp))
                                     nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedInMap[nicNamenicTemp];
@@ -437,9 +437,9 @@ namespace ReportCreater
                                 break;
 
                             case 1:  // NIC上り通信量
-                                if (reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap.ContainsKey(nicNamenicTemp))
+                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap.ContainsKey(nicNamenicTemp))
                                     nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataLast.NicUsedOutMap.ContainsKey(nicNamenicTemp))
+                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedOutMap.ContainsKey(nicNamenicTemp))
                                     nicLast = reportComparison.ReportSummaryDataLast.NicUsedOutMap[nicNamenicTemp];
                                 if (reportComparison.ReportSummaryDataCurrent.NicUsedOutMap.ContainsKey(nicNamenicTemp))
                                     nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedOutMap[nicNamenicTemp];
@@ -470,9 +470,9 @@ namespace ReportCreater
                             case 2: // NIC通信量
                                 if (!nicInFlag || !nicOutFlag)
                                 {
-                                    if (reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap.ContainsKey(nicNamenicTemp))
+                                    if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap.ContainsKey(nicNamenicTemp))
                                         nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap[nicNamenicTemp];
-                                    if (reportComparison.ReportSummaryDataLast.NicUsedTotalMap.ContainsKey(nicNamenicTemp))
+                                    if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedTotalMap.ContainsKey(nicNamenicTemp))
                                         nicLast = reportComparison.ReportSummaryDataLast.NicUsedTotalMap[nicNamenicTemp];
                                     if (reportComparison.ReportSummaryDataCurrent.NicUsedTotalMap.ContainsKey(nicNamenicTemp))
                                         nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedTotalMap[nicNamenicTemp];
@@ -497,9 +497,9 @@ namespace ReportCreater
                                 break;
 
                             case 3:
-                                if (reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap.ContainsKey(nicNamenicTemp))
+                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap.ContainsKey(nicNamenicTemp))
                                     nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataLast.NicErrsInMap.ContainsKey(nicNamenicTemp))
+                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicErrsInMap.ContainsKey(nicNamenicTemp))
                                     nicLast = reportComparison.ReportSummaryDataLast.NicErrsInMap[nicNamenicTemp];
                                 if (reportComparison.ReportSummaryDataCurrent.NicErrsInMap.ContainsKey(nicNamenicTemp))
                                     nicCurrent = reportComparison.ReportSummaryDataCurrent.NicErrsInMap[nicNamenicTemp];
@@ -528,9 +528,9 @@ namespace ReportCreater
                                 break;
 
                             case 4:
-                                if (reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap.ContainsKey(nicNamenicTemp))
+                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap.ContainsKey(nicNamenicTemp))
                                     nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataLast.NicErrsOutMap.ContainsKey(nicNamenicTemp))
+                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicErrsOutMap.ContainsKey(nicNamenicTemp))
                                     nicLast = reportComparison.ReportSummaryDataLast.NicErrsOutMap[nicNamenicTemp];
                                 if (reportComparison.ReportSummaryDataCurrent.NicErrsOutMap.ContainsKey(nicNamenicTemp))
                                     nicCurrent = reportComparison.ReportSummaryDataCurrent.NicErrsOutMap[nicNamenicTemp];
