@@ -112,6 +112,7 @@ namespace ReportCreater
 			sw = new StreamWriter(new FileStream(mhtmlFile, FileMode.Create), Encoding.Default);
 			sw.Write(Mhtml.ToMhtml(mhtmlMessage));
 			sw.Close();
+			mhtmlMessage.Dispose();
 
 			try
 			{
@@ -347,8 +348,8 @@ namespace ReportCreater
 								string ds;
 								if (item.DiskSpaceUsed >= item.WarningLimit)
 								{
-									ds = string.Format("<td bgcolor=\"{1:X}\" style=\"text-align:right; border-right:none;\">{0}</td>"
-													, item.GetDiskSpaceUsedString(), reportFormatData.ColorTableBackWarning);
+									ds = string.Format("<td bgcolor=\"#{1:X6}\" style=\"text-align:right; border-right:none;\">{0}</td>"
+													, item.GetDiskSpaceUsedString(), 0x00FFFFFF & reportFormatData.ColorTableBackWarning);
 								}
 								else
 								{
@@ -365,8 +366,8 @@ namespace ReportCreater
 									string s;
 									if (item.GetDiskSpaceUsedDiff(diskQuotaDomainInfoListLast) > 5)
 									{
-										s = string.Format("<td bgcolor=\"{1:X}\" style=\"text-align:left; border-left:none;\">{0}</td>"
-														, item.GetDiskSpaceUsedDiffString(diskQuotaDomainInfoListLast), reportFormatData.ColorTableBackWarning);
+										s = string.Format("<td bgcolor=\"#{1:X6}\" style=\"text-align:left; border-left:none;\">{0}</td>"
+														, item.GetDiskSpaceUsedDiffString(diskQuotaDomainInfoListLast), 0x00FFFFFF & reportFormatData.ColorTableBackWarning);
 									}
 									else
 									{
@@ -437,8 +438,8 @@ namespace ReportCreater
 								string ds;
 								if (item.DiskSpaceUsed >= item.WarningLimit)
 								{
-									ds = string.Format("<td bgcolor=\"{1:X}\" style=\"text-align:right; border-right:none;\">{0}</td>"
-													, item.GetDiskSpaceUsedString(), reportFormatData.ColorTableBackWarning);
+									ds = string.Format("<td bgcolor=\"#{1:X6}\" style=\"text-align:right; border-right:none;\">{0}</td>"
+													, item.GetDiskSpaceUsedString(), 0x00FFFFFF & reportFormatData.ColorTableBackWarning);
 								}
 								else
 								{
@@ -455,8 +456,8 @@ namespace ReportCreater
 									string s;
 									if (item.GetDiskSpaceUsedDiff(diskQuotaUserInfoListLast) > 5)
 									{
-										s = string.Format("<td bgcolor=\"{1:X}\" style=\"text-align:left; border-left:none;\">{0}</td>"
-														, item.GetDiskSpaceUsedDiffString(diskQuotaUserInfoListLast), reportFormatData.ColorTableBackWarning);
+										s = string.Format("<td bgcolor=\"#{1:X6}\" style=\"text-align:left; border-left:none;\">{0}</td>"
+														, item.GetDiskSpaceUsedDiffString(diskQuotaUserInfoListLast), 0x00FFFFFF & reportFormatData.ColorTableBackWarning);
 									}
 									else
 									{
