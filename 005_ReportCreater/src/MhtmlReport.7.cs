@@ -488,7 +488,7 @@ namespace ReportCreater
 				}
 				else
 				{
-					sb.Append("<td bgcolor=\"#FFFFFF\">　</td>");
+					sb.Append("<td bgcolor=\"#C0C0C0\">　</td>");
 				}
 				if (reportData.SummaryData != null)
 				{
