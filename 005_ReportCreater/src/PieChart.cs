@@ -105,7 +105,8 @@ namespace ReportCreater
                 foreach (PieChartData data in dataList)
                 {
                     float angle = (float)(360 * data.Value / total);
-                    _graphics.FillPie(new SolidBrush(data.BackColor), center.X - zoom, center.Y - zoom + z, zoom * 2, zoom * 2 * 0.9f, value, angle);
+                    using (SolidBrush brush = new SolidBrush(data.BackColor))
+                        _graphics.FillPie(brush, center.X - zoom, center.Y - zoom + z, zoom * 2, zoom * 2 * 0.9f, value, angle);
                     value += angle;
                 }
             }
@@ -116,7 +117,8 @@ namespace ReportCreater
                 {
                     float angle = (float)(360 * data.Value / total);
                     _graphics.DrawPie(Pens.White, center.X - zoom, center.Y - zoom, zoom * 2, zoom * 2 * 0.9f, value, angle);
-                    _graphics.FillPie(new SolidBrush(data.Color), center.X - zoom, center.Y - zoom, zoom * 2, zoom * 2 * 0.9f, value, angle);
+                    using (SolidBrush brush = new SolidBrush(data.Color))
+                        _graphics.FillPie(brush, center.X - zoom, center.Y - zoom, zoom * 2, zoom * 2 * 0.9f, value, angle);
                     value += angle;
                 }
             }
@@ -150,10 +152,11 @@ namespace ReportCreater
                 {
                     font = new Font(FontFamily.GenericSerif, 8f);
                 }
+                using (font)
                 {
                     float value = -90;
-                    Brush brush = new SolidBrush(CaptionColor);
-                    Pen pen = new Pen(LineColor);
+                    using (Brush brush = new SolidBrush(CaptionColor))
+                    using (Pen pen = new Pen(LineColor))
                     {
                         //左側
                         for (int i = 0; i < indexLeft; i++)
