@@ -147,7 +147,12 @@ namespace ReportCreater
             MessageEvents.WatchMessage(WM_CLOSE);
             MessageEvents.MessageReceived += (s, arg) =>
             {
-                reportCreater.CancelFlag = true;
+                var creater = reportCreater;
+                if (creater == null)
+                {
+                    return;
+                }
+                creater.CancelFlag = true;
                 Logger.Warning(Resources.MsgCanceling);
             };
         }
