@@ -138,6 +138,9 @@ namespace ReportCreater
         /// <param name="height">高さ</param>
         public void Resize(int width, int height)
         {
+            graphics.Dispose();
+            image.Dispose();
+            DeleteBitmapFile();
             image = new Bitmap(width, height);
             graphics = Graphics.FromImage(image);
             bitmapFile = null;
@@ -145,6 +148,24 @@ namespace ReportCreater
             this.height = height;
             centor = new PointF(width / 2.0f, height / 2.0f);
             readerSize = Math.Min(centor.X, centor.Y) * 0.75;
+        }
+
+        /// <summary>
+        /// 一時ファイルを削除
+        /// </summary>
+        private void DeleteBitmapFile()
+        {
+            if (bitmapFile != null)
+            {
+                try
+                {
+                    File.Delete(bitmapFile);
+                }
+                catch
+                {
+                }
+                bitmapFile = null;
+            }
         }
         #endregion
 
@@ -157,7 +178,11 @@ namespace ReportCreater
         /// <param name="ChartScale">目盛最大</param>
         public void Draw(List<string> itemNameList, List<double> itemValueList, int ChartScale)
         {
-            graphics.FillRectangle(new SolidBrush(BackGroundColor), 0, 0, width, height);
+            DeleteBitmapFile();
+            using (SolidBrush backBrush = new SolidBrush(BackGroundColor))
+            {
+                graphics.FillRectangle(backBrush, 0, 0, width, height);
+            }
             if (itemNameList.Count < 3)
             {
                 // 3コーナー未満は表示しない
@@ -168,7 +193,7 @@ namespace ReportCreater
             double scaleUnit;
             if (ChartScale > 0 && ChartScale <= 100)
             {
-                scaleUnit = ChartScale / 5.0;
+                scaleUnit = (double)ChartScale / SubLineNum;
             }
             else
             {
@@ -247,6 +272,8 @@ namespace ReportCreater
 
             // ブラシで塗り潰し
             graphics.FillPolygon(brush, cornerList);
+            brush.Dispose();
+            path.Dispose();
         }
         #endregion
 
@@ -273,7 +300,10 @@ namespace ReportCreater
             // ラインを描画
             for (int i = 0; i < cornerNum; i++)
             {
-                graphics.DrawLine(new Pen(LineColor, 2), centor, cornerList[i]);
+                using (Pen linePen = new Pen(LineColor, 2))
+                {
+                    graphics.DrawLine(linePen, centor, cornerList[i]);
+                }
             }
         }
         #endregion
@@ -286,7 +316,7 @@ namespace ReportCreater
         private void DrawSubLine(int cornerNum)
         {
             double subAngle = (2.0 * Math.PI) / (double)cornerNum;
-            for (double lineSize = 0; lineSize <= readerSize; lineSize += readerSize / SubLineNum)
+            for (double lineSize = 0; lineSize < readerSize + readerSize / SubLineNum / 2; lineSize += readerSize / SubLineNum)
             {
                 PointF[] cornerList = new PointF[cornerNum];
                 for (int i = 0; i < cornerNum; i++)
@@ -300,7 +330,10 @@ namespace ReportCreater
                 // ラインを描画
                 for (int i = 0; i < cornerNum; i++)
                 {
-                    graphics.DrawPolygon(new Pen(Color.FromArgb(LineColor.ToArgb() & 0xffffff | 0x10000000), 2), cornerList);
+                    using (Pen subPen = new Pen(Color.FromArgb(LineColor.ToArgb() & 0xffffff | 0x10000000), 2))
+                    {
+                        graphics.DrawPolygon(subPen, cornerList);
+                    }
                 }
             }
         }
@@ -326,7 +359,7 @@ namespace ReportCreater
 
             int num = 0;
             // Y軸の値
-            for (double lineSize = 0; lineSize <= readerSize; lineSize += readerSize / SubLineNum)
+            for (double lineSize = 0; lineSize < readerSize + readerSize / SubLineNum / 2; lineSize += readerSize / SubLineNum)
             {
 
                 double value = scaleUnit * (num++);
@@ -334,7 +367,9 @@ namespace ReportCreater
                 double x = centor.X;
                 double y = centor.Y - lineSize - font.Height;
                 graphics.DrawString(value.ToString(), font, brush, new PointF((float)x, (float)y));
+                brush.Dispose();
             }
+            font.Dispose();
         }
         #endregion
 
@@ -351,7 +386,7 @@ namespace ReportCreater
             for (int i = 0; i < itemValueList.Count; i++)
             {
                 // サイズ,サイクル数,中心,開始位置から座標を計算
-                double value = itemValueList[i] > 5 * scaleUnit ? 5 * scaleUnit : itemValueList[i];
+                double value = itemValueList[i] > SubLineNum * scaleUnit ? SubLineNum * scaleUnit : itemValueList[i];
                 double x = centor.X + value / scaleUnit / SubLineNum * readerSize * Math.Sin((double)subAngle * (double)i);
                 if (Math.Abs(centor.X - x) < 1.0 && Math.Abs(centor.X - x) > 0.0)
                 {
@@ -414,7 +449,12 @@ namespace ReportCreater
             // ブラシで塗り潰し
             graphics.FillPolygon(brush, cornerList);
             // 線を引っ張る
-            graphics.DrawPolygon(new Pen(ForeColor1, 4), cornerList);
+            using (Pen forePen = new Pen(ForeColor1, 4))
+            {
+                graphics.DrawPolygon(forePen, cornerList);
+            }
+            brush.Dispose();
+            path.Dispose();
         }
         #endregion
 
@@ -471,6 +511,8 @@ namespace ReportCreater
                 // 座標位置から描画する
                 graphics.DrawString(lineItemName.ToString(), font, brush, (float)x, (float)y);
             }
+            brush.Dispose();
+            font.Dispose();
         }
         #endregion
 
