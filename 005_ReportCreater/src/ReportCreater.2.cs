@@ -77,6 +77,8 @@ namespace ReportCreater
                     }
 
                     Property.SelectedInstance.Clear();
+                    Property.SelectedCustomerName.Clear();
+                    Property.SelectedCustomerHonorific.Clear();
                     Property.SelectedInstance = arc_db.getInstanceSetupId(Property.MinSetupId, Property.MaxSetupId,
                         Property.OutputPeriodStart, Property.OutputPeriodEnd);
                     if (Property.SelectedInstance == null) return false;
@@ -112,6 +114,8 @@ namespace ReportCreater
                                 {
                                     Logger.Info($"出力スキップ。ID：{Property.SelectedInstance[indexToBeDeleted]}");
                                     Property.SelectedInstance.RemoveAt(indexToBeDeleted);
+                                    if (Property.SelectedCustomerName.Count > indexToBeDeleted) Property.SelectedCustomerName.RemoveAt(indexToBeDeleted);
+                                    if (Property.SelectedCustomerHonorific.Count > indexToBeDeleted) Property.SelectedCustomerHonorific.RemoveAt(indexToBeDeleted);
                                 }
                             }
                         }
@@ -1487,6 +1491,7 @@ namespace ReportCreater
                                     catch
                                     {
                                         Logger.Error(Properties.Resources.MsgErrDecodePassword);
+                                        return null;
                                     }
                                 }
                                 else
