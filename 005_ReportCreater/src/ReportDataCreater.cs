@@ -713,10 +713,10 @@ namespace ReportCreater
 							batchSummary.ValueAvarage /= double.Parse(seconds) * 1000 * 1000 / 8;
 							batchSummary.ValueMax /= double.Parse(seconds) * 1000 * 1000 / 8;
 							batchSummary.ValueMin /= double.Parse(seconds) * 1000 * 1000 / 8;
-							batchSummary.ValueLimit = nic.Speed / 1000000;
+							batchSummary.ValueLimit = GetLinuxNicSpeed(nicInfoList, watchInfo.WatchObjectName) / 1000000;
 							if (batchSummary.ValueLimit > 0)
 							{
-								batchSummary.ValueAvarage = 1.0 * (batchSummary.ValueAvarage) / batchSummary.ValueLimit;
+								batchSummary.ValueAvarage = 1.0 * (batchSummary.ValueAvarage) / batchSummary.ValueLimit * 100;
 
 								if (batchSummary.ValueAvarage < 0)
 								{
@@ -726,7 +726,7 @@ namespace ReportCreater
 								{
 									batchSummary.ValueAvarage = 100;
 								}
-								batchSummary.ValueMax = (batchSummary.ValueMax) / batchSummary.ValueLimit;
+								batchSummary.ValueMax = (batchSummary.ValueMax) / batchSummary.ValueLimit * 100;
 								if (batchSummary.ValueMax < 0)
 								{
 									batchSummary.ValueMax = 0;
@@ -771,6 +771,30 @@ namespace ReportCreater
 
 			return batchSummary;
 
+		}
+
+		private long GetLinuxNicSpeed(List<NicInfo> nicInfoList, string watchObjectName)
+		{
+			Match m = Regex.Match(watchObjectName, @"\\Network\(([^)]+)\)\\");
+			if (m.Success)
+			{
+				string nicName = m.Groups[1].Value;
+				foreach (NicInfo nic in nicInfoList)
+				{
+					if (nicName == nic.NicName)
+					{
+						return nic.Speed;
+					}
+				}
+				foreach (NicInfo nic in nicInfoList)
+				{
+					if (nicName.IndexOf(nic.NicName) >= 0 || nic.NicName.IndexOf(nicName) >= 0)
+					{
+						return nic.Speed;
+					}
+				}
+			}
+			return 0;
 		}
 
 		protected DiagnosisData GetDiagnosisCpu(List<WatchInfo> watchInfoList,List<WatchSummary> watchSummaryList)
@@ -1949,6 +1973,7 @@ namespace ReportCreater
 			{
 				Logger.Trace("{0} change format {1} change", DateTime.Now.ToString("HH:mm:ss.fff"), pair.Key);
 				List<LineChartData> retLineChartDataList = ToLineChartDataList(pair.Value);
+				List<LineChartData> rawLineChartDataList = ToLineChartDataList(pair.Value);
 				
 				Logger.Trace("{0} change format {1} add 1", DateTime.Now.ToString("HH:mm:ss.fff"), pair.Key);
 				int index=0;
@@ -1972,7 +1997,7 @@ namespace ReportCreater
 				}else{
 					info.ItemList.ForEach(
 						delegate (LineChartData item){
-							item.Value += (retLineChartDataList.Find(delegate (LineChartData item2){return item.Date == item2.Date;}) ?? new LineChartData(DateTime.Now, 0)).Value;
+							item.Value += (rawLineChartDataList.Find(delegate (LineChartData item2){return item.Date == item2.Date;}) ?? new LineChartData(DateTime.Now, 0)).Value;
 						}
 					);
 				}
@@ -2357,6 +2382,8 @@ namespace ReportCreater
 			if(eventLogLogList == null)
 			{
 				eventLogLogList = this._archiveDb.GetEventLogList(machineInfo.InstanceId, logName, startDate,endDate);
+				if(eventLogLogList == null)
+					return new List<EventLogNum>();
 			}
 			foreach(EventLogInfo eventLogInfo in eventLogLogList)
 			{
@@ -2659,7 +2686,7 @@ namespace ReportCreater
 			}
 			summary.ValueCount = watchLog.Count;
 			summary.ValueMax = max;
-			summary.ValueMin = min == Int64.MaxValue ? 0 : min;
+			summary.ValueMin = min == double.MaxValue ? 0 : min;
 			summary.ValueMaxTime = maxTime;
 			summary.ValueMinTime = minTime;
 			summary.ValueAvarage = average;
