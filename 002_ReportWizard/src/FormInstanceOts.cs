@@ -151,6 +151,8 @@ namespace ReportWizard
             // The form subscribes to its own event, so OnListSelectCompleted is how callers hand
             // it data, and the args must be ListSelectCompletedEventArgs.
             this.ListSelectCompleted += this.FormInstance_ListSelectCompleted;
+            // The filter registered on Load is removed when the form closes.
+            this.FormClosed += (s, ev) => Application.RemoveMessageFilter(this);
             // Six empty strings, one per ColumnEnum value, so every column starts unfiltered.
             this._filterStringList = new List<string> { "", "", "", "", "", "" };
             this._listViewSorter = new ListViewSorter();
