@@ -49,6 +49,11 @@ namespace LibEnvironmentControl.Tests
                         Ui.Find<CheckBox>(dialog, "chkAuth").Checked = true;
                         Ui.Find<TextBox>(dialog, "textUser").Text = "user1";
                         Ui.Find<TextBox>(dialog, "textPassword").Text = "pass \"word\" 1";
+                        // POP before SMTP tried and its server and port cleared, then SMTP authentication taken after all
+                        Ui.Find<RadioButton>(dialog, "radioPOPAuth").Checked = true;
+                        Ui.Find<TextBox>(dialog, "textPopServer").Text = "";
+                        Ui.Find<TextBox>(dialog, "textPopPort").Text = "";
+                        Ui.Find<RadioButton>(dialog, "radioSMTPAuth").Checked = true;
                         Ui.Find<Button>(dialog, "btnOK").PerformClick();
                     }))
                     {
