@@ -69,6 +69,7 @@ namespace ReportWizard.Tests
                 {
                     Ui.Field<CheckBox>(config, "checkBoxOutputFileOverWrite").Checked = true;
                     Ui.Field<ComboBox>(config, "comboBoxCommandTimeOut").Text = "600";
+                    Ui.Field<ComboBox>(config, "comboBoxChartType").SelectedItem = "積み上げ棒グラフ";
                     Ui.Click(config, "buttonAccept");
                 }));
                 config.ShowDialog();
@@ -77,6 +78,7 @@ namespace ReportWizard.Tests
                 Settings.Default.Reload();
                 Assert.True(Settings.Default.OutputFileOverWrite);
                 Assert.Equal(600, Settings.Default.DbCommandTimeout);
+                Assert.Equal("Stacked", Settings.Default.EventLogChartType);
 
                 var again = new FormConfig();
                 bool shownChecked = false;
