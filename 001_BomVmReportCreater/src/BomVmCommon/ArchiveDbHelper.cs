@@ -7,7 +7,7 @@ namespace BomVmCommon
 {
 
   /// <summary>
-  /// ArchiveDbHelper.dll のラッパー
+  /// BomHelperWrap.dll のラッパー
   /// </summary>
   public class ArchiveDbHelper : ArchiveDb, IDisposable
   {
@@ -97,7 +97,7 @@ namespace BomVmCommon
     /// <returns></returns>
     public override List<Target> GetTargets()
     {
-      List<Target> test1 = new List<Target>();
+      List<Target> targets = new List<Target>();
 
       // 指定した日時。
       DateTime? selectedDateTime = null;
@@ -136,10 +136,10 @@ namespace BomVmCommon
 
       foreach (List<string> row in csvTable)
       {
-        test1.Add(new Target(row[0], row[1]));
+        targets.Add(new Target(row[0], row[1]));
       }
 
-      return test1;
+      return targets;
     }
 
     /// <summary>
@@ -1203,7 +1203,7 @@ namespace BomVmCommon
 
         int retConnect;
         while ((retConnect = EnumVmLogRecord(_ComputerName, _HelperPort, _LoginUserMode, _CryptedPassword, _InstanceId, sql,
-          ref size, _Buffer, _ErrorBuffer, _ErrorBufferSize)) == 8)
+          ref size, _Buffer, _ErrorBuffer, _ErrorBufferSize)) == ERROR_NOT_ENOUGH_MEMORY)
         {
           // サイズが足りなくて結果を受け取れなかった時
           // バッファを倍増して再取得する。
@@ -1211,7 +1211,7 @@ namespace BomVmCommon
           size *= 2;
           _Buffer = Marshal.AllocHGlobal((Int32)size);
         }
-        if (retConnect != 0)
+        if (retConnect != ERROR_SUCCESS)
         {
           LastErrorMessage = Marshal.PtrToStringUni(_ErrorBuffer);
           retVal = null;

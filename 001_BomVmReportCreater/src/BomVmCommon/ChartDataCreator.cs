@@ -365,9 +365,7 @@ namespace BomVmCommon {
                 }
             }
             while (true) {
-                int addedCharDataCount;
-                addedCharDataCount = System.Threading.Thread.VolatileRead(ref completedCount);
-                if (addedCharDataCount == dataCount) {
+                if (System.Threading.Thread.VolatileRead(ref completedCount) == dataCount) {
                     break;
                 }
                 System.Threading.Thread.Sleep(100);

@@ -251,7 +251,7 @@ namespace BomVmReportCreater
             }
 
             // 画像ファイルに保存
-            Action<System.Windows.Forms.DataVisualization.Charting.Chart> temp = delegate(System.Windows.Forms.DataVisualization.Charting.Chart chart) {
+            Action<System.Windows.Forms.DataVisualization.Charting.Chart> saveImageFile = delegate(System.Windows.Forms.DataVisualization.Charting.Chart chart) {
                 string file = System.IO.Path.GetTempFileName();
                 chart.SaveImage(file, System.Windows.Forms.DataVisualization.Charting.ChartImageFormat.Png);
                 if (System.Object.ReferenceEquals(chart, chartCpu)) {
@@ -270,7 +270,7 @@ namespace BomVmReportCreater
                 }
             };
             foreach (System.Windows.Forms.DataVisualization.Charting.Chart item in new System.Windows.Forms.DataVisualization.Charting.Chart[] { chartCpu, chartMemory, chartNetwork, chartDisk, chartDataStore }) {
-                temp(item);
+                saveImageFile(item);
             }
             foreach (System.Windows.Forms.DataVisualization.Charting.Chart item in new System.Windows.Forms.DataVisualization.Charting.Chart[] { chartCpu, chartMemory, chartNetwork, chartDisk, chartDataStore }) {
                 List<System.Drawing.Font> fonts = new List<System.Drawing.Font>();

@@ -30,7 +30,7 @@ namespace BomVmReportCreater
             {
                 _NameKey = nameKey;
                 _ValueKeys = valueKey != null ? new List<string>() { valueKey } : null;
-                _ValueConverter = ((List<string> values, Dictionary<string, Inventory> objectionMap) =>
+                _ValueConverter = ((List<string> values, Dictionary<string, Inventory> inventoryMap) =>
                 {
                     return string.Format("{0}", values.ToArray());
                 });
@@ -41,7 +41,7 @@ namespace BomVmReportCreater
             {
                 _NameKey = nameKey;
                 _ValueKeys = valueKeys;
-                _ValueConverter = ((List<string> values, Dictionary<string, Inventory> objectionMap) =>
+                _ValueConverter = ((List<string> values, Dictionary<string, Inventory> inventoryMap) =>
                 {
                     return string.Format(valueFormat, values.ToArray());
                 });
