@@ -183,7 +183,7 @@ namespace LibEnvironmentControl
             textManager.Text = snmpXml.Config[SNMPVAR_MANAGER];
 
             // バージョン
-            SNMPVersion = SNMPVersionToString(snmpXml.Config[SNMPVAR_PROTOCOL_VERSION]);        // Enum型に変換して呼出し
+            SNMPVersion = SNMPVersionFromString(snmpXml.Config[SNMPVAR_PROTOCOL_VERSION]);        // Enum型に変換して呼出し
 
             // コミュニティ
             textCommunity.Text = snmpXml.Config[SNMPVAR_TRAP_COMMUNITY];
@@ -921,11 +921,10 @@ namespace LibEnvironmentControl
         }
 
         /// <summary>
-        /// Despite its name, this parses a stored string into the enum by comparing it with
-        /// SNMPConfVersion's output. For example, "2c" gives v2c, while "2", an empty string or
-        /// null gives v1.
+        /// Parses a stored string into the enum by comparing it with SNMPConfVersion's output. For
+        /// example, "2c" gives v2c, while "2", an empty string or null gives v1.
         /// </summary>
-        private SNMPControl.SNMPVERSION SNMPVersionToString(string versionString)
+        private SNMPControl.SNMPVERSION SNMPVersionFromString(string versionString)
         {
             SNMPControl.SNMPVERSION snmpVersion = SNMPControl.SNMPVERSION.v1;
 

@@ -14,9 +14,9 @@ namespace BomEasySettingWizard.Common
             {
                 return (UriHostNameType.Unknown);
             }
-            string strHost; string strPort; bool bUnknown;
-            CommonUtil.HostPortParse(name, out strHost, out strPort, out bUnknown);
-            if (bUnknown == true)
+            string strHost; string strPort; bool hasPort;
+            CommonUtil.HostPortParse(name, out strHost, out strPort, out hasPort);
+            if (hasPort == true)
             {
                 return (UriHostNameType.Unknown);
             }
@@ -162,14 +162,14 @@ namespace BomEasySettingWizard.Common
         /// <summary>ホスト名（外部FQDN）とポート（入力項目）の形式チェック</summary>
         static public bool IsValidateServerPort(string hostport)
         {
-            string strHost; string strPort; bool bUnknown;
-            CommonUtil.HostPortParse(hostport, out strHost, out strPort, out bUnknown);
+            string strHost; string strPort; bool hasPort;
+            CommonUtil.HostPortParse(hostport, out strHost, out strPort, out hasPort);
 
-            if ((int)CheckHostNameForBom(strHost) == (int)UriHostNameType.Unknown)
+            if (CheckHostNameForBom(strHost) == UriHostNameType.Unknown)
             {
                 return (false);
             }
-            if ((bUnknown == true) && (false == IsPortRange(strPort)))
+            if ((hasPort == true) && (false == IsPortRange(strPort)))
             {
                 return (false);
             }
@@ -187,7 +187,7 @@ namespace BomEasySettingWizard.Common
                 string instanceName = sqlserver.Substring(splitNum + 1);
                 if (instanceName.Length <= 0) return (false);
             }
-            if ((int)CheckHostName(computerName) == (int)UriHostNameType.Unknown)
+            if (CheckHostName(computerName) == UriHostNameType.Unknown)
             {
                 return (false);
             }
