@@ -286,19 +286,19 @@ namespace LibInstanceControl
             // when Remote is selected. This runs from radio_CheckedChanged and from ResetSetting.
             this.SuspendLayout();
             
-            bool Enabled = false;
+            bool isRemote = false;
             
             if (ArchiveSelect == ARCHIVESELECT.Remote)
             {
-                Enabled = true;
+                isRemote = true;
                 
             }
             
-            textRemote.Enabled = Enabled;
-            btnReference.Enabled = Enabled;
+            textRemote.Enabled = isRemote;
+            btnReference.Enabled = isRemote;
             
-            labelArchiveInterval.Enabled = Enabled;
-            cmbArchiveInterval.Enabled = Enabled;
+            labelArchiveInterval.Enabled = isRemote;
+            cmbArchiveInterval.Enabled = isRemote;
             
             this.ResumeLayout();
         }

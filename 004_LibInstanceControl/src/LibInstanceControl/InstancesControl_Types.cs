@@ -413,7 +413,7 @@ namespace LibInstanceControl
                         return BomEasySettingWizard.PubResource.InstanceLocalComputer;  // コンピュータ名
                     }
 
-                    return ((string) computerName);
+                    return computerName;
                 }
             }
             
@@ -431,7 +431,7 @@ namespace LibInstanceControl
                         return  BomEasySettingWizard.PubResource.InstanceLocalComputer;		// コンピュータを選択
                     }
                     
-                    return ((string) instanceId);
+                    return instanceId;
                 }
             }
             
@@ -472,16 +472,16 @@ namespace LibInstanceControl
                 switch (type)
                 {
                     case INSTANCE_TYPE.LOCAL:
-                        conType = 0;
+                        conType = BomHelperWrap.MXH_INSTANCE_CON_TYPE_LOCAL;
                         break;
                     case INSTANCE_TYPE.REMOTE:
-                        conType = 1;
+                        conType = BomHelperWrap.MXH_INSTANCE_CON_TYPE_REMOTE;
                         break;
                     case INSTANCE_TYPE.LINUX:
-                        conType = 2;
+                        conType = BomHelperWrap.MXH_INSTANCE_CON_TYPE_LINUX_OP;
                         break;
                     case INSTANCE_TYPE.VM:
-                        conType = 3;
+                        conType = BomHelperWrap.MXH_INSTANCE_CON_TYPE_VMWARE_OP;
                         break;
                     default:
                         _logger.Error( "instance type Error:{0}", type);
