@@ -406,8 +406,8 @@ namespace ReportWizard
         {
             // Reads bit 0x01 of publicOptions. The initial value 67 has this bit set, which
             // matches the DefaultValue of true.
-            get { return ((this.publicOptions & 0x0001) != 0); }
-            set { this.SetOptionField(0x0001, value); }
+            get { return ((this.publicOptions & BIF_RETURNONLYFSDIRS) != 0); }
+            set { this.SetOptionField(BIF_RETURNONLYFSDIRS, value); }
         }
 
         /// <summary>

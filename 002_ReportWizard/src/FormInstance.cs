@@ -85,12 +85,12 @@ namespace ReportWizard
             {
                 // Built afresh on every read by scanning InstanceTable, so it includes checked
                 // instances that a filter currently hides.
-                var instanceNameList = new List<InstanceInfo>();
+                var selectedInstanceList = new List<InstanceInfo>();
                 foreach (var item in InstanceTable)
                 { 
-                    if(item.Value.Selected) instanceNameList.Add(item.Key);
+                    if(item.Value.Selected) selectedInstanceList.Add(item.Key);
                 }
-                return instanceNameList;
+                return selectedInstanceList;
             }
         }
 
@@ -295,21 +295,21 @@ namespace ReportWizard
                     // empty.
                     toolStripMenuItemSelectAll.Enabled = true;
                     toolStripMenuItemSelectClear.Enabled = true;
-                    toolStripTextBoxFilter.Text = _filterStringList[0];
+                    toolStripTextBoxFilter.Text = _filterStringList[(int)ColumnEnum.INSTANCE_NAME];
                     if(toolStripTextBoxFilter.Text.Length == 0) toolStripTextBoxFilter.Text = Properties.Resources.DetaultTextFilter;
                 }
                 else if(_selectedColumnHeader == this.columnHeaderComputerName)
                 {
                     toolStripMenuItemSelectAll.Enabled = false;
                     toolStripMenuItemSelectClear.Enabled = false;
-                    toolStripTextBoxFilter.Text = _filterStringList[1];
+                    toolStripTextBoxFilter.Text = _filterStringList[(int)ColumnEnum.COMPUTER_NAME];
                     if(toolStripTextBoxFilter.Text.Length == 0) toolStripTextBoxFilter.Text = Properties.Resources.DetaultTextFilter;
                 }
                 else if(_selectedColumnHeader == this.columnHeaderInstanceType)
                 {
                     toolStripMenuItemSelectAll.Enabled = false;
                     toolStripMenuItemSelectClear.Enabled = false;
-                    toolStripTextBoxFilter.Text = _filterStringList[2];
+                    toolStripTextBoxFilter.Text = _filterStringList[(int)ColumnEnum.INSTANCE_TYPE];
                     if(toolStripTextBoxFilter.Text.Length == 0) toolStripTextBoxFilter.Text = Properties.Resources.DetaultTextFilter;
                 }
                 else

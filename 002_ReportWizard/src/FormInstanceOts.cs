@@ -287,10 +287,9 @@ namespace ReportWizard
         {
             if (this._listViewColumnHeaderHandle == m.HWnd)
             {
-                const Int32 WM_RBUTTONDOWN = 516;
                 switch (m.Msg)
                 {
-                    case WM_RBUTTONDOWN:
+                    case (int)WM.RBUTTONDOWN:
                         var pos = Cursor.Position;
                         // LParam carries the click in header client coordinates, with x in the low
                         // 16 bits and y in the high 16 bits.

@@ -26,11 +26,11 @@ namespace ReportWizard
         {
             get
             {
-                var paramCounts = base.CreateParams;
+                var createParams = base.CreateParams;
                 // ORs one extra class-style bit into the base parameters, so the other styles the
                 // form sets are kept.
-                paramCounts.ClassStyle = paramCounts.ClassStyle | 0x200;
-                return paramCounts;
+                createParams.ClassStyle = createParams.ClassStyle | 0x200;
+                return createParams;
             }
         }
 
