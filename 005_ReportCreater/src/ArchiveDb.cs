@@ -406,7 +406,7 @@ GROUP BY
 			try
 			{
 				// select Sqlstatement
-				string insertSqlCommand =
+				string selectSqlCommand =
 @"SELECT
 	watch_kind
 	,archive_watch_value
@@ -414,7 +414,7 @@ GROUP BY
 FROM
 	bom_watch_value_string";
 
-				using (SqlDataReader resultReader = this.dbAccessor.ExecuteQuery(insertSqlCommand))
+				using (SqlDataReader resultReader = this.dbAccessor.ExecuteQuery(selectSqlCommand))
 				{
 
 				//読込む
@@ -463,7 +463,7 @@ FROM
 		{
 			List<WatchInfo> watchInfoList = new List<WatchInfo>();
 			// select Sqlstatement
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @"SELECT
 	bom_instance.instance_setup_id
 	,bom_watch.watch_setup_id
@@ -501,7 +501,7 @@ ORDER BY
 	,bom_appl.appl_num
 	,bom_watch.watch_num", instanceId);
 
-			SqlDataReader watchInfoReader = this.dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader watchInfoReader = this.dbAccessor.ExecuteQuery(selectSqlCommand);
 			while (watchInfoReader.Read())
 			{
 				WatchInfo watchInfo = new WatchInfo();
@@ -540,7 +540,7 @@ ORDER BY
 		public List<WatchLogRec> GetWatchLogRecList(WatchInfo watchInfo, DateTime startDate, DateTime endDate, long UbnormalThreshold)
 		{
 			// select Sqlstatement
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @"SELECT
     archive_watch_time
     ,archive_watch_value
@@ -558,7 +558,7 @@ ORDER BY
 
 			var watchLogList = new List<WatchLogRec>();
 
-			SqlDataReader watchLogReader = this.dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader watchLogReader = this.dbAccessor.ExecuteQuery(selectSqlCommand);
 			while (watchLogReader.Read())
 			{
 				WatchLogRec watchLog = new WatchLogRec();
@@ -584,7 +584,7 @@ ORDER BY
 			var ret = new List<ProcessDataMap>();
 
 			// select Sqlstatement
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 	@"SELECT [archive_status_time]
       ,[archive_status_message]
   FROM [bom_archive_history]
@@ -594,7 +594,7 @@ ORDER BY
     AND [archive_status_time] < '{2}'",
 	instanceId, startDate, endDate.AddDays(1d));
 
-			using (var resultReader = this.dbAccessor.ExecuteQuery(insertSqlCommand))
+			using (var resultReader = this.dbAccessor.ExecuteQuery(selectSqlCommand))
 			{
 				while (resultReader.Read())
 				{
@@ -627,7 +627,7 @@ ORDER BY
 		public SqlServerTableDetails GetSqlServerTableDetails(int instanceId, string sqlServerInstanceName, DateTime startDate, DateTime endDate)
 		{
 			// select Sqlstatement
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @"SELECT
   HISTORY_MESSAGE.[archive_status_time]
   ,HISTORY_MESSAGE.[archive_status_applname]
@@ -661,7 +661,7 @@ FROM
   )",
 	instanceId, startDate, endDate.AddDays(1d), this.ToEscapeString(sqlServerInstanceName));
 
-			using (var resultReader = this.dbAccessor.ExecuteQuery(insertSqlCommand))
+			using (var resultReader = this.dbAccessor.ExecuteQuery(selectSqlCommand))
 			{
 				if (resultReader.Read())
 				{
@@ -694,7 +694,7 @@ FROM
 
 			// select Sqlstatement
 
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @"SELECT
     archive_sysinfo.instance_setup_id
     ,archive_sysinfo.archive_time
@@ -713,7 +713,7 @@ WHERE
     AND archive_time >= '{3}'
     AND archive_time < '{4}'", instanceId, this.ToEscapeString(nameSpace), this.ToEscapeString(className), startDate, endDate.AddDays(1d) );
 
-			SqlDataReader resultReader = dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader resultReader = dbAccessor.ExecuteQuery(selectSqlCommand);
 			//読込む
 			while (resultReader.Read())
 			{
@@ -752,7 +752,7 @@ WHERE
 
 			// select Sqlstatement
 
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @" SELECT
     instance_setup_id
     ,set_num
@@ -785,7 +785,7 @@ FROM
 WHERE
     value IS NOT NULL", instanceId, this.ToEscapeString(nameSpace), this.ToEscapeString(className), this.ToEscapeString(propertyName), startDate, endDate.AddDays(1d));
 
-			SqlDataReader resultReader = dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader resultReader = dbAccessor.ExecuteQuery(selectSqlCommand);
 			//読込む
 			if (resultReader.Read())
 			{
@@ -807,7 +807,7 @@ WHERE
 
 			// select Sqlstatement
 
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @" SELECT
     count(*) AS Count
 FROM
@@ -834,7 +834,7 @@ GROUP BY
     ,RTRIM(class_name)
     ,RTRIM(property_name)", instanceId, this.ToEscapeString(nameSpace), this.ToEscapeString(className), this.ToEscapeString(propertyName), startDate, endDate.AddDays(1d));
 
-			SqlDataReader resultReader = dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader resultReader = dbAccessor.ExecuteQuery(selectSqlCommand);
 			//読込む
 			if (resultReader.Read())
 			{
@@ -859,7 +859,7 @@ GROUP BY
 
 			// select Sqlstatement
 
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @" SELECT
     instance_setup_id
     ,set_num
@@ -900,7 +900,7 @@ GROUP BY
     instance_setup_id
     ,set_num", instanceId, startDate, endDate.AddDays(1d), oldestData ? "MIN" : "MAX");
 
-			SqlDataReader resultReader = dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader resultReader = dbAccessor.ExecuteQuery(selectSqlCommand);
 			//読込む
 			while (resultReader.Read())
 			{
@@ -941,7 +941,7 @@ GROUP BY
 
 			// select Sqlstatement
 
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @" SELECT
     instance_setup_id
     ,set_num
@@ -982,7 +982,7 @@ GROUP BY
     instance_setup_id
     ,set_num", instanceId, startDate, endDate.AddDays(1d), oldestData ? "MIN" : "MAX");
 
-			SqlDataReader resultReader = dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader resultReader = dbAccessor.ExecuteQuery(selectSqlCommand);
 			//読込む
 			while (resultReader.Read())
 			{
@@ -1020,7 +1020,7 @@ GROUP BY
 
 			// select Sqlstatement
 
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @" SELECT 	DISTINCT archive_ntevent_log_name
  FROM 	bom_archive_ntevent
  WHERE    	archive_ntevent_generate_time >= '{0}' AND
@@ -1028,7 +1028,7 @@ GROUP BY
 ORDER BY 	archive_ntevent_log_name
 ", startDate, endDate.AddDays(1d));
 
-			SqlDataReader resultReader = dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader resultReader = dbAccessor.ExecuteQuery(selectSqlCommand);
 			//読込む
 			while (resultReader.Read())
 			{
@@ -1051,10 +1051,10 @@ ORDER BY 	archive_ntevent_log_name
 
 			// select Sqlstatement
 
-			string insertSqlCommand = string.Format(
+			string selectSqlCommand = string.Format(
 @" SELECT 	instance_setup_id 	,archive_ntevent_log_name 	,CONVERT(CHAR(23), archive_ntevent_generate_time, 121) as archive_ntevent_generate_time 	,archive_ntevent_source 	,archive_ntevent_event_type 	,archive_ntevent_event_id 	,archive_ntevent_category  	,archive_ntevent_comp 	,archive_ntevent_user  	,archive_ntevent_message FROM 	bom_archive_ntevent WHERE 	instance_setup_id = {0} AND	archive_ntevent_log_name = '{1}' AND	archive_ntevent_generate_time >= '{2}' AND	archive_ntevent_generate_time <  '{3}'", instanceId, this.ToEscapeString(logName), startDate, endDate.AddDays(1d));
 
-			SqlDataReader resultReader = dbAccessor.ExecuteQuery(insertSqlCommand);
+			SqlDataReader resultReader = dbAccessor.ExecuteQuery(selectSqlCommand);
 			//読込む
 			while (resultReader.Read())
 			{

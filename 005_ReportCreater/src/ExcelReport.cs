@@ -160,7 +160,7 @@ namespace ReportCreater
 			for (int logTypeIndex = 0; logTypeIndex <= 4; logTypeIndex++)
 			{
 				//見出しとヘッダ行を出力済みか
-				bool firstTime = false;
+				bool headerWritten = false;
 
 				//出力したデータ行
 				int outputLine = 0;
@@ -172,7 +172,7 @@ namespace ReportCreater
 				foreach (var eventLogDetail in eventLogDetailList)
 				{
 					//初回のみ
-					if (!firstTime)
+					if (!headerWritten)
 					{
 						switch (logTypeIndex)
 						{
@@ -224,7 +224,7 @@ namespace ReportCreater
 
 						row++;
 
-						firstTime = true;
+						headerWritten = true;
 						outputLine = 0;
 					}
 

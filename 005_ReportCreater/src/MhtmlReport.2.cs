@@ -382,7 +382,7 @@ namespace ReportCreater
                 }
                 for (int nicNameCount = 0; nicNameCount < nicTotalCount; nicNameCount++)
                 {
-                    var nicNamenicTemp = reportComparison.ReportSummaryDataCurrent.NicNameList[nicNameCount];
+                    var nicName = reportComparison.ReportSummaryDataCurrent.NicNameList[nicNameCount];
                     string nicNameStr = "NIC" + nicNumber;
 
                     bool nicInFlag = false;
@@ -399,31 +399,31 @@ namespace ReportCreater
                         DiagnosisData nicBeforeLast = null;
                         DiagnosisData nicLast = null;
                         DiagnosisData nicCurrent = null;
-                        string diagnosisIdBeforeLast = "";
-                        string diagnosisIdLast = "";
-                        string diagnosisIdCurrent = "";
+                        string unitSymbolBeforeLast = "";
+                        string unitSymbolLast = "";
+                        string unitSymbolCurrent = "";
                         string nicDescription = null;
                         switch (nicCount)
                         {
                             case 0: // NIC下り通信量
-                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap.ContainsKey(nicNamenicTemp))
-                                    nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedInMap.ContainsKey(nicNamenicTemp))
-                                    nicLast = reportComparison.ReportSummaryDataLast.NicUsedInMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataCurrent.NicUsedInMap.ContainsKey(nicNamenicTemp))
-                                    nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedInMap[nicNamenicTemp];
+                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap.ContainsKey(nicName))
+                                    nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedInMap[nicName];
+                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedInMap.ContainsKey(nicName))
+                                    nicLast = reportComparison.ReportSummaryDataLast.NicUsedInMap[nicName];
+                                if (reportComparison.ReportSummaryDataCurrent.NicUsedInMap.ContainsKey(nicName))
+                                    nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedInMap[nicName];
 
                                 if (nicBeforeLast != null)
                                 {
-                                    diagnosisIdBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
+                                    unitSymbolBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
                                 }
                                 if (nicLast != null)
                                 {
-                                    diagnosisIdLast = nicLast.Information.WatchUnitSymbol;
+                                    unitSymbolLast = nicLast.Information.WatchUnitSymbol;
                                 }
                                 if (nicCurrent != null)
                                 {
-                                    diagnosisIdCurrent = nicCurrent.Information.WatchUnitSymbol;
+                                    unitSymbolCurrent = nicCurrent.Information.WatchUnitSymbol;
                                 }
                                 if (nicBeforeLast == null && nicLast == null && nicCurrent == null)
                                 {
@@ -437,24 +437,24 @@ namespace ReportCreater
                                 break;
 
                             case 1:  // NIC上り通信量
-                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap.ContainsKey(nicNamenicTemp))
-                                    nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedOutMap.ContainsKey(nicNamenicTemp))
-                                    nicLast = reportComparison.ReportSummaryDataLast.NicUsedOutMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataCurrent.NicUsedOutMap.ContainsKey(nicNamenicTemp))
-                                    nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedOutMap[nicNamenicTemp];
+                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap.ContainsKey(nicName))
+                                    nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedOutMap[nicName];
+                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedOutMap.ContainsKey(nicName))
+                                    nicLast = reportComparison.ReportSummaryDataLast.NicUsedOutMap[nicName];
+                                if (reportComparison.ReportSummaryDataCurrent.NicUsedOutMap.ContainsKey(nicName))
+                                    nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedOutMap[nicName];
 
                                 if (nicBeforeLast != null)
                                 {
-                                    diagnosisIdBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
+                                    unitSymbolBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
                                 }
                                 if (nicLast != null)
                                 {
-                                    diagnosisIdLast = nicLast.Information.WatchUnitSymbol;
+                                    unitSymbolLast = nicLast.Information.WatchUnitSymbol;
                                 }
                                 if (nicCurrent != null)
                                 {
-                                    diagnosisIdCurrent = nicCurrent.Information.WatchUnitSymbol;
+                                    unitSymbolCurrent = nicCurrent.Information.WatchUnitSymbol;
                                 }
                                 if (nicBeforeLast == null && nicLast == null && nicCurrent == null)
                                 {
@@ -470,24 +470,24 @@ namespace ReportCreater
                             case 2: // NIC通信量
                                 if (!nicInFlag || !nicOutFlag)
                                 {
-                                    if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap.ContainsKey(nicNamenicTemp))
-                                        nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap[nicNamenicTemp];
-                                    if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedTotalMap.ContainsKey(nicNamenicTemp))
-                                        nicLast = reportComparison.ReportSummaryDataLast.NicUsedTotalMap[nicNamenicTemp];
-                                    if (reportComparison.ReportSummaryDataCurrent.NicUsedTotalMap.ContainsKey(nicNamenicTemp))
-                                        nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedTotalMap[nicNamenicTemp];
+                                    if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap.ContainsKey(nicName))
+                                        nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicUsedTotalMap[nicName];
+                                    if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicUsedTotalMap.ContainsKey(nicName))
+                                        nicLast = reportComparison.ReportSummaryDataLast.NicUsedTotalMap[nicName];
+                                    if (reportComparison.ReportSummaryDataCurrent.NicUsedTotalMap.ContainsKey(nicName))
+                                        nicCurrent = reportComparison.ReportSummaryDataCurrent.NicUsedTotalMap[nicName];
 
                                     if (nicBeforeLast != null)
                                     {
-                                        diagnosisIdBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
+                                        unitSymbolBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
                                     }
                                     if (nicLast != null)
                                     {
-                                        diagnosisIdLast = nicLast.Information.WatchUnitSymbol;
+                                        unitSymbolLast = nicLast.Information.WatchUnitSymbol;
                                     }
                                     if (nicCurrent != null)
                                     {
-                                        diagnosisIdCurrent = nicCurrent.Information.WatchUnitSymbol;
+                                        unitSymbolCurrent = nicCurrent.Information.WatchUnitSymbol;
                                     }
 
                                     nicDescription = Comment.GetCommentTextString(CommentTemplate.Type.Summary, "NicItemName");
@@ -497,24 +497,24 @@ namespace ReportCreater
                                 break;
 
                             case 3:
-                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap.ContainsKey(nicNamenicTemp))
-                                    nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicErrsInMap.ContainsKey(nicNamenicTemp))
-                                    nicLast = reportComparison.ReportSummaryDataLast.NicErrsInMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataCurrent.NicErrsInMap.ContainsKey(nicNamenicTemp))
-                                    nicCurrent = reportComparison.ReportSummaryDataCurrent.NicErrsInMap[nicNamenicTemp];
+                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap.ContainsKey(nicName))
+                                    nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicErrsInMap[nicName];
+                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicErrsInMap.ContainsKey(nicName))
+                                    nicLast = reportComparison.ReportSummaryDataLast.NicErrsInMap[nicName];
+                                if (reportComparison.ReportSummaryDataCurrent.NicErrsInMap.ContainsKey(nicName))
+                                    nicCurrent = reportComparison.ReportSummaryDataCurrent.NicErrsInMap[nicName];
 
                                 if (nicBeforeLast != null)
                                 {
-                                    diagnosisIdBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
+                                    unitSymbolBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
                                 }
                                 if (nicLast != null)
                                 {
-                                    diagnosisIdLast = nicLast.Information.WatchUnitSymbol;
+                                    unitSymbolLast = nicLast.Information.WatchUnitSymbol;
                                 }
                                 if (nicCurrent != null)
                                 {
-                                    diagnosisIdCurrent = nicCurrent.Information.WatchUnitSymbol;
+                                    unitSymbolCurrent = nicCurrent.Information.WatchUnitSymbol;
                                 }
 
                                 if (nicBeforeLast == null && nicLast == null && nicCurrent == null)
@@ -528,24 +528,24 @@ namespace ReportCreater
                                 break;
 
                             case 4:
-                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap.ContainsKey(nicNamenicTemp))
-                                    nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicErrsOutMap.ContainsKey(nicNamenicTemp))
-                                    nicLast = reportComparison.ReportSummaryDataLast.NicErrsOutMap[nicNamenicTemp];
-                                if (reportComparison.ReportSummaryDataCurrent.NicErrsOutMap.ContainsKey(nicNamenicTemp))
-                                    nicCurrent = reportComparison.ReportSummaryDataCurrent.NicErrsOutMap[nicNamenicTemp];
+                                if (reportComparison.ReportSummaryDataBeforeLast != null && reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap.ContainsKey(nicName))
+                                    nicBeforeLast = reportComparison.ReportSummaryDataBeforeLast.NicErrsOutMap[nicName];
+                                if (reportComparison.ReportSummaryDataLast != null && reportComparison.ReportSummaryDataLast.NicErrsOutMap.ContainsKey(nicName))
+                                    nicLast = reportComparison.ReportSummaryDataLast.NicErrsOutMap[nicName];
+                                if (reportComparison.ReportSummaryDataCurrent.NicErrsOutMap.ContainsKey(nicName))
+                                    nicCurrent = reportComparison.ReportSummaryDataCurrent.NicErrsOutMap[nicName];
 
                                 if (nicBeforeLast != null)
                                 {
-                                    diagnosisIdBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
+                                    unitSymbolBeforeLast = nicBeforeLast.Information.WatchUnitSymbol;
                                 }
                                 if (nicLast != null)
                                 {
-                                    diagnosisIdLast = nicLast.Information.WatchUnitSymbol;
+                                    unitSymbolLast = nicLast.Information.WatchUnitSymbol;
                                 }
                                 if (nicCurrent != null)
                                 {
-                                    diagnosisIdCurrent = nicCurrent.Information.WatchUnitSymbol;
+                                    unitSymbolCurrent = nicCurrent.Information.WatchUnitSymbol;
                                 }
 
                                 if (nicBeforeLast == null && nicLast == null && nicCurrent == null)
@@ -565,8 +565,8 @@ namespace ReportCreater
                             htmlMain = htmlMain.Replace("[DIAGNOSIS_NIC_DESC_" + showNicTotalCount + "]", nicDescription);
                             if (nicBeforeLast != null)
                             {
-                                htmlMain = htmlMain.Replace(strAverageBeforeLastTemp, nicBeforeLast.SummaryData.ValueAvarage.ToString("0.00") + diagnosisIdBeforeLast);
-                                htmlMain = htmlMain.Replace(strMaxBeforeLastTemp, nicBeforeLast.SummaryData.ValueMax.ToString("0.00") + diagnosisIdBeforeLast);
+                                htmlMain = htmlMain.Replace(strAverageBeforeLastTemp, nicBeforeLast.SummaryData.ValueAvarage.ToString("0.00") + unitSymbolBeforeLast);
+                                htmlMain = htmlMain.Replace(strMaxBeforeLastTemp, nicBeforeLast.SummaryData.ValueMax.ToString("0.00") + unitSymbolBeforeLast);
                                 dataList2[0].AddValue(strTargetTemp, nicBeforeLast.SummaryData.ValueAvarage, GetCheckupComparisonColorFromString(strTargetTemp));
                                 dataList2[1].AddValue(strTargetTemp, nicBeforeLast.SummaryData.ValueMax, GetCheckupComparisonColorFromString(strTargetTemp));
                             }
@@ -578,8 +578,8 @@ namespace ReportCreater
 
                             if (nicLast != null)
                             {
-                                htmlMain = htmlMain.Replace(strAverageLastTemp, nicLast.SummaryData.ValueAvarage.ToString("0.00") + diagnosisIdLast);
-                                htmlMain = htmlMain.Replace(strMaxLastTemp, nicLast.SummaryData.ValueMax.ToString("0.00") + diagnosisIdLast);
+                                htmlMain = htmlMain.Replace(strAverageLastTemp, nicLast.SummaryData.ValueAvarage.ToString("0.00") + unitSymbolLast);
+                                htmlMain = htmlMain.Replace(strMaxLastTemp, nicLast.SummaryData.ValueMax.ToString("0.00") + unitSymbolLast);
                                 dataList2[2].AddValue(strTargetTemp, nicLast.SummaryData.ValueAvarage, GetCheckupComparisonColorFromString(strTargetTemp));
                                 dataList2[3].AddValue(strTargetTemp, nicLast.SummaryData.ValueMax, GetCheckupComparisonColorFromString(strTargetTemp));
                             }
@@ -591,8 +591,8 @@ namespace ReportCreater
 
                             if (nicCurrent != null)
                             {
-                                htmlMain = htmlMain.Replace(strAverageCurrentTemp, nicCurrent.SummaryData.ValueAvarage.ToString("0.00") + diagnosisIdCurrent);
-                                htmlMain = htmlMain.Replace(strMaxCurrentTemp, nicCurrent.SummaryData.ValueMax.ToString("0.00") + diagnosisIdCurrent);
+                                htmlMain = htmlMain.Replace(strAverageCurrentTemp, nicCurrent.SummaryData.ValueAvarage.ToString("0.00") + unitSymbolCurrent);
+                                htmlMain = htmlMain.Replace(strMaxCurrentTemp, nicCurrent.SummaryData.ValueMax.ToString("0.00") + unitSymbolCurrent);
                                 dataList2[4].AddValue(strTargetTemp, nicCurrent.SummaryData.ValueAvarage, GetCheckupComparisonColorFromString(strTargetTemp));
                                 dataList2[5].AddValue(strTargetTemp, nicCurrent.SummaryData.ValueMax, GetCheckupComparisonColorFromString(strTargetTemp));
                             }
@@ -609,7 +609,7 @@ namespace ReportCreater
                                 {
                                     break;
                                 }
-                                string nicNameHtml = string.Format("<b>{1}</b><br>({0})", nicNamenicTemp, nicNameStr);
+                                string nicNameHtml = string.Format("<b>{1}</b><br>({0})", nicName, nicNameStr);
                                 htmlMain = htmlMain.Replace("[DIAGNOSIS_NIC_NAME_" + nicTotalCounter + "]", string.Format("<td id=\"NicName\" width=20% rowspan={1}>{0}</td>", nicNameHtml, (showNicTotalCount - nicTotalCounter)));
                                 nicNumber++;
                                 nicTotalCounter++;
@@ -624,7 +624,7 @@ namespace ReportCreater
 
                     if (showNicTotalCount - nicTotalCounter > 0)
                     {
-                        string nicNameHtml = string.Format("<b>{1}</b><br>({0})", nicNamenicTemp, nicNameStr);
+                        string nicNameHtml = string.Format("<b>{1}</b><br>({0})", nicName, nicNameStr);
                         htmlMain = htmlMain.Replace("[DIAGNOSIS_NIC_NAME_" + nicTotalCounter + "]", string.Format("<td id=\"NicName\" width=20% rowspan={1}>{0}</td>", nicNameHtml, (showNicTotalCount - nicTotalCounter)));
                         nicNumber++;
                         nicTotalCounter++;

@@ -467,13 +467,13 @@ namespace ReportCreater
 			// ソフトウェア差分
 			if (reportSoftwareInfoList == null || reportSoftwareInfoList.Count == 0)
 			{
-				Regex deviceRegex = new Regex("(<!-- SOFTWARE_START -->.*?<!-- SOFTWARE_END -->)", RegexOptions.Singleline);
-				Match deviceMatch = deviceRegex.Match(htmlMain);
-				if (deviceMatch.Success)
+				Regex softwareRegex = new Regex("(<!-- SOFTWARE_START -->.*?<!-- SOFTWARE_END -->)", RegexOptions.Singleline);
+				Match softwareMatch = softwareRegex.Match(htmlMain);
+				if (softwareMatch.Success)
 				{
-					String deviceTemplateDate = deviceMatch.Groups[1].Value;
-					Int32 deviceTemplatePosition = deviceMatch.Index;
-					htmlMain = htmlMain.Remove(deviceTemplatePosition, deviceTemplateDate.Length);
+					String softwareTemplateDate = softwareMatch.Groups[1].Value;
+					Int32 softwareTemplatePosition = softwareMatch.Index;
+					htmlMain = htmlMain.Remove(softwareTemplatePosition, softwareTemplateDate.Length);
 				}
 				htmlMain = htmlMain.Replace("[PRINT_ATTRIBUTE]", String.Empty);
 			}
