@@ -303,7 +303,7 @@ WHERE
 				nicInfo.IPAddress = networkAdapterReader["IPAddress"].ToString().Trim();
 				nicInfo.IPSubnet = networkAdapterReader["IPSubnet"].ToString().Trim();
 				long.TryParse(networkAdapterReader["SpeedNetworkAdapter"].ToString(), out nicInfo.Speed);
-				if (nicInfo.Speed <= 0 || nicInfo.Speed > 1000000000000000L)
+				if (nicInfo.Speed <= 0 || nicInfo.Speed > NicInfo.NIC_SPEED_MAX)
 				{
 					long.TryParse(networkAdapterReader["SpeedLinkSpeed"].ToString(), out nicInfo.Speed);
 				}

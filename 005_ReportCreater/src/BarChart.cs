@@ -362,9 +362,8 @@ namespace ReportCreater
             {
                 valueIndex = 0;
                 value = 0;
-                foreach (double o in chartData.ValueList)
+                foreach (double cValue in chartData.ValueList)
                 {
-                    double cValue = (double)o;
                     dx = _chartRect.X + _barSize / 4 + _barSize * index;
                     dy = _chartRect.Y + _chartRect.Height - _chartRect.Height * (value + cValue) / maxScale;
                     w = _barSize / 2;
@@ -528,9 +527,8 @@ namespace ReportCreater
             {
                 valueIndex = 0;
                 value = 0;
-                foreach (double o in chartData.ValueList)
+                foreach (double cValue in chartData.ValueList)
                 {
-                    double cValue = (double)o;
                     dx = _chartRect.X + _chartRect.Width * value / maxScale;
                     dy = _chartRect.Y + _barSize / 4 + _barSize * index;
                     w = _chartRect.Width * cValue / maxScale;
@@ -830,9 +828,8 @@ namespace ReportCreater
             foreach (BarChartData chartData in itemList)
             {
                 double value = 0;
-                foreach (double o in chartData.ValueList)
+                foreach (double v in chartData.ValueList)
                 {
-                    double v = (double)o;
                     value += v;
                 }
                 max = max > value ? max : value;

@@ -436,7 +436,7 @@ namespace ReportCreater
 				barChart.FontName = reportFormatData.FontName;
 				barChart.Draw(null, chartDataList);
 
-				var rangeP = (Excel.Range)RANGE(sheet, 3, rowNum, 8, rowNum + 14);
+				var rangeP = RANGE(sheet, 3, rowNum, 8, rowNum + 14);
 				var ImageLeft = (float)rangeP.Left -(float)rangeP.Width * 0.04f;
 				var ImageTop = (float)rangeP.Top;
 				var ImageWidth = (float)rangeP.Width * 1.04f;
@@ -770,7 +770,7 @@ namespace ReportCreater
 				barChart.FontName = reportFormatData.FontName;
 				barChart.Draw(null, chartDataList2);
 
-				var rangeP = (Excel.Range)RANGE(sheet, 3, rowNum, 8, rowNum + 14);
+				var rangeP = RANGE(sheet, 3, rowNum, 8, rowNum + 14);
 				var ImageLeft = (float)rangeP.Left - (float)rangeP.Width * 0.04f;
 				var ImageTop = (float)rangeP.Top;
 				var ImageWidth = (float)rangeP.Width * 1.04f;

@@ -265,7 +265,6 @@ namespace ReportCreater
                 throw new Exception("Invalid HTML format");
             }
 
-            string wk = m.Groups[1].Value;
             int n = m.Index;
 
             htmlMain = htmlMain.Remove(n, m.Groups[0].Length);

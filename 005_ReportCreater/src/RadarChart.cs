@@ -251,8 +251,8 @@ namespace ReportCreater
             for (int i = 0; i < cornerNum; i++)
             {
                 // サイズ,中心,開始位置から座標を計算
-                double x = centor.X + readerSize * Math.Sin((double)subAngle * (double)i);
-                double y = centor.Y - readerSize * Math.Cos((double)subAngle * (double)i);
+                double x = centor.X + readerSize * Math.Sin(subAngle * (double)i);
+                double y = centor.Y - readerSize * Math.Cos(subAngle * (double)i);
                 cornerList[i] = new PointF((float)x, (float)y);
             }
 
@@ -292,8 +292,8 @@ namespace ReportCreater
             for (int i = 0; i < cornerNum; i++)
             {
                 // サイズ,中心,開始位置から座標を計算
-                double x = centor.X + lineSize * Math.Sin((double)subAngle * (double)i);
-                double y = centor.Y - lineSize * Math.Cos((double)subAngle * (double)i);
+                double x = centor.X + lineSize * Math.Sin(subAngle * (double)i);
+                double y = centor.Y - lineSize * Math.Cos(subAngle * (double)i);
                 cornerList[i] = new PointF((float)x, (float)y);
             }
 
@@ -322,8 +322,8 @@ namespace ReportCreater
                 for (int i = 0; i < cornerNum; i++)
                 {
                     // サイズ,中心,開始位置から座標を計算
-                    double x = centor.X + lineSize * Math.Sin((double)subAngle * (double)i);
-                    double y = centor.Y - lineSize * Math.Cos((double)subAngle * (double)i);
+                    double x = centor.X + lineSize * Math.Sin(subAngle * (double)i);
+                    double y = centor.Y - lineSize * Math.Cos(subAngle * (double)i);
                     cornerList[i] = new PointF((float)x, (float)y);
                 }
 
@@ -387,13 +387,13 @@ namespace ReportCreater
             {
                 // サイズ,サイクル数,中心,開始位置から座標を計算
                 double value = itemValueList[i] > SubLineNum * scaleUnit ? SubLineNum * scaleUnit : itemValueList[i];
-                double x = centor.X + value / scaleUnit / SubLineNum * readerSize * Math.Sin((double)subAngle * (double)i);
+                double x = centor.X + value / scaleUnit / SubLineNum * readerSize * Math.Sin(subAngle * (double)i);
                 if (Math.Abs(centor.X - x) < 1.0 && Math.Abs(centor.X - x) > 0.0)
                 {
                     // これ以上小さいとリージョンが表示できないので適当に大きくする
                     x = centor.X - x < 0.0 ? centor.X + 1.0 : centor.X - 1.0;
                 }
-                double y = centor.Y - value / scaleUnit / SubLineNum * readerSize * Math.Cos((double)subAngle * (double)i);
+                double y = centor.Y - value / scaleUnit / SubLineNum * readerSize * Math.Cos(subAngle * (double)i);
                 if (Math.Abs(centor.Y - y) < 1.0 && Math.Abs(centor.Y - y) > 0.0)
                 {
                     // これ以上小さいとリージョンが表示できないので適当に大きくする
@@ -403,32 +403,32 @@ namespace ReportCreater
             }
 
             // ブラシを書き出す
-            bool isEqual = false;
+            bool hasDifferentPoint = false;
             PointF basePoint = cornerList[0];
-            isEqual = false;
+            hasDifferentPoint = false;
             foreach (PointF target in cornerList)
             {
                 if ((int)basePoint.X != (int)target.X)
                 {
-                    isEqual = true;
+                    hasDifferentPoint = true;
                     break;
                 }
             }
-            if (!isEqual)
+            if (!hasDifferentPoint)
             {
                 // 重なる位置がある場合,僅かにずらす
                 cornerList[0].X -= 0.1f;
             }
-            isEqual = false;
+            hasDifferentPoint = false;
             foreach (PointF target in cornerList)
             {
                 if ((int)basePoint.Y != (int)target.Y)
                 {
-                    isEqual = true;
+                    hasDifferentPoint = true;
                     break;
                 }
             }
-            if (!isEqual)
+            if (!hasDifferentPoint)
             {
                 // 重なる位置がある場合,僅かにずらす
                 cornerList[0].Y -= 0.1f;
@@ -483,8 +483,8 @@ namespace ReportCreater
             for (int i = 0; i < itemNameList.Count; i++)
             {
                 // サイズ,サイクル数,中心,開始位置から座標を計算
-                double x = centor.X + 1.0 * readerSize * Math.Sin((double)subAngle * (double)i);
-                double y = centor.Y - 1.1 * readerSize * Math.Cos((double)subAngle * (double)i);
+                double x = centor.X + 1.0 * readerSize * Math.Sin(subAngle * (double)i);
+                double y = centor.Y - 1.1 * readerSize * Math.Cos(subAngle * (double)i);
 
                 // 折り返し処理
                 StringBuilder lineItemName = new StringBuilder();
@@ -527,8 +527,7 @@ namespace ReportCreater
             double maxValue = double.MinValue;
             foreach (double value in valueList)
             {
-                double num = (double)value;
-                maxValue = maxValue < num ? num : maxValue;
+                maxValue = maxValue < value ? value : maxValue;
             }
             return maxValue;
         }

@@ -34,7 +34,7 @@ namespace ReportCreater
 
 			foreach(NicInfo nicInfo in ret.nicInfoList)
 			{
-				if (0 > nicInfo.Speed || 1000000000000000 < nicInfo.Speed)
+				if (0 > nicInfo.Speed || NicInfo.NIC_SPEED_MAX < nicInfo.Speed)
 				{
 					nicInfo.Speed = 0;
 				}
@@ -416,7 +416,7 @@ namespace ReportCreater
 						}
 					}
 				}
-				long bytespersec = (long)batchSummary.ValueLimit/8;
+				long bytespersec = batchSummary.ValueLimit/8;
 				if (batchSummary.ValueLimit > 0)
 				{
 					batchSummary.ValueAvarage = 1.0 * batchSummary.ValueAvarage / bytespersec * 100;
@@ -455,8 +455,7 @@ namespace ReportCreater
 				watchInfo.WatchUnitSymbol = Comment.GetCommentTextString(CommentTemplate.Type.Summary, "NicLossItemUnitsString");
 				batchSummary.ValueAvarage= batchSummary.DifferenceTotal / (period.TotalDays);
 				batchSummary.ValueMax = batchSummary.ValueAvarage;
-				foreach(double val in batchSummary.DifferenceList.Values){
-					double d = (double)val;
+				foreach(double d in batchSummary.DifferenceList.Values){
 					batchSummary.ValueMax = Math.Max(batchSummary.ValueMax, d);
 				}
 			}
@@ -759,8 +758,7 @@ namespace ReportCreater
 						TimeSpan period = endDate - startDate + TimeSpan.FromDays(1);
 						batchSummary.ValueAvarage= batchSummary.DifferenceTotal / (period.TotalDays);
 						batchSummary.ValueMax = batchSummary.ValueAvarage;
-						foreach(double val in batchSummary.DifferenceList.Values){
-							double d = (double)val;
+						foreach(double d in batchSummary.DifferenceList.Values){
 							batchSummary.ValueMax = Math.Max(batchSummary.ValueMax, d);
 						}
 						watchInfo.WatchUnitSymbol = "件/日";
