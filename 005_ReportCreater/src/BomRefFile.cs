@@ -56,9 +56,9 @@ namespace ReportCreater
 		//項目見出し：BOM連携統一フォーマット被参照機能　18項目
 		public static string[] GetHeaderItem()
 		{
-			// 2017.02.01 #150419
+			// 2017.02.01
 			// １７項目から１８項目に変更
-		    return new string[18]
+		    return new string[MAX_ITEM]
 		    {
 		        "操作区分",
 		        "設置先管理番号",
@@ -97,7 +97,7 @@ namespace ReportCreater
 		public bool WriteCustomerInfo(CustomerInfo cust, string reportPath, out string msg)
 		{
 			//各項目の最大長さ
-			int[] length = {1, 10, 10, 2, 2, 6, 25, 25, 256, 256, 2, 10, 256, 256, 8, 10, 10, 8};	// 2017.02.01 #150419
+			int[] length = {1, 10, 10, 2, 2, 6, 25, 25, 256, 256, 2, 10, 256, 256, 8, 10, 10, 8};	// 2017.02.01
 
 			//項目に使用禁止文字  デフォルト = {’\t’, ’\r’,’\n’, ’"', ','}
 			char[] notUsedChar = { '\t', '\r', '\n', '\"', ',' };

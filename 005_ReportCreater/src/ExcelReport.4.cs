@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Excel = Microsoft.Office.Interop.Excel;
-using DTEXCEL = Microsoft.Office.Interop.Excel;
 
 namespace ReportCreater
 {
@@ -14,7 +13,7 @@ namespace ReportCreater
                 return false;
             }
 
-            DTEXCEL.Worksheet sheet;
+            Excel.Worksheet sheet;
 
             sheet = GetWorkSheet("WholeSummary");
             SetupFortWholeSummary(sheet);
@@ -480,7 +479,7 @@ namespace ReportCreater
             return true;
         }
 
-        private void SetupFortWholeSummary(DTEXCEL.Worksheet sheet)
+        private void SetupFortWholeSummary(Excel.Worksheet sheet)
         {
             sheet.Name = GetSanitizingDisplaySheetName("全体サマリー");
             sheet.Select(true);
