@@ -1,6 +1,6 @@
 // Stand-in for System.Windows.Forms.DataVisualization.Charting (the framework's chart control), whose Mono
 // build is an empty shell that throws NotImplementedException. Only the types and members that
-// 001_BomVmReportCreater uses are here. A Chart is drawn with System.Drawing into a PNG: line and
+// BomVmReportCreater uses are here. A Chart is drawn with System.Drawing into a PNG: line and
 // stacked-area series over a date/time X axis, one chart area, a legend on the right. After a render the
 // automatic layout (ChartArea.Position, ChartArea.InnerPlotPosition, Legend.Position, in percent) and the
 // automatic axis range (Axis.Minimum/Maximum) can be read back, set and used by the next render.

@@ -74,7 +74,7 @@ namespace ReportWizard.Tests
             {
                 if (folder != null) return folder;
                 string source = Path.GetFullPath(Path.Combine(Ui.WizardFolder, "..", "..", "..", "..",
-                    "002_ReportWizard", "src", "bin", "Release"));
+                    "ReportWizard", "src", "bin", "Release"));
                 folder = Path.Combine(Ui.Home, "wizard");
                 Directory.CreateDirectory(folder);
                 foreach (string file in Directory.GetFiles(source))
