@@ -115,26 +115,7 @@ namespace ReportCreater
         //   作りかけのBitmapファイルがあれば削除する。
         ~BarChart()
         {
-            if (_bitmapFile != null)
-            {
-                try
-                {
-                    File.Delete(_bitmapFile);
-                }
-                catch
-                {
-                }
-            }
-            if (_legendBitmapFile != null)
-            {
-                try
-                {
-                    File.Delete(_legendBitmapFile);
-                }
-                catch
-                {
-                }
-            }
+            DeleteImageFiles();
         }
 
         // 一時画像ファイルを削除する

@@ -116,16 +116,7 @@ namespace ReportCreater
         ~RadarChart()
         {
             // ファイルを消しておく
-            if (bitmapFile != null)
-            {
-                try
-                {
-                    File.Delete(bitmapFile);
-                }
-                catch
-                {
-                }
-            }
+            DeleteBitmapFile();
         }
 
         #endregion
