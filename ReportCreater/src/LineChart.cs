@@ -149,14 +149,7 @@ namespace ReportCreater
 
         ~LineChart()
         {
-            if (_bitmapFile != null)
-            {
-                try
-                {
-                    File.Delete(_bitmapFile);
-                }
-                catch { }
-            }
+            DeleteBitmapFile();
             if (_legendBitmapFile != null)
             {
                 try
@@ -164,6 +157,20 @@ namespace ReportCreater
                     File.Delete(_legendBitmapFile);
                 }
                 catch { }
+            }
+        }
+
+        // 一時画像ファイルを削除する
+        private void DeleteBitmapFile()
+        {
+            if (_bitmapFile != null)
+            {
+                try
+                {
+                    File.Delete(_bitmapFile);
+                }
+                catch { }
+                _bitmapFile = null;
             }
         }
 
@@ -304,8 +311,8 @@ namespace ReportCreater
             if (_bitmapFile == null)
             {
                 _bitmapFile = Path.GetTempPath() + Path.GetRandomFileName() + ".png";
+                _image.Save(_bitmapFile, ImageFormat.Png);
             }
-            _image.Save(_bitmapFile, ImageFormat.Png);
             return _bitmapFile;
         }
 
@@ -603,6 +610,7 @@ namespace ReportCreater
         }
         private bool _Draw(bool hasLegend)
         {
+            DeleteBitmapFile();
             _graphics.FillRectangle(new SolidBrush(BackGroundColor), 0, 0, Width, Height);
 
             int totalItemCount = 0;
