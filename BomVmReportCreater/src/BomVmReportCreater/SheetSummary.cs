@@ -271,8 +271,6 @@ namespace BomVmReportCreater
             };
             foreach (System.Windows.Forms.DataVisualization.Charting.Chart item in new System.Windows.Forms.DataVisualization.Charting.Chart[] { chartCpu, chartMemory, chartNetwork, chartDisk, chartDataStore }) {
                 saveImageFile(item);
-            }
-            foreach (System.Windows.Forms.DataVisualization.Charting.Chart item in new System.Windows.Forms.DataVisualization.Charting.Chart[] { chartCpu, chartMemory, chartNetwork, chartDisk, chartDataStore }) {
                 List<System.Drawing.Font> fonts = new List<System.Drawing.Font>();
                 if (_Font != null) {
                     fonts.Add(item.Font);
