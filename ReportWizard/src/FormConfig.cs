@@ -1788,10 +1788,6 @@ namespace ReportWizard
 			}
 			Properties.Settings.Default.LogoImageFile = textBoxLogo.Text;
 			Properties.Settings.Default.LogoFooterImageFile = textBoxLogoFooter.Text;
-			using (Font font = new Font(textBoxFont.Text, 10))
-			{
-				Properties.Settings.Default.ReportFontName = font.Name;
-			}
 			// Only the landscape button is read; if neither button is checked, the result is
 			// Portrait.
 			Properties.Settings.Default.PrintDetailGraph
