@@ -62,9 +62,9 @@ namespace BomEasySettingWizard.Common
     [StructLayout(LayoutKind.Sequential)]
     public struct RECT32
     {
-      public int right;
-      public int top;
       public int left;
+      public int top;
+      public int right;
       public int bottom;
     }
 
